@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using WebSocketSharp.Server;
+using WebSocketSharp;
+using Newtonsoft.Json;
+using ObsaNor.Services;
+using System.Windows.Forms;
+using ObsaNor.Crypto;
+using ObsaNor.Forms;
+
+namespace ObsaNor
+{
+    public class SignPDFWP : WebSocketBehavior
+    {
+        protected override void OnMessage(MessageEventArgs e)
+        {
+            Thread t = new Thread(SignPDFProc);
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start(e.Data);
+        }
+
+        private void SignPDFProc(object obj)
+        {            
+            try
+            {
+                ForegroundWindow fw = ForegroundWindow.CurrentWindow;
+                var param = JsonConvert.DeserializeObject<FileSignWPParameter>((string)obj);
+                if (string.IsNullOrEmpty(param.FileName))
+                {
+                    OpenFileDialog ofd = new OpenFileDialog();
+                    ofd.Multiselect = false;
+                    ofd.Filter = Dictionary.FilterFilesSignMessage;
+
+                    if (ofd.ShowDialog(fw) == DialogResult.OK)
+                    {
+                        param.FileName = ofd.FileName;
+                    }
+                    else
+                    {
+                        FileSignResult cancelled = new FileSignResult
+                        {
+                            Message = Dictionary.Messages["01125"],
+                            Status = 14
+                        };
+                        Send(JsonConvert.SerializeObject(cancelled));
+                        return;
+                    }
+                }
+                FormSignPDFWatermarkText form = new FormSignPDFWatermarkText(param.FileName, param.FileUploadHandler, param.SessionId, param.MetaData, param.PAGE, param.LLX, param.LLY, param.WIDTH, param.HEIGHT, 0);
+                var result = form.ShowDialog(fw);
+                Send(JsonConvert.SerializeObject(form.Result));
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(ex, false);
+                FileSignResult fsr = new FileSignResult
+                {
+                    Message = string.Format(Dictionary.Messages["01125"], ex.Message),
+                    Status = 19
+                };
+                Send(JsonConvert.SerializeObject(fsr));
+            }
+        }
+    }
+}

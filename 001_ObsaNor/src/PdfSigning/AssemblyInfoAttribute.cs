@@ -1,0 +1,11 @@
+using System;
+
+namespace PdfSigning
+{
+    class AssemblyInfoAttribute : Attribute
+    {
+        public AssemblyInfoAttribute(String str)
+        {
+        }
+    }
+}
