@@ -15,6 +15,7 @@ using System.Runtime.InteropServices;
 [assembly: AssemblyTrademark("")]
 
 [assembly: ComVisible(false)]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.Tests")]
 
 //The following GUID is for the ID of the typelib if this project is exposed to COM
 [assembly: Guid("72344d23-6db3-4d02-921a-24fb09799e09")]

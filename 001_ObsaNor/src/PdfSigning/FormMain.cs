@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Windows.Forms;
+using WebSocketSharp.Server;
+
+namespace PdfSigning
+{
+    /// <summary>
+    /// The main window: runs the websocket server on this machine, with every handler of the program
+    /// at the path made of its full name less "ObsaNor." (/SignIncome, /Services/SignHoSo, ...).
+    /// </summary>
+    public class FormMain : Form
+    {
+        private WebSocketServer server;
+        private readonly Label lbAddress = new Label { Dock = DockStyle.Fill, TextAlign = System.Drawing.ContentAlignment.MiddleCenter };
+
+        public FormMain()
+        {
+            Text = ServiceHelper.PrimaryLabel;
+            ClientSize = new System.Drawing.Size(360, 120);
+            Controls.Add(lbAddress);
+        }
+
+        /// <summary>The address the server listens on, e.g. ws://127.0.0.1:8987.</summary>
+        public string Address { get; private set; }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            int port = ObsaNor.Properties.Settings.Default.Port;
+            server = new WebSocketServer(IPAddress.Loopback, port, false);
+            var add = typeof(WebSocketServer).GetMethods().Single(m => m.Name == "AddWebSocketService"
+                && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(string));
+            foreach (Type handler in typeof(FormMain).Assembly.GetTypes()
+                .Where(t => t.IsSubclassOf(typeof(WebSocketBehavior)) && !t.IsAbstract))
+            {
+                add.MakeGenericMethod(handler).Invoke(server, new object[] { "/" + handler.FullName.Substring("ObsaNor.".Length).Replace('.', '/') });
+            }
+            server.Start();
+            Address = "ws://" + IPAddress.Loopback + ":" + port;
+            lbAddress.Text = Address;
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (server != null)
+            {
+                server.Stop();
+                server = null;
+            }
+            base.OnFormClosed(e);
+        }
+    }
+}

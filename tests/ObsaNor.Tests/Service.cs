@@ -1,0 +1,76 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+using System.Windows.Forms;
+using PdfSigning;
+using Xunit;
+
+namespace ObsaNor.Tests
+{
+    /// <summary>
+    /// The program as a user starts it: FormMain's window and its websocket server on a free port,
+    /// with the token stand-in's signer in the certificate store.
+    /// </summary>
+    public sealed class Service : IDisposable
+    {
+        private readonly FormMain form;
+
+        public Service()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Security.sln")))
+                root = Path.GetDirectoryName(root);
+            Root = root;
+            Process.Start(new ProcessStartInfo("sh", Path.Combine(root, "stubs/token/make-token.sh")) { UseShellExecute = false }).WaitForExit();
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Properties.Settings.Default.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            var started = new ManualResetEventSlim();
+            var ui = new Thread(() =>
+            {
+                var f = new FormMain();
+                f.Shown += (s, e) => started.Set();
+                Application.Run(f);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            Assert.True(started.Wait(TimeSpan.FromSeconds(30)), "FormMain did not show");
+            form = (FormMain)Application.OpenForms.Cast<Form>().First(f => f is FormMain);
+        }
+
+        public string Root { get; }
+
+        public string Address => form.Address;
+
+        public string Send(string path, string message)
+        {
+            return WsClient.Program.Send(Address + path, message, TimeSpan.FromSeconds(60));
+        }
+
+        public static X509Certificate2 Signer()
+        {
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadOnly);
+            return store.Certificates.Find(X509FindType.FindBySubjectName, "ObsaNor Test Signer", false)[0];
+        }
+
+        public void Dispose()
+        {
+            form.Invoke(new Action(form.Close));
+        }
+    }
+
+    [CollectionDefinition("service")]
+    public class ServiceCollection : ICollectionFixture<Service>
+    {
+    }
+}
