@@ -1,4 +1,4 @@
-namespace ObsaNor
+namespace ObsaNor.Licensing
 {
     /// <summary>
     /// The handlers' message table (the names are the ones the handlers read; the text follows the names).
@@ -8,10 +8,14 @@ namespace ObsaNor
         public static string error_file_not_exsits = "Dữ liệu cần xử lý không tồn tại";
         public static string verify_signature_OK = "Xác thực chữ ký thành công";
         public static string error_message_standard = "Có lỗi xảy ra: {0}";
+        public static string error_RSASignInvalidParameterJSON = "Tham số ký số (JSON) không hợp lệ";
+        public static string error_RSASignHashValueInvalidBase64 = "Giá trị băm không phải chuỗi Base64 hợp lệ";
+        public static string error_RSASignFailed = "Ký số không thành công";
+        public static string error_CreateDialogSign = "Không tạo được hộp thoại ký số";
     }
 }
 
-// Imported by the handlers that read the table above; it holds no type of its own.
-namespace ObsaNor.Licensing
+// A namespace that files import and that holds no type of its own.
+namespace WebServiceSoapClient
 {
 }

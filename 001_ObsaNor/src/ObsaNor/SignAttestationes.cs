@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using PdfSigning;
 using ObsaNor.Services;
 using ObsaNor.Crypto;
+using ObsaNor.Licensing;
 
 namespace ObsaNor
 {

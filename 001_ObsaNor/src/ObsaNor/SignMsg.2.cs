@@ -42,7 +42,7 @@ namespace ObsaNor
                     throw new Exception(Resources.error_RSASignHashValueInvalidBase64, e);
                 }
 
-                FormSignMsg invoker = new FormSignMsg(rsaParam);
+                FormRSASign invoker = new FormRSASign(rsaParam);
                 DialogResult dialogResult = invoker.ShowDialog(form);
                 invoker.Dispose();
                 

@@ -19,7 +19,7 @@ namespace PdfSigning
     /// the background and signs the caller's JSON content with it. After it closes, Result holds
     /// the outcome and is never null.
     /// </summary>
-    internal class CertificateSigningForm : Form
+    internal class SignCertificateForm : Form
     {
         private CryptoConfig cryptoConfig;
         private bool certificateValid;
@@ -58,7 +58,7 @@ namespace PdfSigning
         /// </summary>
         private BackgroundWorker checkWorker = new BackgroundWorker { WorkerReportsProgress = true };
 
-        public CertificateSigningForm(JsonParameter signParameter)
+        public SignCertificateForm(JsonParameter signParameter)
         {
             InitializeComponent();
             this.signParameter = signParameter;
@@ -487,7 +487,7 @@ namespace PdfSigning
         private void InitializeComponent()
         {
             components = new Container();
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(CertificateSigningForm));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(SignCertificateForm));
             signButton = new Button();
             cancelButton = new Button();
             toolTip = new ToolTip(components);

@@ -126,6 +126,11 @@ namespace ObsaNor.Services
     /// </summary>
     public class RSAResult
     {
+        public enum Statuses
+        {
+            Exception = 500
+        }
+
         private int status;
         private string message;
         private string hashValue;

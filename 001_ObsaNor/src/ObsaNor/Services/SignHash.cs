@@ -35,7 +35,7 @@ namespace ObsaNor.Services
                     throw new Exception("Tham số đầu vào không xác định", ex);
                 }
 
-                SignHashValue frm = new SignHashValue(rsP);
+                FormRSASign frm = new FormRSASign(rsP);
 
                 //Hiển thị Form ký số và chờ đợi kết quả trả về
                 DialogResult ret = frm.ShowDialog(window);

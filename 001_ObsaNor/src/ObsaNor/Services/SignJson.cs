@@ -24,7 +24,7 @@ namespace ObsaNor.Services
                 SignCertificateForm signForm = new SignCertificateForm(fj);
                 DialogResult result = signForm.ShowDialog(prntWindow);
                 signForm.Dispose();
-                this.Send(JsonConvert.SerializeObject(signForm.SignResult));
+                this.Send(JsonConvert.SerializeObject(signForm.Result));
             }
             catch (Exception exc)
             {

@@ -22,6 +22,7 @@ namespace ObsaNor.Services
                 CMS_VERIFY_PRMS fj = Newtonsoft.Json.JsonConvert.DeserializeObject<CMS_VERIFY_PRMS>((string)jsonData);
                 byte[] content = Convert.FromBase64String(fj.Base64Content);
                 PKCS7SignedData pKCS7SignedData = new PKCS7SignedData(Convert.FromBase64String(fj.Signature));
+                pKCS7SignedData.Update(content, 0, content.Length);
                 SignatureInfo sigInfo = new SignatureInfo();
                 SignatureStatusDetails validationDetails = new SignatureStatusDetails();
                 try

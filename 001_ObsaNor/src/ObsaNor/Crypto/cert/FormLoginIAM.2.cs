@@ -15,6 +15,7 @@ using VGCACrypto;
 using VGCACrypto.Pkcs7;
 using ObsaNor.Services;
 using WebServiceSoapClient;
+using CryptoConfig = VELTARA.Config.CryptoConfig;
 
 namespace ObsaNor.Crypto.cert
 {
