@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using ObsaNor.Crypto.json;
+using ObsaNor.Licensing;
 using Xunit;
 
 namespace ObsaNor.Tests
