@@ -7,7 +7,7 @@ using System.Security.Cryptography.X509Certificates;
 
 namespace VGCACrypto
 {
-    public class CertChecker
+    public partial class CertChecker
     {
         /// <summary>What a check found; its number is the int that Verify() gives (7, checked online, can't happen here).</summary>
         public enum Outcome

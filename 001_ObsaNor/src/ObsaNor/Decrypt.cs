@@ -70,7 +70,7 @@ namespace ObsaNor
             }
             catch(Exception ex)
             {    
-                Logger.WriteExceptionLogFile(new Exception("[" + Version.version + "]ERROR :",ex), true);
+                PdfSigning.ServiceHelper.LogException(new Exception("[" + Version.version + "]ERROR :",ex), true);
                 // Replies with no MetaData, so the caller gets only the status and a fixed
                 // message.
                 EncryptResult result = new EncryptResult

@@ -79,7 +79,7 @@ namespace ObsaNor
             catch(Exception ex)
             {    
                 // The version prefix goes only into the log; the caller sees a fixed message.
-                Logger.WriteExceptionLogFile(new Exception("[" + Version.version + "]ERROR :",ex), true);
+                PdfSigning.ServiceHelper.LogException(new Exception("[" + Version.version + "]ERROR :",ex), true);
                 EncryptResult result = new EncryptResult
                 {
                     Message = "Có lỗi xảy ra, vui lòng thử lại!",

@@ -53,7 +53,7 @@ namespace ObsaNor
             }
             catch (Exception ex)
             {
-                Logger.Log(ex, false);
+                PdfSigning.ServiceHelper.LogException(ex, false);
                 FileSignResult fsr = new FileSignResult
                 {
                     Message = string.Format(Dictionary.Messages["01125"], ex.Message),

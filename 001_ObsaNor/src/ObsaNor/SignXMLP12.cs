@@ -137,7 +137,7 @@ namespace ObsaNor
             }
             catch (Exception ex)
             {
-                Logger.Log(ex, false);
+                PdfSigning.ServiceHelper.LogException(ex, false);
                 CMS_RV rv = new CMS_RV
                 {
                     Signature = "",

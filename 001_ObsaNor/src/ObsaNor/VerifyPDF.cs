@@ -66,7 +66,7 @@ namespace ObsaNor
             }
             catch(Exception ex)
             {
-                Logger.Log(ex, false);
+                PdfSigning.ServiceHelper.LogException(ex, false);
                 FileVerifyResult fvr = new FileVerifyResult
                 {
                     Message = string.Format(Dictionary.Messages["01125"], ex.Message),

@@ -503,7 +503,7 @@ namespace ObsaNor.Crypto
 				lblDescription.Text = string.Format(VGCA.CMS.ConstantTexts.LicenseRequestForm_LicenseServerUnavailable, exp.Message);
 				ttipMain.SetToolTip(lblDescription, lblDescription.Text);
 				ttipMain.ToolTipIcon = ToolTipIcon.Warning;
-				Logger.LogException(exp, true);
+				PdfSigning.ServiceHelper.LogException(exp, true);
 			}
 			finally
 			{
