@@ -60,7 +60,8 @@ namespace ObsaNor.Tests
         {
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadOnly);
-            return store.Certificates.Find(X509FindType.FindBySubjectName, "ObsaNor Test Signer", false)[0];
+            string thumbprint = new X509Certificate2(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".obsanor-token", "signer.crt")).Thumbprint;
+            return store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false)[0];
         }
 
         public void Dispose()
