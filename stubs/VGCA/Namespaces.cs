@@ -6,3 +6,6 @@ namespace VGCA.PDFVerify { internal static class Namespace { } }
 namespace VGCA.XMLSign { internal static class Namespace { } }
 namespace VGCA.XMLVerify { internal static class Namespace { } }
 namespace VGCA.LibXades { internal static class Namespace { } }
+namespace VGCA.Pdf.PDFSigner { internal static class Namespace { } }
+namespace VGCA.PdfViewer { internal static class Namespace { } }
+namespace VGCA.Crypto { internal static class Namespace { } }

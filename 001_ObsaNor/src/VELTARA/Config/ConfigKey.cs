@@ -25,6 +25,13 @@ namespace VELTARA.Config
         DefaultProfileId,
         SignOptions,
         UseCades,
-        IsPSS
+        IsPSS,
+        PdfShowSignatureImage,
+        PdfDefaultImagePosition,
+        ENABLE_OPTIONS,
+        AUTO_SAVE,
+        BLACK_LIST,
+        ForceImageCert,
+        Force
     }
 }
