@@ -17,10 +17,10 @@ namespace ObsaNor.Crypto
     public class FormSignHashes : Form
     {
         private readonly SignHashesPrms prms;
-        private readonly ComboBox cboSignCert = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(12, 12), Width = 360 };
+        private readonly ComboBox cboSignCert = new ComboBox { Name = "cboSignCert", DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(12, 12), Width = 360 };
         private readonly Label lblStatus = new Label { Location = new Point(12, 44), Size = new Size(360, 40) };
-        private readonly Button btnSign = new Button { Text = "Ký số", Location = new Point(216, 92) };
-        private readonly Button btnCancel = new Button { Text = "Hủy", Location = new Point(297, 92) };
+        private readonly Button btnSign = new Button { Name = "btnSign", Text = "Ký số", Location = new Point(216, 92) };
+        private readonly Button btnCancel = new Button { Name = "btnCancel", Text = "Hủy", Location = new Point(297, 92) };
 
         public FormSignHashes(SignHashesPrms prms)
         {

@@ -1,0 +1,191 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Pkcs;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using ObsaNor.Crypto;
+using ObsaNor.Crypto.cert;
+using ObsaNor.Licensing;
+using PdfSigning;
+using Xunit;
+
+namespace ObsaNor.Tests
+{
+    [Collection("service")]
+    public class CertificateJobsTests
+    {
+        private static readonly byte[] Data = Encoding.UTF8.GetBytes("Hồ sơ số 42");
+        private static readonly byte[] Hash = SHA256.Create().ComputeHash(Data);
+        private readonly Service service;
+
+        public CertificateJobsTests(Service service)
+        {
+            this.service = service;
+        }
+
+        private static string Request(object o)
+        {
+            return JsonConvert.SerializeObject(o);
+        }
+
+        private static bool SignedByToken(JObject reply, byte[] message)
+        {
+            var signature = Convert.FromBase64String((string)reply["Signature"]);
+            return Service.Signer().GetRSAPublicKey().VerifyData(message, signature, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+        }
+
+        private JObject SignInRsaForm(string path, object request)
+        {
+            var reply = service.SendAsync(path, Request(request));
+            var form = Ui.WaitForForm<FormRSASign>();
+            Ui.Press(form, Ui.Find<Button>(form, "btnPdfSign"));
+            return JObject.Parse(reply.Result);
+        }
+
+        private static string DetachedCms(byte[] content)
+        {
+            var cms = new SignedCms(new System.Security.Cryptography.Pkcs.ContentInfo(content), true);
+            cms.ComputeSignature(new CmsSigner(Service.Signer()) { DigestAlgorithm = new Oid("2.16.840.1.101.3.4.2.1") });
+            return Convert.ToBase64String(cms.Encode());
+        }
+
+        [Fact]
+        public void RsaSignsTheHashWithTheChosenCertificate()
+        {
+            JObject reply = SignInRsaForm("/RSA", new { HashValue = Convert.ToBase64String(Hash), HashAlg = "SHA256" });
+
+            Assert.Equal(0, (int)reply["Status"]);
+            Assert.Equal(Service.Signer().RawData, Convert.FromBase64String((string)reply["CertBase64"]));
+            Assert.True(SignedByToken(reply, Hash));
+        }
+
+        [Fact]
+        public void SignMsgSignsThroughTheRsaFormAndRefusesAHashThatIsNotBase64()
+        {
+            JObject signed = SignInRsaForm("/SignMsg", new { HashValue = Convert.ToBase64String(Hash), HashAlg = "SHA256" });
+            JObject refused = JObject.Parse(service.Send("/SignMsg", Request(new { HashValue = "not base64!", HashAlg = "SHA256" })));
+
+            Assert.Equal(0, (int)signed["Status"]);
+            Assert.True(SignedByToken(signed, Hash));
+            Assert.Equal((int)EnumStatus.ErrorSign, (int)refused["Status"]);
+            Assert.Equal(Resources.error_CreateDialogSign, (string)refused["Message"]);
+        }
+
+        [Fact]
+        public void SignHashAnswersCancelWhenTheFormIsClosed()
+        {
+            var reply = service.SendAsync("/Services/SignHash", Request(new { HashValue = Convert.ToBase64String(Hash), HashAlg = "SHA256" }));
+            var form = Ui.WaitForForm<FormRSASign>();
+            Ui.Do(form, form.Close);
+
+            JObject cancelled = JObject.Parse(reply.Result);
+            Assert.Equal(503, (int)cancelled["Status"]);
+            Assert.Equal("", (string)cancelled["Signature"]);
+        }
+
+        [Fact]
+        public void LoginIamSignsAPkcs7OverTheHashThatTheFrameworkVerifies()
+        {
+            var reply = service.SendAsync("/Services/LoginIAM", Request(new { HashValue = Convert.ToBase64String(Hash), HashAlg = "SHA256" }));
+            var form = Ui.WaitForForm<FormLoginIAM>();
+            Ui.Press(form, Ui.Field<Button>(form, "btn_login"));
+
+            JObject signed = JObject.Parse(reply.Result);
+            Assert.Equal(0, (int)signed["Status"]);
+            var cms = new SignedCms(new System.Security.Cryptography.Pkcs.ContentInfo(Data), true);
+            cms.Decode(Convert.FromBase64String((string)signed["Signature"]));
+            cms.CheckSignature(true);
+            Assert.Equal(Service.Signer().Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
+        }
+
+        [Fact]
+        public void LoginIamRefusesAHashOfTheWrongLengthBeforeAnyForm()
+        {
+            JObject refused = JObject.Parse(service.Send("/Services/LoginIAM", Request(new { HashValue = Convert.ToBase64String(new byte[31]), HashAlg = "SHA256" })));
+
+            Assert.Equal(19, (int)refused["Status"]);
+        }
+
+        [Fact]
+        public void SignHashesSignsEveryHashWithOneCertificate()
+        {
+            byte[] other = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("khác"));
+            var reply = service.SendAsync("/Services/SignHashes", Request(new
+            {
+                HashAlg = "SHA256",
+                HashValues = new[] { new { HashValue = Convert.ToBase64String(Hash) }, new { HashValue = Convert.ToBase64String(other) } }
+            }));
+            var form = Ui.WaitForForm<FormSignHashes>();
+            Ui.Press(form, Ui.Find<Button>(form, "btnSign"));
+
+            JObject signed = JObject.Parse(reply.Result);
+            Assert.Equal(0, (int)signed["Status"]);
+            Assert.True(SignedByToken((JObject)signed["HashValues"][0], Hash));
+            Assert.True(SignedByToken((JObject)signed["HashValues"][1], other));
+        }
+
+        [Fact]
+        public void SignHashesWithNoMatchingCertificateAnswersNotChosen()
+        {
+            var reply = service.SendAsync("/Services/SignHashes", Request(new
+            {
+                HashAlg = "SHA256",
+                SignerInfo = "nobody@example.com",
+                HashValues = new[] { new { HashValue = Convert.ToBase64String(Hash) } }
+            }));
+            var form = Ui.WaitForForm<FormSignHashes>();
+            Ui.Press(form, Ui.Find<Button>(form, "btnSign"));
+            Ui.Do(form, form.Close);
+
+            JObject refused = JObject.Parse(reply.Result);
+            Assert.Equal(502, (int)refused["Status"]);
+            Assert.Null((string)refused["HashValues"][0]["Signature"]);
+        }
+
+        [Fact]
+        public void SignJsonAnswersAJwsOfTheContentByTheChosenCertificate()
+        {
+            var reply = service.SendAsync("/Services/SignJson", Request(new { JsonContent = "{\"so\":42}" }));
+            var form = Ui.WaitForForm<SignCertificateForm>();
+            var certificates = Ui.Find<ComboBox>(form, "certificateComboBox");
+            Ui.Do(form, () => certificates.DroppedDown = true);
+            Ui.WaitUntil(() => Ui.On(form, () => certificates.Items.Count) > 0, "the certificate list");
+            Ui.Do(form, () => { certificates.DroppedDown = false; certificates.SelectedIndex = 0; });
+            Ui.Press(form, Ui.Find<Button>(form, "signButton"));
+
+            JObject signed = JObject.Parse(reply.Result);
+            Assert.Equal(0, (int)signed["Status"]);
+            Assert.Equal("{\"so\":42}", Jose.JWT.Decode((string)signed["Signature"], Service.Signer().GetRSAPublicKey()));
+        }
+
+        [Fact]
+        public void VerifyMsgTellsAValidCmsFromOneOverChangedContent()
+        {
+            string signature = DetachedCms(Data);
+
+            JObject valid = JObject.Parse(service.Send("/VerifyMsg", Request(new { Base64Content = Convert.ToBase64String(Data), Signature = signature })));
+            JObject changed = JObject.Parse(service.Send("/VerifyMsg", Request(new { Base64Content = Convert.ToBase64String(Encoding.UTF8.GetBytes("Hồ sơ số 43")), Signature = signature })));
+
+            Assert.Equal(0, (int)valid["ValidationStatus"]["Status"]);
+            Assert.Equal(0, (int)valid["ValidationDetails"]["SignerCertStatus"]["Status"]);
+            Assert.Equal("ObsaNor Test Signer", (string)valid["SigInfo"]["SignerCert"]["Subject"]);
+            Assert.Equal(1, (int)changed["ValidationStatus"]["Status"]);
+        }
+
+        [Fact]
+        public void VerifyPkcs7TellsAValidCmsFromOneOverChangedContent()
+        {
+            string signature = DetachedCms(Data);
+
+            JObject valid = JObject.Parse(service.Send("/Services/VerifyPKCS7", Request(new { Base64Content = Convert.ToBase64String(Data), Signature = signature })));
+            JObject changed = JObject.Parse(service.Send("/Services/VerifyPKCS7", Request(new { Base64Content = Convert.ToBase64String(Encoding.UTF8.GetBytes("Hồ sơ số 43")), Signature = signature })));
+
+            Assert.Equal(1, (int)valid["ValidationDetails"]["Integrity"]["Status"]);
+            Assert.Equal(3, (int)valid["ValidationDetails"]["SignerCertStatus"]["Status"]);
+            Assert.Equal(2, (int)changed["ValidationStatus"]["Status"]);
+        }
+    }
+}

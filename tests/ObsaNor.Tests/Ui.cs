@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Xunit;
+
+namespace ObsaNor.Tests
+{
+    /// <summary>
+    /// Drives a handler's form as a user would: waits for it to open, then works its controls on the form's own thread.
+    /// </summary>
+    public static class Ui
+    {
+        public static Task<string> SendAsync(this Service service, string path, string message)
+        {
+            return Task.Run(() => service.Send(path, message));
+        }
+
+        public static T WaitForForm<T>() where T : Form
+        {
+            T form = null;
+            WaitUntil(() =>
+            {
+                try
+                {
+                    form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.IsHandleCreated && f.Visible);
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                return form != null;
+            }, typeof(T).Name + " to open");
+            return form;
+        }
+
+        public static TControl Find<TControl>(Form form, string name) where TControl : Control
+        {
+            return (TControl)On(form, () => form.Controls.Find(name, true).Single());
+        }
+
+        /// <summary>A control the form keeps in a field (for controls whose Name comes from the hidden strings).</summary>
+        public static TControl Field<TControl>(Form form, string field) where TControl : Control
+        {
+            return (TControl)form.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+        }
+
+        public static TResult On<TResult>(Form form, Func<TResult> read)
+        {
+            return (TResult)form.Invoke(read);
+        }
+
+        public static void Do(Form form, Action action)
+        {
+            form.Invoke(action);
+        }
+
+        /// <summary>Waits for the button to be enabled (a certificate check may run first), then clicks it.</summary>
+        public static void Press(Form form, Button button)
+        {
+            WaitUntil(() => On(form, () => button.Enabled), button.Name + " to be enabled");
+            Do(form, button.PerformClick);
+        }
+
+        public static void WaitUntil(Func<bool> done, string what)
+        {
+            var until = DateTime.Now.AddSeconds(60);
+            while (!done())
+            {
+                Assert.True(DateTime.Now < until, "timed out waiting for " + what);
+                Thread.Sleep(100);
+            }
+        }
+    }
+}
