@@ -45,7 +45,7 @@ namespace ObsaNor.Crypto
             {
                 // The fallback is looked up on every read rather than cached, so the owner follows
                 // focus changes. GetForegroundWindow itself may return zero.
-                if(_handle == IntPtr.Zero)
+                if(_handle == IntPtr.Zero && Environment.OSVersion.Platform == PlatformID.Win32NT)
                 {
                     return GetForegroundWindow();
                 }
