@@ -19,7 +19,7 @@ namespace ObsaNor.Forms
         private readonly string extensions;
         private string fileName;
         private readonly Label lblFile = new Label { Location = new Point(12, 12), Size = new Size(456, 20), AutoEllipsis = true };
-        private readonly ComboBox cboCertificate = new ComboBox { Name = "cboCertificate", DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(12, 56), Width = 456 };
+        private readonly ComboBox cboCertificate = new ComboBox { Name = "cboCertificate", DropDownStyle = ComboBoxStyle.DropDownList, FormattingEnabled = true, Location = new Point(12, 56), Width = 456 };
 
         /// <param name="sessionId">Not used: the file is signed in place and nothing is uploaded.</param>
         /// <param name="fileName">The file to sign (full path); when empty the user picks one.</param>

@@ -11,7 +11,7 @@ namespace ObsaNor.Models
     /// </summary>
     public class FormSelectCertificate : Form
     {
-        private readonly ComboBox cboCertificate = new ComboBox { Name = "cboCertificate", DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(12, 36), Width = 456 };
+        private readonly ComboBox cboCertificate = new ComboBox { Name = "cboCertificate", DropDownStyle = ComboBoxStyle.DropDownList, FormattingEnabled = true, Location = new Point(12, 36), Width = 456 };
 
         public FormSelectCertificate()
         {
