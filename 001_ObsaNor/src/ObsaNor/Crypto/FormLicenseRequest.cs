@@ -19,6 +19,7 @@ using Newtonsoft.Json;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
+using VGCACrypto;
 
 namespace ObsaNor.Crypto
 {

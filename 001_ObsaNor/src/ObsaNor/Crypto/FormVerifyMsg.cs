@@ -14,7 +14,7 @@ using Org.BouncyCastle.Cms;
 using Org.BouncyCastle.X509;
 using Org.BouncyCastle.X509.Store;
 using ObsaNor;
-using ObsaNor.Lib;
+using VGCACrypto;
 using ObsaNor.Properties;
 using Newtonsoft.Json;
 namespace ObsaNor.Crypto
@@ -210,7 +210,7 @@ namespace ObsaNor.Crypto
             }
             catch (Exception ex)
             {
-                Log.LogUtil.PublishException(ex, false);
+                PdfSigning.ServiceHelper.LogException(ex, false);
 
                 m_isError = true;
                 // A C_FINISH step is ignored by the progress handler. The user sees the failure
@@ -252,7 +252,7 @@ namespace ObsaNor.Crypto
                 catch (Exception ex)
                 {
                     m_isError = true;
-                    Log.LogUtil.PublishException(ex, false);
+                    PdfSigning.ServiceHelper.LogException(ex, false);
                     bwVefifyCMS.ReportProgress(C_CORE, new object[] { C_CORE, 1, "Chữ ký không hợp lệ." });
                 }
 
@@ -281,7 +281,7 @@ namespace ObsaNor.Crypto
             }
             catch (Exception ex)
             {
-                Log.LogUtil.PublishException(ex, false);
+                PdfSigning.ServiceHelper.LogException(ex, false);
                 m_isError = true;
 
                 bwVefifyCMS.ReportProgress(C_CORE, new object[] { C_FINISH, 1, "Tham số chữ ký không hợp lệ" });
@@ -717,7 +717,7 @@ namespace ObsaNor.Crypto
             }
             catch (Exception ex)
             {
-                Log.LogUtil.PublishException(ex, false);
+                PdfSigning.ServiceHelper.LogException(ex, false);
             }
             finally
             {

@@ -12,6 +12,7 @@ using System.Text;
 using System.Web;
 using System.Windows.Forms;
 using ObsaNor.Crypto;
+using VGCACrypto;
 
 namespace ObsaNor.License
 {
@@ -310,10 +311,7 @@ namespace ObsaNor.License
 
                 _bwc.ReportProgress(0, "Tiến hành gửi thông tin xin kích hoạt bản quyền");
                 String[] _registrationServices = new string[] {
-                    "http://license.example/ls/cert/registrationPKCS7",
-                    "http://203.0.113.10:8080/ls/cert/registrationPKCS7",
-                    "http://203.0.113.11:8080/ls/cert/registrationPKCS7",
-                    "http://localhost:9099/ls/cert/registrationPKCS7"
+                    Properties.Settings.Default.LicenseServiceUrl
                 };
 
                 // The Base64 signature holds '+', '/' and '=', which must be URL-encoded in a form
@@ -382,7 +380,7 @@ namespace ObsaNor.License
                     }
                     catch (Exception ex)
                     {
-                        Global.WriteLogWithSection(ex, true);
+                        PdfSigning.ServiceHelper.LogException(ex, true);
                         _detailReport.AppendLine(@"  - " + ex.Message);
                     }
                 }
@@ -400,7 +398,7 @@ namespace ObsaNor.License
                 // A non-null Result is the failure signal for RunWorkerCompleted; null means
                 // success. The message is reported as a status before the final progress.
                 e.Result = ex;
-                Global.WriteLogWithSection(ex, true);
+                PdfSigning.ServiceHelper.LogException(ex, true);
                 _bwc.ReportProgress(0, @"  - " + ex.Message);
                 _bwc.ReportProgress(100);
             }

@@ -23,5 +23,16 @@ namespace ObsaNor.Properties {
                 this["Port"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:9099/ls/cert/registrationPKCS7")]
+        public string LicenseServiceUrl {
+            get {
+                return ((string)(this["LicenseServiceUrl"]));
+            }
+            set {
+                this["LicenseServiceUrl"] = value;
+            }
+        }
     }
 }
