@@ -20,6 +20,20 @@ namespace PdfSigning
             Text = ServiceHelper.PrimaryLabel;
             ClientSize = new System.Drawing.Size(360, 120);
             Controls.Add(lbAddress);
+            var menu = new MenuStrip();
+            menu.Items.Add(new ToolStripMenuItem("Cấu hình", null, (s, e) => Open(new ObsaNor.Crypto.FormConfig())) { Name = "mnuConfig" });
+            menu.Items.Add(new ToolStripMenuItem("Đăng ký bản quyền", null, (s, e) => Open(new ObsaNor.License.FormRegistrator())) { Name = "mnuRegistrator" });
+            Controls.Add(menu);
+            MainMenuStrip = menu;
+        }
+
+        /// <summary>The screens the menu opens: settings (FormConfig) and licence registration (FormRegistrator).</summary>
+        private void Open(Form screen)
+        {
+            using (screen)
+            {
+                screen.ShowDialog(this);
+            }
         }
 
         /// <summary>The address the server listens on, e.g. ws://127.0.0.1:8987.</summary>

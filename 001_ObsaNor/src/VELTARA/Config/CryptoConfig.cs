@@ -335,7 +335,7 @@ namespace VELTARA.Config
 
         /// <summary>
         /// Each ConfigKey maps to one value name under one subkey. This overload, the base-key
-        /// overload and SetConfigByKey must keep the same mapping. Unknown keys return null.
+        /// overload and SetConfigByKey must keep the same mapping.
         /// </summary>
         public static object GetConfigByKey(ConfigKey key)
         {
@@ -426,6 +426,9 @@ namespace VELTARA.Config
                         result = regITEM.Read("s_is_pss");
                         break;
                     default:
+                        // The settings screen's keys have no value name of their own: kept under the root, by the key's name.
+                        regITEM = new XRegistry(CONFIG_ROOT);
+                        result = regITEM.Read(key.ToString());
                         break;
                 }
             }
@@ -532,6 +535,9 @@ namespace VELTARA.Config
                         result = regITEM.Read("s_is_pss");
                         break;
                     default:
+                        // The settings screen's keys have no value name of their own: kept under the root, by the key's name.
+                        regITEM = new XRegistry(baseKey, CONFIG_ROOT);
+                        result = regITEM.Read(key.ToString());
                         break;
                 }
             }
@@ -545,8 +551,7 @@ namespace VELTARA.Config
         }
 
         /// <summary>
-        /// Writes value under the same subkey and name that GetConfigByKey reads. An unknown key
-        /// writes nothing.
+        /// Writes value under the same subkey and name that GetConfigByKey reads.
         /// </summary>
         public static void SetConfigByKey(ConfigKey key, object value)
         {
@@ -636,6 +641,9 @@ namespace VELTARA.Config
                         ret = regITEM.Write("s_is_pss", value);
                         break;
                     default:
+                        // The settings screen's keys have no value name of their own: kept under the root, by the key's name.
+                        regITEM = new XRegistry(CONFIG_ROOT);
+                        ret = regITEM.Write(key.ToString(), value);
                         break;
                 }
             }
