@@ -65,7 +65,16 @@ namespace VGCACrypto
                 if (found == null)
                     throw new CMSVerificationException("Signer certificate not found");
                 SignerCert = found;
-                if (!si.Verify(found))
+                bool valid;
+                try
+                {
+                    valid = si.Verify(found);
+                }
+                catch (CmsException e)
+                {
+                    throw new CMSVerificationException(e.Message);
+                }
+                if (!valid)
                     throw new CMSVerificationException("Signature is not valid");
                 var time = si.SignedAttributes?[Org.BouncyCastle.Asn1.Cms.CmsAttributes.SigningTime];
                 if (time == null)

@@ -48,7 +48,9 @@ namespace ObsaNor.Tests
         private static string DetachedCms(byte[] content)
         {
             var cms = new SignedCms(new System.Security.Cryptography.Pkcs.ContentInfo(content), true);
-            cms.ComputeSignature(new CmsSigner(Service.Signer()) { DigestAlgorithm = new Oid("2.16.840.1.101.3.4.2.1") });
+            var signer = new CmsSigner(Service.Signer()) { DigestAlgorithm = new Oid("2.16.840.1.101.3.4.2.1") };
+            signer.SignedAttributes.Add(new Pkcs9SigningTime());
+            cms.ComputeSignature(signer);
             return Convert.ToBase64String(cms.Encode());
         }
 
@@ -79,6 +81,8 @@ namespace ObsaNor.Tests
         {
             var reply = service.SendAsync("/Services/SignHash", Request(new { HashValue = Convert.ToBase64String(Hash), HashAlg = "SHA256" }));
             var form = Ui.WaitForForm<FormRSASign>();
+            var sign = Ui.Find<Button>(form, "btnPdfSign");
+            Ui.WaitUntil(() => Ui.On(form, () => sign.Enabled), "the certificate check");
             Ui.Do(form, form.Close);
 
             JObject cancelled = JObject.Parse(reply.Result);
@@ -151,9 +155,8 @@ namespace ObsaNor.Tests
             var reply = service.SendAsync("/Services/SignJson", Request(new { JsonContent = "{\"so\":42}" }));
             var form = Ui.WaitForForm<SignCertificateForm>();
             var certificates = Ui.Find<ComboBox>(form, "certificateComboBox");
-            Ui.Do(form, () => certificates.DroppedDown = true);
-            Ui.WaitUntil(() => Ui.On(form, () => certificates.Items.Count) > 0, "the certificate list");
-            Ui.Do(form, () => { certificates.DroppedDown = false; certificates.SelectedIndex = 0; });
+            Ui.Raise(form, "CertificateComboBox_DropDown");
+            Ui.Do(form, () => certificates.SelectedIndex = 0);
             Ui.Press(form, Ui.Find<Button>(form, "signButton"));
 
             JObject signed = JObject.Parse(reply.Result);

@@ -45,6 +45,13 @@ namespace ObsaNor.Tests
             return (TControl)form.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
         }
 
+        /// <summary>Runs the form's handler of a control event that a test can't raise itself (a list opening).</summary>
+        public static void Raise(Form form, string handler)
+        {
+            var method = form.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Do(form, () => method.Invoke(form, new object[] { form, EventArgs.Empty }));
+        }
+
         public static TResult On<TResult>(Form form, Func<TResult> read)
         {
             return (TResult)form.Invoke(read);

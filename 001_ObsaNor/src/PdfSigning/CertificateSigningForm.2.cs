@@ -61,6 +61,7 @@ namespace PdfSigning
         public SignCertificateForm(JsonParameter signParameter)
         {
             InitializeComponent();
+            cryptoConfig = new CryptoConfig();
             this.signParameter = signParameter;
         }
 
