@@ -12,6 +12,8 @@ namespace ObsaNor.Licensing
         public static string error_RSASignHashValueInvalidBase64 = "Giá trị băm không phải chuỗi Base64 hợp lệ";
         public static string error_RSASignFailed = "Ký số không thành công";
         public static string error_CreateDialogSign = "Không tạo được hộp thoại ký số";
+        public static string error_file_format_not_support = "Định dạng dữ liệu không được hỗ trợ";
+        public static string cannot_convert_data_to_xml = "Không chuyển được dữ liệu sang XML";
     }
 }
 

@@ -50,9 +50,23 @@ namespace ObsaNor
             Send(JsonConvert.SerializeObject(result.SignatureDetails));
         }
 
+        private void doSignOrAnswerError(object param)
+        {
+            try
+            {
+                doSign(param);
+            }
+            catch (Exception e)
+            {
+                PdfSigning.ServiceHelper.LogException(e, true);
+                StatusDescription error = new StatusDescription() { Description = string.Format(Resources.error_message_standard, e.Message), Status = 2 };
+                Send(JsonConvert.SerializeObject(new[] { new SignatureStatus() { ValidationStatus = error } }));
+            }
+        }
+
         protected override void OnMessage(MessageEventArgs e)
         {
-            Thread th = new Thread(new ParameterizedThreadStart(doSign));
+            Thread th = new Thread(new ParameterizedThreadStart(doSignOrAnswerError));
             th.SetApartmentState(ApartmentState.STA);
             th.Start(e.Data);
         }
