@@ -11,6 +11,7 @@ using ObsaNor.Crypto;
 using ObsaNor.Crypto.xml;
 using System.Net;
 using IM.Xades;
+using VGCACrypto;
 using VELTARA.Config;
 using Newtonsoft.Json;
 using WebSocketSharp;
@@ -116,6 +117,8 @@ namespace ObsaNor
                     XmlNamespaceManager ns = new XmlNamespaceManager(xmlDoc.NameTable);
                     ns.AddNamespace("ns", "urn:oasis:names:tc:akn:xmldsig-core:schema:xsd:3.0");
                     ns.AddNamespace("ds", "http://www.w3.org/2000/09/xmldsig#");
+                    foreach (XmlNode old in xmlDoc.SelectNodes("//ds:Signature", ns).Cast<XmlNode>().ToList())
+                        old.ParentNode.RemoveChild(old);
                     XmlElement nd = (XmlElement)xmlDoc.DocumentElement.SelectSingleNode("/ns:XmlSignedData", ns);
                     if (nd == null)
                         nd = xmlDoc.DocumentElement;

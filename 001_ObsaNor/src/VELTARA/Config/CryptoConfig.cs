@@ -278,6 +278,46 @@ namespace VELTARA.Config
             }
         }
 
+        public bool UsedProxy
+        {
+            get
+            {
+                bool useProxy = false;
+                if (Boolean.TryParse((String)GetConfigByKey(ConfigKey.UseProxy), out useProxy))
+                    return useProxy;
+                return false;
+            }
+        }
+
+        public bool AutoDetectProxy
+        {
+            get
+            {
+                bool autoDetect = false;
+                if (Boolean.TryParse((String)GetConfigByKey(ConfigKey.AutoDetectProxy), out autoDetect))
+                    return autoDetect;
+                return false;
+            }
+        }
+
+        public System.Net.IWebProxy Proxy
+        {
+            get
+            {
+                String address = (String)GetConfigByKey(ConfigKey.PxAddress);
+                if (String.IsNullOrEmpty(address))
+                    return null;
+                int port = 0;
+                bool flag = false;
+                System.Net.WebProxy proxy = Int32.TryParse((String)GetConfigByKey(ConfigKey.PxPort), out port)
+                    ? new System.Net.WebProxy(address, port) : new System.Net.WebProxy(address);
+                proxy.BypassProxyOnLocal = Boolean.TryParse((String)GetConfigByKey(ConfigKey.BypassPxForLocal), out flag) && flag;
+                if (Boolean.TryParse((String)GetConfigByKey(ConfigKey.UsePxAuth), out flag) && flag)
+                    proxy.Credentials = new System.Net.NetworkCredential((String)GetConfigByKey(ConfigKey.PxUsername), (String)GetConfigByKey(ConfigKey.PxPassword));
+                return proxy;
+            }
+        }
+
         public void SaveProfiles()
         {
             try
