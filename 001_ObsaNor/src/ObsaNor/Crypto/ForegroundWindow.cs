@@ -47,7 +47,15 @@ namespace ObsaNor.Crypto
                 // focus changes. GetForegroundWindow itself may return zero.
                 if(_handle == IntPtr.Zero)
                 {
-                    return GetForegroundWindow();
+                    try
+                    {
+                        return GetForegroundWindow();
+                    }
+                    catch (TypeLoadException)
+                    {
+                        // No user32 (Mono on Linux): no foreground window, as when it returns zero.
+                        return IntPtr.Zero;
+                    }
                 }
                 return _handle;
             }
