@@ -23,7 +23,7 @@ namespace ObsaNor
         {
             try
             {
-                FormSignXML form = new FormSignXML((string)obj);
+                FormSignMsg form = new FormSignMsg((string)obj);
                 if (form.ShowDialog(ForegroundWindow.CurrentWindow) == DialogResult.OK)
                 {
                     CMS_RV rv = new CMS_RV

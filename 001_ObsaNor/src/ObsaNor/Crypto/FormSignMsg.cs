@@ -5,6 +5,8 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 
 using VELTARA.Config;
+using VGCACrypto;
+using CryptoConfig = VELTARA.Config.CryptoConfig;
 using VGCA.LibCoreCA.smartcard;
 using System.Drawing;
 using VGCA.WSProxyV2.eSign.SignService;
@@ -77,7 +79,7 @@ namespace ObsaNor.Crypto
             catch (Exception ex)
             {
                 e.Result = ex;
-                SignUtils.Log(ex, false);
+                PdfSigning.ServiceHelper.LogException(ex, false);
             }
         }
 
@@ -422,7 +424,7 @@ namespace ObsaNor.Crypto
                 mStatusMsg.Text = string.Format("Lỗi: {0}", ex.Message);
                 this.mToolTip.SetToolTip(this.mStatusMsg, this.mStatusMsg.Text);
                 this.mToolTip.ToolTipIcon = ToolTipIcon.Warning;
-                SignUtils.Log(ex, false);
+                PdfSigning.ServiceHelper.LogException(ex, false);
                 return;
             }
             finally
