@@ -1,5 +1,5 @@
 #!/bin/sh
-# Stand-in for the USB token (a device): makes a test CA and a signer certificate (digitalSignature,
+# Stand-in for the USB token (a device): makes a test CA and a signer certificate (digitalSignature, keyEncipherment,
 # nonRepudiation) with openssl, puts the signer with its key in Mono's CurrentUser My store and the CA
 # in the trusted store. The files stay in the folder given (default ~/.obsanor-token); signer.pfx's
 # password is 1234. A second run leaves what the first made.
