@@ -66,6 +66,10 @@ namespace ObsaNor.Tests
         public void ARegistrationWithAnyKeyIsRefused()
         {
             FormRegistrator registrator = Open<FormRegistrator>("mnuRegistrator");
+            var certificates = Ui.Field<ComboBox>(registrator, "_cbCertificateCollection");
+            string signer = Service.Signer().Thumbprint;
+            Ui.WaitUntil(() => Ui.On(registrator, () => certificates.Items.Count > 0 && certificates.Enabled), "the first certificate's check");
+            Ui.Do(registrator, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == signer));
             Ui.Do(registrator, () => Ui.Field<TextBox>(registrator, "txtProductID").Text = "ABCD-EFGH-IJKL-MNOP-QRST");
             Click(registrator, Ui.Field<Button>(registrator, "_btnOk"));
 
