@@ -5,7 +5,7 @@ using WebSocketSharp.Server;
 using WebSocketSharp;
 using Newtonsoft.Json;
 using System.Windows.Forms;
-using ObsaNor.Forms;
+using PdfSigning;
 using ObsaNor.Crypto;
 using ObsaNor.Services;
 
@@ -48,7 +48,7 @@ namespace ObsaNor
                         return;
                     }
                 }
-                FormSignFileCVD form = new FormSignFileCVD(param.FileName, param.FileUploadHandler, param.SessionId, param.MetaData);
+                SignatureForm2 form = new SignatureForm2(param.FileName, param.FileUploadHandler, param.SessionId, formFields: param.MetaData);
                 var result = form.ShowDialog(fw);
                 Send(JsonConvert.SerializeObject(form.Result));
             }

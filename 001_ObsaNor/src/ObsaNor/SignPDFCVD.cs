@@ -6,7 +6,7 @@ using WebSocketSharp;
 using ObsaNor.Services;
 using Newtonsoft.Json;
 using System.Windows.Forms;
-using ObsaNor.Forms;
+using PdfSigning;
 using ObsaNor.Crypto;
 
 namespace ObsaNor
@@ -47,7 +47,7 @@ namespace ObsaNor
                         return;
                     }
                 }
-                FormSignPDFCVD form = new FormSignPDFCVD(param.FileName, param.FileUploadHandler, param.SessionId, param.MetaData);
+                SignatureForm2 form = new SignatureForm2(param.FileName, param.FileUploadHandler, param.SessionId, formFields: param.MetaData);
                 var result = form.ShowDialog(fw);
                 Send(JsonConvert.SerializeObject(form.Result));
             }

@@ -154,7 +154,7 @@ namespace PdfSigning
 
                 transferWorker.ReportProgress(10);
 
-                SignServiceClient client = new SignServiceClient();
+                UploadClient client = new UploadClient();
 
                 CookieCollection cookieCollection = new CookieCollection();
                 if (!string.IsNullOrEmpty(cookieText))
@@ -390,17 +390,16 @@ namespace PdfSigning
 
                 if (!string.IsNullOrEmpty(bearerToken))
                 {
-                    response = SignServiceClient.UploadFormFileWithBearer(uploadUrl,
+                    response = UploadClient.PostMultipartFileWithToken(uploadUrl,
                                                             workingFiles[workingFiles.Count - 1], fileName, "UploadSignedFile", "POST",
                                                             fields, bearerToken);
                 }
-
-                // This call runs whether or not the bearer upload above ran, and its response
-                // replaces the earlier one; with a bearer token the file is therefore posted twice
-                // and only the cookie-based response is parsed.
-                response = SignServiceClient.UploadFormFile(uploadUrl,
-                    workingFiles[workingFiles.Count - 1], fileName, "UploadSignedFile", "POST",
-                    fields, cookieText);
+                else
+                {
+                    response = UploadClient.PostMultipartFile(uploadUrl,
+                        workingFiles[workingFiles.Count - 1], fileName, "UploadSignedFile", "POST",
+                        fields, cookieText);
+                }
 
                 UploadResult uploadResult = Newtonsoft.Json.JsonConvert.DeserializeObject<UploadResult>(response);
                 if (uploadResult.Status)
@@ -959,10 +958,9 @@ namespace PdfSigning
             // the output path is appended before signing, so the upload and DeleteWorkingFiles
             // treat it as the current file even if signing later fails.
             string inputPath = workingFiles[workingFiles.Count - 1];
-            // Output name is the input's base name plus ".pdf" in the same folder. For a local
-            // "C:\docs\a.pdf" this resolves to the same path as the input, so signer input and
-            // output coincide.
-            string outputPath = Path.Combine(Path.GetDirectoryName(inputPath), string.Format("{0}.pdf", Path.GetFileNameWithoutExtension(inputPath)));
+            // Output is the first free "<name>.<n>" beside the input, so a local file the user
+            // chose is neither overwritten nor deleted with the working files.
+            string outputPath = GetUniqueFileName(inputPath);
             workingFiles.Add(outputPath);
 
             Bitmap signatureImage = null;
