@@ -194,7 +194,7 @@ namespace PdfSigning
                         throw new Exception("Cannot check online");
                     case 8:
                         throw new Exception("Cannot verify certificate");
-                    case 11:
+                    case 0:
                         // cert is ok
                         certCheckWorker.ReportProgress(100,
                             "Successful verifying");
