@@ -87,7 +87,7 @@ namespace PdfSigning
                 iText.Kernel.Pdf.PdfDocument pdfDocument = new iText.Kernel.Pdf.PdfDocument(pdfReader);
                 if (page != 0)
                 {
-                    LocationExtractionStrategy strategy = new LocationExtractionStrategy(page, text, exactMatch);
+                    SpacedTextExtractionStrategy strategy = new SpacedTextExtractionStrategy(page, text, exactMatch);
                     string textFromPage = iText.Kernel.Pdf.Canvas.Parser.PdfTextExtractor.GetTextFromPage(pdfDocument.GetPage(page), strategy);
                     if (strategy.Result.Locations.Count > 0)
                     {
@@ -101,7 +101,7 @@ namespace PdfSigning
                     {
                         // A fresh strategy per page keeps each page's matches and page number
                         // apart.
-                        LocationExtractionStrategy pageStrategy = new LocationExtractionStrategy(i, text, exactMatch);
+                        SpacedTextExtractionStrategy pageStrategy = new SpacedTextExtractionStrategy(i, text, exactMatch);
                         iText.Kernel.Pdf.Canvas.Parser.PdfTextExtractor.GetTextFromPage(pdfDocument.GetPage(i), pageStrategy);
                         if (pageStrategy.Result.Locations.Count > 0)
                         {
