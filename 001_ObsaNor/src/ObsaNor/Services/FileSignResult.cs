@@ -3,7 +3,7 @@ namespace ObsaNor.Services
     /// <summary>
     /// Result of signing one file. Its members are public fields, so unset ones read 0 or null.
     /// </summary>
-    public class FileSignResult
+    public partial class FileSignResult
     {
         public int Status;
         public string Message;
