@@ -148,7 +148,7 @@ namespace PdfSigning
                 CookieCollection cookies = new CookieCollection();
                 if (!string.IsNullOrEmpty(cookieString))
                 {
-                    CookieParser.TryParseCookies(cookieString, out cookies);
+                    CookieParser.TryParseCookieHeader(cookieString, out cookies);
                 }
                 // GetTempFileName creates an empty file at once. It is listed for deletion before
                 // the download starts, so it is removed on close even when the download fails.
