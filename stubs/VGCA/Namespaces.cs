@@ -7,5 +7,4 @@ namespace VGCA.XMLSign { internal static class Namespace { } }
 namespace VGCA.XMLVerify { internal static class Namespace { } }
 namespace VGCA.LibXades { internal static class Namespace { } }
 namespace VGCA.Pdf.PDFSigner { internal static class Namespace { } }
-namespace VGCA.PdfViewer { internal static class Namespace { } }
 namespace VGCA.Crypto { internal static class Namespace { } }
