@@ -132,7 +132,7 @@ namespace PdfSigning
 
                     // This is the signed PDF that ConfirmSign appended last.
                     var file = this.tmpFiles[this.tmpFiles.Count - 1];
-                    var result = await ObsaNor.net.FileHttpClient.HttpUploadHoSo(this.param, file, this.param.SerialCTS);
+                    var result = Task.Run(() => ObsaNor.net.FileHttpClient.HttpUploadHoSo(this.param, file, this.param.SerialCTS)).Result;
                     this.Cursor = Cursors.Default;
                     if (result.Status == 0)
                     {
@@ -435,6 +435,7 @@ namespace PdfSigning
                     Sign(fileToSign, signedFile);
                 }
                 this.SignAsynMeTHOD();
+                if (this.res != null && this.res.Status != (int)ObsaNor.Services.StatusCode.Success) return;
                 this.res = new FileSignResult
                 {
                     Message = "Ký thành công",

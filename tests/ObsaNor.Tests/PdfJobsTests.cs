@@ -1,0 +1,374 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Pkcs;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using ObsaNor.Crypto;
+using ObsaNor.Forms;
+using CryptoConfig = VELTARA.Config.CryptoConfig;
+using Xunit;
+
+namespace ObsaNor.Tests
+{
+    /// <summary>
+    /// The PDF signing jobs through FormMain's server: each test starts the caller's file server (stubs/upload-server)
+    /// on a free loopback port, sends the request, works the job's form as a user would and checks what the server got.
+    /// </summary>
+    [Collection("service")]
+    public sealed class PdfJobsTests : IDisposable
+    {
+        private readonly Service service;
+        private readonly UploadServer.Program server;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "obsanor-pdf-" + Guid.NewGuid().ToString("N"));
+
+        public PdfJobsTests(Service service)
+        {
+            this.service = service;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            server = new UploadServer.Program(port, folder);
+
+            // The user's saved signature profile that SignatureForm2 lists (FormConfig saves it there).
+            Directory.CreateDirectory(CryptoConfig.WORKING_PATH);
+            var config = new CryptoConfig();
+            if (!config.PdfSignerProfiles.Any(p => p.ProfileType == 0))
+            {
+                config.PdfSignerProfiles.Add(new SignatureProfile { Name = "Mặc định", ProfileType = 0, Page = 1, SignatureWidth = 200, SignatureHeight = 80, DefaultPosition = 3, ShowLabel = true, ShowDate = true });
+                config.SaveProfiles();
+            }
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void SignIncomeSignsTheFilePickedInTheDialogAndUploadsItWithTheBearerAndMetaData()
+        {
+            string pdf = MakePdf(Path.Combine(folder, "thu-nhap.pdf"), "To khai thu nhap");
+
+            Task<string> reply = service.SendAsync("/SignIncome", JsonConvert.SerializeObject(new
+            {
+                FileUploadHandler = server.Address + "upload",
+                JWTToken = "jwt-1",
+                MetaData = new[] { new { Key = "DocId", Value = "42" } }
+            }));
+            PickInFileDialog(pdf);
+            SignOnSignatureForm2();
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(0, (int)answer["Status"]);
+            JObject request = Uploaded("1-thu-nhap.pdf");
+            Assert.Equal("Bearer jwt-1", (string)request["Authorization"]);
+            Assert.Equal("42", (string)request["Fields"]["DocId"]);
+            Assert.Equal(server.Address + "uploads/1-thu-nhap.pdf", (string)answer["FileServer"]);
+            AssertSignedByToken(Path.Combine(server.Uploads, "1-thu-nhap.pdf"));
+            Assert.Single(Directory.GetFiles(server.Uploads, "*.pdf"));
+            Assert.True(File.Exists(pdf), "the user's own file is kept");
+        }
+
+        [Fact]
+        public void SignPdfDownloadsTheFileAtTheServersUrlSignsAndUploadsIt()
+        {
+            MakePdf(Path.Combine(folder, "cong-van.pdf"), "Cong van");
+
+            Task<string> reply = service.SendAsync("/SignPDF", JsonConvert.SerializeObject(new
+            {
+                FileName = server.Address + "cong-van.pdf",
+                FileUploadHandler = server.Address + "upload"
+            }));
+            SignOnSignatureForm2();
+
+            Assert.Equal(0, (int)JObject.Parse(reply.Result)["Status"]);
+            AssertSignedByToken(Path.Combine(server.Uploads, "1-cong-van.pdf"));
+        }
+
+        [Fact]
+        public void SignPdfCvdSignsTheNamedFileAndUploadsItWithTheSessionCookie()
+        {
+            string pdf = MakePdf(Path.Combine(folder, "quyet-dinh.pdf"), "Quyet dinh");
+
+            Task<string> reply = service.SendAsync("/SignPDFCVD", JsonConvert.SerializeObject(new
+            {
+                FileName = pdf,
+                FileUploadHandler = server.Address + "upload",
+                SessionId = "SessionId=abc123"
+            }));
+            SignOnSignatureForm2();
+
+            Assert.Equal(0, (int)JObject.Parse(reply.Result)["Status"]);
+            Assert.Equal("SessionId=abc123", (string)Uploaded("1-quyet-dinh.pdf")["Cookie"]);
+            AssertSignedByToken(Path.Combine(server.Uploads, "1-quyet-dinh.pdf"));
+        }
+
+        [Fact]
+        public void SignFileAnswersItsCancelStatusWhenTheFileDialogIsCancelled()
+        {
+            Task<string> reply = service.SendAsync("/SignFile", JsonConvert.SerializeObject(new { FileUploadHandler = server.Address + "upload" }));
+            Form dialog = WaitForForm("DialogForm");
+            Ui.Do(dialog, Buttons(dialog).First(b => b.Text == "Cancel").PerformClick);
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(14, (int)answer["Status"]);
+            Assert.Equal(Dictionary.Messages["01125"], (string)answer["Message"]);
+            Assert.Empty(Directory.GetFiles(server.Uploads));
+        }
+
+        [Fact]
+        public void SignPdfWpSignsInTheGivenRectangleAndUploads()
+        {
+            string pdf = MakePdf(Path.Combine(folder, "phieu.pdf"), "Phieu trinh");
+
+            Task<string> reply = service.SendAsync("/SignPDFWP", JsonConvert.SerializeObject(new
+            {
+                FileName = pdf,
+                FileUploadHandler = server.Address + "upload",
+                MetaData = new[] { new { Key = "Loai", Value = "WP" } },
+                PAGE = 1, LLX = 50, LLY = 600, WIDTH = 220, HEIGHT = 70
+            }));
+            FormSignPDFWatermarkText form = Ui.WaitForForm<FormSignPDFWatermarkText>();
+            ComboBox certificates = Ui.Find<ComboBox>(form, "cboCertificate");
+            Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<X509Certificate2>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
+            Ui.Press(form, Ui.Find<Button>(form, "btnSign"));
+
+            Assert.Equal(0, (int)JObject.Parse(reply.Result)["Status"]);
+            Assert.Equal("WP", (string)Uploaded("1-phieu.pdf")["Fields"]["Loai"]);
+            string signed = Path.Combine(server.Uploads, "1-phieu.pdf");
+            AssertSignedByToken(signed);
+            Assert.Matches(@"/Rect\s*\[\s*50(\.0+)?\s+600(\.0+)?\s+270(\.0+)?\s+670(\.0+)?\s*\]", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(signed)));
+        }
+
+        [Fact]
+        public void SignEmrWritesTheSignedFileToFileSigned()
+        {
+            string pdf = MakePdf(Path.Combine(folder, "benh-an.pdf"), "Benh an dien tu");
+            string output = Path.Combine(folder, "benh-an-da-ky.pdf");
+
+            Task<string> reply = service.SendAsync("/Services/SignEMR", JsonConvert.SerializeObject(new
+            {
+                FileName = pdf, FileSigned = output, SignerInfo = "Bac si A", Reason = "Xac nhan benh an",
+                PAGE = 1, LLX = 300, LLY = 100, WIDTH = 200, HEIGHT = 80, PngImage = Convert.ToBase64String(Png()), FontSize = 10
+            }));
+            Form form = WaitForForm("SignerForm");
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadOnly);
+            bool signsByItself = store.Certificates.Cast<X509Certificate2>().Count(c => (new VGCACrypto.CertInfo(c).KeyUsages & X509KeyUsageFlags.DigitalSignature) != 0) == 1
+                && !new CryptoConfig().PdfSignerProfiles.Any(p => p.ProfileType == 2);
+            store.Close();
+            if (!signsByItself)
+            {
+                ComboBox certificates = Ui.Field<ComboBox>(form, "certificateComboBox");
+                Ui.WaitUntil(() => Ui.On(form, () => certificates.Enabled && certificates.Items.Count > 0), "the certificate check");
+                Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
+                Ui.Press(form, Ui.Field<Button>(form, "signButton"));
+            }
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(1, (int)answer["Status"]);
+            Assert.Equal(output, (string)answer["FileServer"]);
+            AssertSignedByToken(output);
+        }
+
+        [Fact]
+        public void SignHoSoDownloadsTheCaseFileButStopsAtPlacingTheStampForWantOfTheHiddenTimesFont()
+        {
+            MakePdf(Path.Combine(folder, "ho-so.pdf"), "Ho so so 12", "Noi nhan:", "- Phong Hanh chinh");
+
+            Task<string> reply = service.SendAsync("/Services/SignHoSo", JsonConvert.SerializeObject(new
+            {
+                FileName = server.Address + "ho-so.pdf", FileUploadHandler = server.Address + "upload", JWTToken = "jwt-hs",
+                FileId = "F1", HoSoId = "HS7", HashHoSo = Convert.ToBase64String(Sha256("ho so")), TrangThai = 1,
+                NguoiKy = "Nguyen Van A", NoiNhan = "Noi nhan:\r\n- Phong Hanh chinh"
+            }));
+            Form form = WaitForForm("SigningForm7");
+            ComboBox certificates = Ui.Field<ComboBox>(form, "comboThumbprint");
+            Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
+            Ui.Press(form, Ui.Field<Button>(form, "buttonSeclectPdfFile"));
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(2, (int)answer["Status"]);
+            Assert.StartsWith(Global.RESOURCE.getString("uploadHoSoKyError"), (string)answer["Message"]);
+            Assert.Empty(Directory.GetFiles(server.Uploads));
+        }
+
+        [Fact]
+        public void SignHoSoUq68SignsTheCaseFileAndUploadsItWithTheSignatureOfTheHash()
+        {
+            MakePdf(Path.Combine(folder, "uy-quyen.pdf"), "Ho so uy quyen 68");
+            byte[] content = Encoding.UTF8.GetBytes("noi dung ho so");
+
+            Task<string> reply = service.SendAsync("/Services/SignHoSoUQ68", JsonConvert.SerializeObject(new
+            {
+                Type = "base64", FileName = server.Address + "uy-quyen.pdf", FileUploadHandler = server.Address + "upload",
+                JWTToken = "jwt-uq", FileId = "F2", HoSoId = "HS8", YeuCauId = "YC1", SerialCTS = "", HashHoSo = Convert.ToBase64String(Sha256("noi dung ho so"))
+            }));
+            Form form = WaitForForm("CertificateSignForm");
+            ComboBox certificates = Ui.Field<ComboBox>(form, "cbbCertificate");
+            Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
+            Ui.Press(form, Ui.Field<Button>(form, "btnFindFile"));
+
+            Assert.Equal(0, (int)JObject.Parse(reply.Result)["Status"]);
+            JObject request = Uploaded("1-HS8.pdf");
+            Assert.Equal("Bearer jwt-uq", (string)request["Authorization"]);
+            Assert.Equal("F2", (string)request["Fields"]["FileId"]);
+            AssertSignedByToken(Path.Combine(server.Uploads, "1-HS8.pdf"));
+            var cms = new SignedCms(new ContentInfo(content), true);
+            cms.Decode(Convert.FromBase64String((string)request["Fields"]["Signature"]));
+            cms.CheckSignature(true);
+            Assert.Equal(Service.Signer().Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
+        }
+
+        [Fact]
+        public void SignNd63AnswersTheDownloadErrorForAUrlThatDoesNotAnswer()
+        {
+            Task<string> reply = service.SendAsync("/SignND63", JsonConvert.SerializeObject(new
+            {
+                FileName = "http://127.0.0.1:1/van-ban.pdf", FileUploadHandler = server.Address + "upload", Position = "Giam doc", JWTToken = "jwt-nd"
+            }));
+            Form message = WaitForForm("MessageBoxForm");
+            Ui.Do(message, Buttons(message).First().PerformClick);
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(ObsaNor.Support.Const.Constants.SIGN_FAIL, (int)answer["Status"]);
+            Assert.Equal(ObsaNor.Support.Const.Constants.DOWNLOAD_ERROR_MSG, (string)answer["Message"]);
+        }
+
+        /// <summary>
+        /// SignatureForm2 presses its own Sign button once the certificate checks out when the store offers just one;
+        /// otherwise the user picks the token's certificate and presses it.
+        /// </summary>
+        private static void SignOnSignatureForm2()
+        {
+            Form form = WaitForForm("SignatureForm2");
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadOnly);
+            int offered = store.Certificates.Cast<X509Certificate2>().Count(c => (new VGCACrypto.CertInfo(c).KeyUsages & X509KeyUsageFlags.NonRepudiation) != 0);
+            store.Close();
+            if (offered == 1)
+                return;
+            ComboBox certificates = Ui.Field<ComboBox>(form, "cboCertificates");
+            Ui.WaitUntil(() => Ui.On(form, () => certificates.Enabled && certificates.Items.Count > 0), "the certificate check");
+            Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
+            Ui.Press(form, Ui.Field<Button>(form, "btnSign"));
+        }
+
+        /// <summary>Types the path into the open-file dialog's name box and presses Open.</summary>
+        private static void PickInFileDialog(string path)
+        {
+            Form dialog = WaitForForm("DialogForm");
+            Ui.Do(dialog, () =>
+            {
+                dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Buttons(dialog).First(b => b.Text == "Open").PerformClick();
+            });
+        }
+
+        private static Button[] Buttons(Form form)
+        {
+            return Ui.On(form, () => form.Controls.OfType<Button>().ToArray());
+        }
+
+        /// <summary>An open form by its type's name (the forms of PdfSigning and Mono's dialogs are not public).</summary>
+        private static Form WaitForForm(string typeName)
+        {
+            Form form = null;
+            Ui.WaitUntil(() =>
+            {
+                try
+                {
+                    form = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.GetType().Name == typeName && f.IsHandleCreated && f.Visible);
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                return form != null;
+            }, typeName + " to open");
+            return form;
+        }
+
+        private JObject Uploaded(string name)
+        {
+            return JObject.Parse(File.ReadAllText(Path.Combine(server.Uploads, name + ".request.json")));
+        }
+
+        /// <summary>
+        /// The PDF's one signature covers the whole file (its byte range runs from the start to the end but for the
+        /// signature itself) and verifies as a detached CMS made with the token's certificate.
+        /// </summary>
+        private static void AssertSignedByToken(string path)
+        {
+            byte[] pdf = File.ReadAllBytes(path);
+            string text = Encoding.GetEncoding(28591).GetString(pdf);
+            Match range = Regex.Match(text, @"/ByteRange\s*\[\s*(\d+)\s+(\d+)\s+(\d+)\s+(\d+)\s*\]");
+            Assert.True(range.Success, "no signature in " + path);
+            int[] r = Enumerable.Range(1, 4).Select(i => int.Parse(range.Groups[i].Value)).ToArray();
+            Assert.Equal(0, r[0]);
+            Assert.Equal(pdf.Length, r[2] + r[3]);
+            string hex = text.Substring(r[1], r[2] - r[1]).Trim('<', '>').TrimEnd('0');
+            if (hex.Length % 2 == 1)
+                hex += "0";
+            byte[] signature = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)).ToArray();
+            var cms = new SignedCms(new ContentInfo(pdf.Take(r[1]).Concat(pdf.Skip(r[2]).Take(r[3])).ToArray()), true);
+            cms.Decode(signature);
+            cms.CheckSignature(true);
+            Assert.Equal(Service.Signer().Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
+        }
+
+        /// <summary>A one-page A4 PDF with the lines in Helvetica.</summary>
+        private static string MakePdf(string path, params string[] lines)
+        {
+            string content = "BT /F1 12 Tf 72 760 Td 16 TL " + string.Join(" ", lines.Select(l => "(" + l + ") '")) + " ET";
+            string[] objects =
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 5 0 R >> >> /Contents 4 0 R >>",
+                "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
+            };
+            var pdf = new StringBuilder("%PDF-1.4\n");
+            var offsets = new int[objects.Length];
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets[i] = pdf.Length;
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
+            foreach (int offset in offsets)
+                pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
+            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            File.WriteAllText(path, pdf.ToString(), Encoding.ASCII);
+            return path;
+        }
+
+        private static byte[] Png()
+        {
+            using (var bitmap = new System.Drawing.Bitmap(20, 10))
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                return stream.ToArray();
+            }
+        }
+
+        private static byte[] Sha256(string text)
+        {
+            using (var sha = SHA256.Create())
+                return sha.ComputeHash(Encoding.UTF8.GetBytes(text));
+        }
+    }
+}
