@@ -14,6 +14,8 @@ namespace ObsaNor.Licensing
         public static string error_CreateDialogSign = "Không tạo được hộp thoại ký số";
         public static string fileFilter = "Tệp PDF (*.pdf)|*.pdf";
         public static string warningCancelSelectFile = "Người dùng không chọn tệp cần ký";
+        public static string error_file_format_not_support = "Định dạng dữ liệu không được hỗ trợ";
+        public static string cannot_convert_data_to_xml = "Không chuyển được dữ liệu sang XML";
     }
 }
 
