@@ -16,6 +16,11 @@ using System.Runtime.InteropServices;
 
 [assembly: ComVisible(false)]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.PdfTests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.CertificateTests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.XmlTests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.OfficeTests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.SettingsTests")]
 
 //The following GUID is for the ID of the typelib if this project is exposed to COM
 [assembly: Guid("72344d23-6db3-4d02-921a-24fb09799e09")]

@@ -65,7 +65,7 @@ namespace ObsaNor.Tests
         /// <summary>Waits for the button to be enabled (a certificate check may run first), then clicks it.</summary>
         public static void Press(Form form, Button button)
         {
-            WaitUntil(() => On(form, () => button.Enabled), button.Name + " to be enabled");
+            WaitUntil(() => button.Enabled, button.Name + " to be enabled");
             Do(form, button.PerformClick);
         }
 
