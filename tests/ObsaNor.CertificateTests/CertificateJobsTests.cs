@@ -54,7 +54,7 @@ namespace ObsaNor.Tests
             return Convert.ToBase64String(cms.Encode());
         }
 
-        [Fact(Skip = "Under Mono the form's certificate-check callback is not always delivered in a test process (see the issue note)")]
+        [Fact]
         public void RsaSignsTheHashWithTheChosenCertificate()
         {
             JObject reply = SignInRsaForm("/RSA", new { HashValue = Convert.ToBase64String(Hash), HashAlg = "SHA256" });
@@ -64,7 +64,7 @@ namespace ObsaNor.Tests
             Assert.True(SignedByToken(reply, Hash));
         }
 
-        [Fact(Skip = "Under Mono the form's certificate-check callback is not always delivered in a test process (see the issue note)")]
+        [Fact]
         public void SignMsgSignsThroughTheRsaFormAndRefusesAHashThatIsNotBase64()
         {
             JObject signed = SignInRsaForm("/SignMsg", new { HashValue = Convert.ToBase64String(Hash), HashAlg = "SHA256" });
@@ -76,7 +76,7 @@ namespace ObsaNor.Tests
             Assert.Equal(Resources.error_CreateDialogSign, (string)refused["Message"]);
         }
 
-        [Fact(Skip = "Under Mono the form's certificate-check callback is not always delivered in a test process (see the issue note)")]
+        [Fact]
         public void SignHashAnswersCancelWhenTheFormIsClosed()
         {
             var reply = service.SendAsync("/Services/SignHash", Request(new { HashValue = Convert.ToBase64String(Hash), HashAlg = "SHA256" }));
@@ -90,7 +90,7 @@ namespace ObsaNor.Tests
             Assert.Equal("", (string)cancelled["Signature"]);
         }
 
-        [Fact(Skip = "Under Mono the form's certificate-check callback is not always delivered in a test process (see the issue note)")]
+        [Fact]
         public void LoginIamSignsAPkcs7OverTheHashThatTheFrameworkVerifies()
         {
             var reply = service.SendAsync("/Services/LoginIAM", Request(new { HashValue = Convert.ToBase64String(Hash), HashAlg = "SHA256" }));
@@ -149,7 +149,7 @@ namespace ObsaNor.Tests
             Assert.Null((string)refused["HashValues"][0]["Signature"]);
         }
 
-        [Fact(Skip = "Under Mono the form's certificate-check callback is not always delivered in a test process (see the issue note)")]
+        [Fact]
         public void SignJsonAnswersAJwsOfTheContentByTheChosenCertificate()
         {
             var reply = service.SendAsync("/Services/SignJson", Request(new { JsonContent = "{\"so\":42}" }));

@@ -28,6 +28,9 @@ namespace ObsaNor.Tests
             Root = root;
             Process.Start(new ProcessStartInfo("sh", Path.Combine(root, "stubs/token/make-token.sh")) { UseShellExecute = false }).WaitForExit();
 
+            // Mono's file dialog opens at the Desktop folder and refuses every path while that folder is missing.
+            Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Desktop"));
+
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             Properties.Settings.Default.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -38,7 +41,19 @@ namespace ObsaNor.Tests
             {
                 var f = new FormMain();
                 f.Shown += (s, e) => started.Set();
-                Application.Run(f);
+                // Mono's X11 driver lets any UI thread take another window's expose event, and now and then it walks
+                // that window's invalid areas while the window's own thread changes them (the handlers' dialogs run on
+                // threads of their own). The loop then throws; it is entered again so the main window keeps serving.
+                while (!f.IsDisposed)
+                {
+                    try
+                    {
+                        Application.Run(f);
+                    }
+                    catch (Exception e) when (e.StackTrace.Contains("System.Windows.Forms.Hwnd.AddInvalidArea"))
+                    {
+                    }
+                }
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
