@@ -174,7 +174,7 @@ namespace ObsaNor.Tests
             AssertVerifiesAndFailsChanged(xml);
         }
 
-        [Fact(Skip = "FormSignMsg is out of the build until FormConfig, which its settings button opens, is in")]
+        [Fact]
         public void SignXmlAnswersFormSignMsgsCmsOfTheDocumentAfterItsLicenceWarning()
         {
             Task<string> send = Task.Run(() => service.Send("/SignXML", Base64(Invoice)));
