@@ -47,19 +47,29 @@ namespace ObsaNor.Tests
         }
 
         /// <summary>
-        /// The settings screen saves its own keys (the excluded files, the default image position, ...) with
-        /// CryptoConfig.SetConfigByKey, the way its Save button does; they are read back from the registry.
-        /// (The screen itself can't be opened: its layout is hidden, see the README.)
+        /// A change made on the settings screen (its options and the certificate choice) is saved by its Save button
+        /// and shown again when the screen is opened anew from FormMain's entry.
         /// </summary>
         [Fact]
-        public void TheSettingsScreensKeysAreSavedToTheRegistryAndReadBack()
+        public void ASettingSavedOnTheSettingsScreenIsReadBackWhenItOpensAgain()
         {
-            string excluded = "a-" + Guid.NewGuid().ToString("N") + ".pdf;b.pdf;";
-            CryptoConfig.SetConfigByKey(ConfigKey.BLACK_LIST, excluded);
-            CryptoConfig.SetConfigByKey(ConfigKey.PdfDefaultImagePosition, "Góc dưới bên phải");
+            FormConfig config = Open<FormConfig>("mnuConfig");
+            var options = Ui.Field<CheckBox>(config, "enableOptionsCheck");
+            var remember = Ui.Field<CheckBox>(config, "rememberCheckBox");
+            bool enabled = !Ui.On(config, () => options.Checked);
+            bool remembered = !Ui.On(config, () => remember.Checked);
+            Ui.Do(config, () => options.Checked = enabled);
+            Ui.Do(config, () => remember.Checked = remembered);
+            Ui.Press(config, Ui.Field<Button>(config, "saveButton"));
+            Ui.Press(config, Ui.Field<Button>(config, "saveButton2"));
+            Ui.WaitUntil(() => !Application.OpenForms.OfType<FormConfig>().Any(), "the settings screen to close");
 
-            Assert.Equal(excluded, CryptoConfig.GetConfigByKey(ConfigKey.BLACK_LIST));
-            Assert.Equal("Góc dưới bên phải", CryptoConfig.GetConfigByKey(ConfigKey.PdfDefaultImagePosition));
+            FormConfig again = Open<FormConfig>("mnuConfig");
+
+            Assert.Equal(enabled, Ui.On(again, () => Ui.Field<CheckBox>(again, "enableOptionsCheck").Checked));
+            Assert.Equal(remembered, Ui.On(again, () => Ui.Field<CheckBox>(again, "rememberCheckBox").Checked));
+            Assert.False(Ui.On(again, () => Ui.Field<Button>(again, "saveButton").Enabled));
+            Ui.Do(again, again.Close);
         }
 
         [Fact]

@@ -28,5 +28,9 @@ namespace PdfSigning
         public static float GetFloat(int index) { return SystemFonts.DefaultFont.Size; }
         public static float GetSingle(int index) { return SystemFonts.DefaultFont.Size; }
         public static float c8b020907edd2de7a112553c74c93e8d1(int index) { return SystemFonts.DefaultFont.Size; }
+
+        // A hidden number that a layout casts to ContentAlignment: 0 is no alignment (WinForms refuses it),
+        // so the neutral value of that type is the controls' default, TopLeft.
+        public static ContentAlignment GetAlignment(int index) { return ContentAlignment.TopLeft; }
     }
 }

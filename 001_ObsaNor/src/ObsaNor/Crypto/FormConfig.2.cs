@@ -175,8 +175,7 @@ namespace ObsaNor.Crypto
         {
             Application.DoEvents();
             LoadSettings();
-            // As a non-top-level form, it can be hosted inside another control.
-            TopLevel = false;
+            TopLevel = true;
             TopMost = false;
             TopMost = false;
             Activate();

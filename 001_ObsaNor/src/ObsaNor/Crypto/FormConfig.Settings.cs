@@ -8,7 +8,8 @@ namespace ObsaNor.Crypto
     public partial class FormConfig : Form
     {
         /// <summary>
-        /// Fills the screen from the saved settings and profiles; nothing is left to save afterwards.
+        /// Fills the screen from the saved settings and lists the profiles, none chosen (the user picks one);
+        /// nothing is left to save afterwards.
         /// </summary>
         private void LoadSettings()
         {
@@ -27,7 +28,6 @@ namespace ObsaNor.Crypto
             {
                 excludedList.Items.AddRange(excluded.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
             }
-            profileCombo.SelectedIndex = profileCombo.Items.Count > 1 ? 0 : profileCombo.Items.Count - 1;
             configValues.Clear();
             saveButton.Enabled = false;
         }
