@@ -499,8 +499,8 @@ namespace PdfSigning {
                 string text2 = DateTime.Now.ToString(StringResources.DecodeString(31832));
                 // The stamp is sized from the 10-point description font: width fits the date text
                 // plus 10 points, height is three lines of the label text.
-                num3 = TextMetrics.GetTextWidth(10f, text2) + 10f;
-                num4 = TextMetrics.GetTextHeight(10f, text) * 3f;
+                num3 = PdfTextFinder.GetTextWidth(10f, text2) + 10f;
+                num4 = PdfTextFinder.GetLineHeight(10f, text) * 3f;
                 VGCACrypto.PdfSigner pdfSigner = new VGCACrypto.PdfSigner(inputFile, 
                     outputFile,
                     selectedCert.X509);
