@@ -16,6 +16,10 @@ namespace ObsaNor.Licensing
         public static string warningCancelSelectFile = "Người dùng không chọn tệp cần ký";
         public static string error_file_format_not_support = "Định dạng dữ liệu không được hỗ trợ";
         public static string cannot_convert_data_to_xml = "Không chuyển được dữ liệu sang XML";
+        public static string ex_cannot_execute = "Không thực hiện được yêu cầu ký số";
+        public static string error_filesSignJSONInvalid = "Tham số ký danh sách tệp (JSON) không hợp lệ";
+        public static string error_fileSignJSONListInvalid = "Danh sách tệp cần ký không hợp lệ";
+        public static string error_fileSignJSONHandlerURLInvalid = "Địa chỉ tải tệp lên (FileUploadHandler) không hợp lệ";
     }
 }
 

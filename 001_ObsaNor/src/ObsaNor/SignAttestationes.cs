@@ -39,7 +39,7 @@ namespace ObsaNor
                 }
 
                 // mở form ký
-                FormSignAttestationes invoker = new FormSignAttestationes(filesSignParam);
+                FormSignLyLich invoker = new FormSignLyLich(filesSignParam);
                 DialogResult dialogResult = invoker.ShowDialog(form);
                 invoker.Dispose();
 

@@ -37,7 +37,7 @@ namespace ObsaNor
                 }
 
                 // mở form ký
-                FormSignFiles invoker = new FormSignFiles(filesSignParam);
+                FormSignLyLich invoker = new FormSignLyLich(filesSignParam);
                 DialogResult dialogResult = invoker.ShowDialog(form);
                 invoker.Dispose();
 

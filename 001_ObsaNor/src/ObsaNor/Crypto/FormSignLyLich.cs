@@ -470,7 +470,7 @@ namespace ObsaNor.Crypto
                 #region Lay Anh
                 System.Net.CookieCollection t_CookieCollection = new System.Net.CookieCollection();
                 if (!String.IsNullOrEmpty(_SignParameter.SessionId))
-                    CookieParser.TryParseCookies(_SignParameter.SessionId, out t_CookieCollection);
+                    CookieParser.TryParseCookieHeader(_SignParameter.SessionId, out t_CookieCollection);
 
                 int fileOrder = 0; successCount = 0;
                 Bitmap tmp_BMP = null;
