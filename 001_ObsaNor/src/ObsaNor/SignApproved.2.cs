@@ -48,7 +48,7 @@ namespace ObsaNor
                 }
 
                 // Create dialog to sign
-                FormSignApproved invoker = new FormSignApproved(fileSignParam.FileUploadHandler, fileSignParam.FileName,
+                FormSignComment invoker = new FormSignComment(fileSignParam.FileUploadHandler, fileSignParam.FileName,
                     fileSignParam.SessionId, fileSignParam.JWTToken, fileSignParam.MetaData, isTmp);
                 DialogResult dialogResult = invoker.ShowDialog(form);
                 invoker.Dispose();

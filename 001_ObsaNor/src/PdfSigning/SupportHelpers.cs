@@ -21,6 +21,12 @@ namespace PdfSigning
         <supportedRuntime version=""v4.0"" sku="".NETFramework,Version=v4.0""/>
     </startup></configuration>", SettingFour = ".log";
 
+        /// <summary>The title a window takes: the name given.</summary>
+        public static string GetWindowTitle(string name)
+        {
+            return name;
+        }
+
         public static void DownloadFile(string url, string filePath, string acceptType = null)
         {
             using (HttpClient httpClient = new HttpClient())

@@ -477,7 +477,7 @@ namespace ObsaNor.Crypto
                 //Nếu có session thì đi tìm các cookies trước
                 if (!string.IsNullOrEmpty(this._sessionID))
                 {
-                    CookieParser.TryParseCookies(this._sessionID, out cookieContainer);
+                    CookieParser.TryParseCookieHeader(this._sessionID, out cookieContainer);
                 }
 
                 // The temp file is registered for deletion before downloading, so a failed

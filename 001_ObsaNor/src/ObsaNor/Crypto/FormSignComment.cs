@@ -214,7 +214,7 @@ namespace ObsaNor.Crypto
                 CookieCollection cookie_array = new CookieCollection();
                 // With no session, an empty cookie collection is passed.
                 if (!string.IsNullOrEmpty(this.sessionID))
-                    CookieParser.TryParseCookies(this.sessionID, out cookie_array);
+                    CookieParser.TryParseCookieHeader(this.sessionID, out cookie_array);
 
                 // GetTempFileName already creates the file on disk, so it is registered for
                 // deletion before the download, even if the download then fails.
