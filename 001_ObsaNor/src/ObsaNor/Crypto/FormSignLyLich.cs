@@ -182,7 +182,7 @@ namespace ObsaNor.Crypto
                 }.Verify();
 
                 // Every listed code throws, which sends an Exception state to ProgressChanged and
-                // clears allowCert. Code 7 reports a string state and any other code reports null;
+                // clears allowCert. Code 6 (valid) reports a string state and any other code reports null;
                 // both allow signing.
                 switch (checkResult)
                 {
@@ -192,7 +192,7 @@ namespace ObsaNor.Crypto
                         throw new Exception("");
                     case 2:
                         throw new Exception("");
-                    case 6:
+                    case 7:
                         throw new Exception("");
                     case 9:
                         throw new Exception("");
@@ -206,7 +206,7 @@ namespace ObsaNor.Crypto
                         throw new Exception("");
                     case 4:
                         throw new Exception("");
-                    case 7:
+                    case 6:
                         x_worker_getCertList.ReportProgress(100, "");
                         return;
                     default:
@@ -248,7 +248,7 @@ namespace ObsaNor.Crypto
                 }
                 else
                 {
-                    // A string state, including the empty one from code 7 or from cancellation,
+                    // A string state, including the empty one from code 6 or from cancellation,
                     // allows signing but shows the text as a warning.
                     if (e.UserState is string)
                     {
