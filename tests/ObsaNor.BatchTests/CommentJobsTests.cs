@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using ObsaNor.Crypto;
+using PdfSigning;
+using Xunit;
+
+namespace ObsaNor.Tests
+{
+    /// <summary>
+    /// The comment jobs (Comment, Services/SignCmt: FormComment; SignApproved: FormSignComment) through FormMain's
+    /// server: the form shows the PDF, the user clicks on the page to place a comment signed in CertificateSignForm3,
+    /// then signs off and the form uploads the last version.
+    /// </summary>
+    [Collection("service")]
+    public sealed class CommentJobsTests : IDisposable
+    {
+        private readonly Service service;
+        private readonly UploadServer.Program server;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "obsanor-comment-" + Guid.NewGuid().ToString("N"));
+
+        public CommentJobsTests(Service service)
+        {
+            this.service = service;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            server = new UploadServer.Program(port, folder);
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void CommentStacksTwoSignedCommentsAndUploadsTheLastVersion()
+        {
+            Pdf.Make(Path.Combine(folder, "to-trinh.pdf"), "To trinh so 5");
+
+            Task<string> reply = service.SendAsync("/Comment", JsonConvert.SerializeObject(new
+            {
+                FileName = server.Address + "to-trinh.pdf",
+                FileUploadHandler = server.Address + "upload",
+                JWTToken = "jwt-cm",
+                MetaData = new[] { new { Key = "DocId", Value = "5" } }
+            }));
+            FormComment form = Ui.WaitForForm<FormComment>();
+            Comment(form, "pdfViewer", "to-trinh.pdf", "Đồng ý");
+            Comment(form, "pdfViewer", "to-trinh.pdf", "Trình lãnh đạo");
+            Ui.Press(form, Ui.Field<Button>(form, "btnSign"));
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(0, (int)answer["Status"]);
+            Assert.Equal(server.Address + "uploads/1-to-trinh.pdf", (string)answer["FileServer"]);
+            JObject request = JObject.Parse(File.ReadAllText(Path.Combine(server.Uploads, "1-to-trinh.pdf.request.json")));
+            Assert.Equal("Bearer jwt-cm", (string)request["Authorization"]);
+            Assert.Equal("5", (string)request["Fields"]["DocId"]);
+            string signed = Path.Combine(server.Uploads, "1-to-trinh.pdf");
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(signed, System.Text.Encoding.GetEncoding(28591)), @"/ByteRange").Count);
+            Pdf.AssertSignedByToken(signed);
+        }
+
+        [Fact]
+        public void SignCmtSignsACommentAndUploadsIt()
+        {
+            Pdf.Make(Path.Combine(folder, "y-kien.pdf"), "Phieu xin y kien");
+
+            Task<string> reply = service.SendAsync("/Services/SignCmt", JsonConvert.SerializeObject(new
+            {
+                FileName = server.Address + "y-kien.pdf",
+                FileUploadHandler = server.Address + "upload",
+                JWTToken = "jwt-cmt"
+            }));
+            FormComment form = Ui.WaitForForm<FormComment>();
+            Comment(form, "pdfViewer", "y-kien.pdf", "Nhất trí");
+            Ui.Press(form, Ui.Field<Button>(form, "btnSign"));
+
+            Assert.Equal(0, (int)JObject.Parse(reply.Result)["Status"]);
+            Assert.Equal("Bearer jwt-cmt", (string)JObject.Parse(File.ReadAllText(Path.Combine(server.Uploads, "1-y-kien.pdf.request.json")))["Authorization"]);
+            Pdf.AssertSignedByToken(Path.Combine(server.Uploads, "1-y-kien.pdf"));
+        }
+
+        [Fact]
+        public void SignApprovedSignsAnApprovalAndUploadsIt()
+        {
+            Pdf.Make(Path.Combine(folder, "phe-duyet.pdf"), "De nghi phe duyet");
+
+            Task<string> reply = service.SendAsync("/SignApproved", JsonConvert.SerializeObject(new
+            {
+                FileName = server.Address + "phe-duyet.pdf",
+                FileUploadHandler = server.Address + "upload",
+                JWTToken = "jwt-pd"
+            }));
+            FormSignComment form = Ui.WaitForForm<FormSignComment>();
+            Comment(form, "pdfVieweCmnt", "phe-duyet.pdf", "Phê duyệt");
+            Ui.Press(form, Ui.Field<Button>(form, "btnSigned"));
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(0, (int)answer["Status"]);
+            Assert.Equal(server.Address + "uploads/1-phe-duyet.pdf", (string)answer["FileServer"]);
+            Pdf.AssertSignedByToken(Path.Combine(server.Uploads, "1-phe-duyet.pdf"));
+        }
+
+        /// <summary>
+        /// Once the form shows the file, clicks on the page, then in CertificateSignForm3 picks the token's certificate,
+        /// writes the comment and presses Sign.
+        /// </summary>
+        private static void Comment(Form form, string viewerField, string file, string text)
+        {
+            var viewer = Ui.Field<VGCA.PdfViewer.PdfViewer4Cmnt>(form, viewerField);
+            Ui.WaitUntil(() => Ui.On(form, () => form.Text.EndsWith(file)), "the file to be shown");
+            MethodInfo click = typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
+            form.BeginInvoke(new Action(() => click.Invoke(viewer, new object[]
+            {
+                new MouseEventArgs(MouseButtons.Left, 1, viewer.PageMargin.Left + 30, viewer.PageMargin.Top + 120, 0)
+            })));
+
+            CertificateSignForm3 dialog = Ui.WaitForForm<CertificateSignForm3>();
+            ComboBox certificates = Ui.Field<ComboBox>(dialog, "certComboBox");
+            Ui.WaitUntil(() => Ui.On(dialog, () => certificates.Enabled && certificates.Items.Count > 0), "the certificate check");
+            Ui.Do(dialog, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
+            Ui.Do(dialog, () => Ui.Field<TextBox>(dialog, "descTextBox").Text = text);
+            Ui.Press(dialog, Ui.Field<Button>(dialog, "signButton"));
+            Ui.WaitUntil(() => Ui.On(form, () => !Application.OpenForms.OfType<CertificateSignForm3>().Any()), "the comment to be signed");
+        }
+    }
+}
