@@ -17,26 +17,26 @@ namespace ObsaNor.Forms
     {
         private readonly string fileName;
         private readonly string sessionId;
-        private readonly ListView lvSignatures = new ListView { Name = "lvSignatures", View = View.Details, FullRowSelect = true, Location = new Point(12, 36), Size = new Size(676, 180) };
-        private readonly Label lblStatus = new Label { Name = "lblStatus", Location = new Point(12, 12), Size = new Size(676, 20), AutoEllipsis = true };
+        private readonly ListView lvSignatures = new ListView { Name = "lvSignatures", View = View.Details, FullRowSelect = true, Location = new Point(12, 36), Size = new Size(836, 180) };
+        private readonly Label lblStatus = new Label { Name = "lblStatus", Location = new Point(12, 12), Size = new Size(836, 20), AutoEllipsis = true };
 
         public FormVerifyPolicyPDF(string fileName, string sessionId)
         {
             this.fileName = fileName;
             this.sessionId = sessionId;
             Text = "Kiểm tra chữ ký số tệp PDF";
-            ClientSize = new Size(700, 262);
+            ClientSize = new Size(860, 262);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             StartPosition = FormStartPosition.CenterScreen;
-            lvSignatures.Columns.Add("Người ký", 170);
+            lvSignatures.Columns.Add("Người ký", 160);
             lvSignatures.Columns.Add("Thời điểm ký", 130);
-            lvSignatures.Columns.Add("Phạm vi ký", 110);
-            lvSignatures.Columns.Add("Chứng thư số", 120);
-            lvSignatures.Columns.Add("Trạng thái", 140);
+            lvSignatures.Columns.Add("Phạm vi ký", 200);
+            lvSignatures.Columns.Add("Chứng thư số", 100);
+            lvSignatures.Columns.Add("Trạng thái", 240);
             Controls.Add(lblStatus);
             Controls.Add(lvSignatures);
-            Button btnClose = new Button { Name = "btnClose", Text = "Đóng", DialogResult = DialogResult.OK, Location = new Point(613, 226) };
+            Button btnClose = new Button { Name = "btnClose", Text = "Đóng", DialogResult = DialogResult.OK, Location = new Point(773, 226) };
             Controls.Add(btnClose);
             AcceptButton = CancelButton = btnClose;
         }
