@@ -1,8 +1,8 @@
 namespace ObsaNor.Services
 {
     /// <summary>
-    /// One file of a several-file request (FilesSignParameter.Files): where to fetch it and its id, and after signing its
-    /// status, message and the address the signed copy was uploaded to.
+    /// One file of a batch request: its name, where to download it and its id on the caller's server; the signing form
+    /// fills in its Status (0 signed and uploaded, 1 failed), Message and the signed file's address.
     /// </summary>
     public class FileInfoParam
     {
