@@ -21,6 +21,7 @@ using System.Runtime.InteropServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.XmlTests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.OfficeTests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.SettingsTests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ObsaNor.PlacementTests")]
 
 //The following GUID is for the ID of the typelib if this project is exposed to COM
 [assembly: Guid("72344d23-6db3-4d02-921a-24fb09799e09")]

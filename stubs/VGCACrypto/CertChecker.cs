@@ -95,7 +95,7 @@ namespace VGCACrypto
     }
 
     /// <summary>Verify()'s numbers as FormRSASign names them.</summary>
-    public static class CertStatus
+    public static partial class CertStatus
     {
         public const int CertStatusExpired = (int)CertChecker.Outcome.Expired;
         public const int CertStatusNotYetValid = (int)CertChecker.Outcome.NotYetValid;

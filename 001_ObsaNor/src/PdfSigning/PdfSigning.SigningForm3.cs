@@ -259,7 +259,7 @@ namespace PdfSigning
                 CookieCollection cookies = new CookieCollection();
                 if (!string.IsNullOrEmpty(cookieHeader))
                 {
-                    CookieParser.TryParseCookies(cookieHeader, out cookies);
+                    CookieParser.TryParseCookieHeader(cookieHeader, out cookies);
                 }
                 // LocalPath and FileName come from the file the client saved, so the PDF extension
                 // check further on uses the downloaded name, not the URL.

@@ -148,7 +148,7 @@ namespace PdfSigning
                             Status = 21
                         };
                         var d = MessageBox.Show(StringResources.DecodeString(19835), ServiceHelper.SecondaryLabel, MessageBoxButtons.OK, MessageBoxIcon.Question);
-                        ServiceHelper.LogException(new Exception(StringResources.DecodeString(19969), ex), writeTolog: true);
+                        ServiceHelper.LogException(new Exception(StringResources.DecodeString(19969), ex), true);
                         Close();
                     }
                 }
@@ -167,7 +167,7 @@ namespace PdfSigning
                     Status = 20
                 };
                 MessageBox.Show(StringResources.DecodeString(20119), ServiceHelper.SecondaryLabel, MessageBoxButtons.OK, MessageBoxIcon.Question);
-                ServiceHelper.LogException(new Exception(StringResources.DecodeString(20253), exc), writeTolog: true);
+                ServiceHelper.LogException(new Exception(StringResources.DecodeString(20253), exc), true);
                 Close();
             }
         }
@@ -227,11 +227,11 @@ namespace PdfSigning
                 // token is given.
                 if (!string.IsNullOrEmpty(bearerToken))
                 {
-                    serverFileName = SignServiceClient.DownloadFileWithBearer(sourceFile, downloadedFile, bearerToken);
+                    serverFileName = UploadClient.DownloadWithToken(sourceFile, downloadedFile, bearerToken);
                 }
                 else
                 {
-                    serverFileName = SignServiceClient.SaveResponseToFile(sourceFile, downloadedFile, cookies, string.Empty);
+                    serverFileName = UploadClient.DownloadToFile(sourceFile, downloadedFile, cookies, string.Empty);
                 }
 
                 // The name reported by the server is preferred for the title. When the server
@@ -286,7 +286,7 @@ namespace PdfSigning
                 try
                 {
                     Exception ex = e.Result as Exception;
-                    ServiceHelper.LogException(new Exception(StringResources.DecodeString(20618), ex), writeTolog: true);
+                    ServiceHelper.LogException(new Exception(StringResources.DecodeString(20618), ex), true);
                     signResult = new FileSignResult()
                     {
                         FileName = sourceFile,
@@ -298,7 +298,7 @@ namespace PdfSigning
                 }
                 catch (Exception ex)
                 {
-                    ServiceHelper.LogException(ex, writeTolog: true);
+                    ServiceHelper.LogException(ex, true);
                     signResult = new FileSignResult()
                     {
                         FileName = sourceFile,
@@ -338,7 +338,7 @@ namespace PdfSigning
                 };
                 statusLabel.Text = StringResources.DecodeString(21262);
                 MessageBox.Show(StringResources.DecodeString(21094), ServiceHelper.SecondaryLabel, MessageBoxButtons.OK, MessageBoxIcon.Question);
-                ServiceHelper.LogException(new Exception(StringResources.DecodeString(21430), e.Error), writeTolog: true);
+                ServiceHelper.LogException(new Exception(StringResources.DecodeString(21430), e.Error), true);
                 DialogResult = DialogResult.Abort;
                 return;
             }
@@ -366,7 +366,7 @@ namespace PdfSigning
                     Status = 27
                 };
                 var q = MessageBox.Show(StringResources.DecodeString(21868), ServiceHelper.SecondaryLabel, MessageBoxButtons.OK, MessageBoxIcon.Question);
-                ServiceHelper.LogException(new Exception(StringResources.DecodeString(34465), ex), writeTolog: true);
+                ServiceHelper.LogException(new Exception(StringResources.DecodeString(34465), ex), true);
                 Close();
             }
 
@@ -424,7 +424,7 @@ namespace PdfSigning
                         Status = 28
                     };
                     MessageBox.Show(StringResources.DecodeString(22705), ServiceHelper.SecondaryLabel, MessageBoxButtons.OK, MessageBoxIcon.Question);
-                    ServiceHelper.LogException(new Exception(StringResources.DecodeString(22887), ex), writeTolog: true);
+                    ServiceHelper.LogException(new Exception(StringResources.DecodeString(22887), ex), true);
                 }
                 catch (Exception ex)
                 {
@@ -436,7 +436,7 @@ namespace PdfSigning
                         Status = 29
                     };
                     var i = MessageBox.Show(StringResources.DecodeString(23130), ServiceHelper.SecondaryLabel, MessageBoxButtons.OK, MessageBoxIcon.Question);
-                    ServiceHelper.LogException(new Exception(StringResources.DecodeString(23312), ex), writeTolog: true);
+                    ServiceHelper.LogException(new Exception(StringResources.DecodeString(23312), ex), true);
                 }
 
                 Close();
@@ -454,7 +454,7 @@ namespace PdfSigning
                 };
                 statusLabel.Text = StringResources.DecodeString(23367);
                 var v = MessageBox.Show(StringResources.DecodeString(23367), ServiceHelper.SecondaryLabel, MessageBoxButtons.OK, MessageBoxIcon.Question);
-                ServiceHelper.LogException(new Exception(StringResources.DecodeString(23527)), writeTolog: true);
+                ServiceHelper.LogException(new Exception(StringResources.DecodeString(23527)), true);
                 DialogResult = DialogResult.Cancel;
                 return;
             }
@@ -470,7 +470,7 @@ namespace PdfSigning
                 };
                 statusLabel.Text = StringResources.DecodeString(23788);
                 var v = MessageBox.Show(StringResources.DecodeString(23788), ServiceHelper.SecondaryLabel, MessageBoxButtons.OK, MessageBoxIcon.Question);
-                ServiceHelper.LogException(new Exception(StringResources.DecodeString(23982), e.Error), writeTolog: true);
+                ServiceHelper.LogException(new Exception(StringResources.DecodeString(23982), e.Error), true);
                 DialogResult = DialogResult.Abort;
                 return;
             }
@@ -504,11 +504,11 @@ namespace PdfSigning
                 }
                 if (!string.IsNullOrEmpty(bearerToken))
                 {
-                    response = SignServiceClient.UploadFormFileWithBearer(uploadUrl, workingFiles[workingFiles.Count - 1], sourceFile, StringResources.DecodeString(24041), StringResources.DecodeString(24062), fields, bearerToken);
+                    response = UploadClient.PostMultipartFileWithToken(uploadUrl, workingFiles[workingFiles.Count - 1], sourceFile, StringResources.DecodeString(24041), StringResources.DecodeString(24062), fields, bearerToken);
                 }
                 else
                 {
-                    response = SignServiceClient.UploadFormFile(uploadUrl, workingFiles[workingFiles.Count - 1], sourceFile, StringResources.DecodeString(24041), StringResources.DecodeString(24062), fields, cookieHeader);
+                    response = UploadClient.PostMultipartFile(uploadUrl, workingFiles[workingFiles.Count - 1], sourceFile, StringResources.DecodeString(24041), StringResources.DecodeString(24062), fields, cookieHeader);
                 }
                 // The response is expected to be JSON for UploadResult. A non-JSON or null
                 // response throws, and the raw text is then logged by the catch below.
@@ -537,7 +537,7 @@ namespace PdfSigning
             {
                 fileWorker.ReportProgress(100, exc);
                 e.Result = exc;
-                ServiceHelper.LogException(new Exception(response), writeTolog: true);
+                ServiceHelper.LogException(new Exception(response), true);
             }
         }
 
@@ -728,7 +728,7 @@ namespace PdfSigning
                 }
                 catch (Exception ex)
                 {
-                    ServiceHelper.LogException(ex, writeTolog: true);
+                    ServiceHelper.LogException(ex, true);
                 }
             }
             store.Close();
@@ -846,14 +846,14 @@ namespace PdfSigning
                 // box is sized for two lines at 10 pt.
                 if (timeLine.Length > signerLine.Length)
                 {
-                    boxWidth = TextMetrics.GetTextWidth(10f, timeLine);
+                    boxWidth = PdfTextFinder.GetTextWidth(10f, timeLine);
                 }
                 else
                 {
-                    boxWidth = TextMetrics.GetTextWidth(10f, signerLine);
+                    boxWidth = PdfTextFinder.GetTextWidth(10f, signerLine);
                 }
 
-                boxHeight = TextMetrics.GetTextHeight(10f, timeLine) * 2f;
+                boxHeight = PdfTextFinder.GetLineHeight(10f, timeLine) * 2f;
                 PdfSigner signer = new PdfSigner(inputFile, signedFile, selectedCert.X509);
                 // Only page 1 is used for size and for placement.
                 iText.Kernel.Geom.Rectangle pageSize = signer.GetPageSize(1);
@@ -904,7 +904,7 @@ namespace PdfSigning
                     Status = 14
                 };
                 statusLabel.Text = string.Format(StringResources.DecodeString(35229), ex.Message);
-                ServiceHelper.LogException(ex, writeTolog: true);
+                ServiceHelper.LogException(ex, true);
             }
             finally
             {

@@ -155,7 +155,7 @@ internal class SignPdfForm : Form
                 {
                     fileDownloaded.Add(GlobalFilePath);
                     GlobalFileNameSign = Path.GetFileName(GlobalFilePath);
-                    Text = string.Format(StringResources.DecodeString(19725), ServiceHelper.AppTitle,
+                    Text = string.Format(StringResources.DecodeString(19725), ServiceHelper.SecondaryLabel,
                         GlobalFileNameSign);
 
                     // A non-PDF input is rejected before the certificate list is loaded. The catch
@@ -181,7 +181,7 @@ internal class SignPdfForm : Form
                     };
                     var res = MessageBox.Show(
                         StringResources.DecodeString(19835),
-                        ServiceHelper.AppTitle, MessageBoxButtons.OK,
+                        ServiceHelper.SecondaryLabel, MessageBoxButtons.OK,
                         MessageBoxIcon.Question);
                     ServiceHelper.LogException(
                         new Exception(StringResources.DecodeString(19969), ex), true);
@@ -204,7 +204,7 @@ internal class SignPdfForm : Form
             };
             var res = MessageBox.Show(
                 StringResources.DecodeString(20119),
-                ServiceHelper.AppTitle, MessageBoxButtons.OK,
+                ServiceHelper.SecondaryLabel, MessageBoxButtons.OK,
                 MessageBoxIcon.Question);
             ServiceHelper.LogException(
                 new Exception(StringResources.DecodeString(20253), ex), true);
@@ -260,11 +260,11 @@ internal class SignPdfForm : Form
             // A non-empty bearer token takes precedence over the cookie header for the download.
             // The same rule applies again at upload.
             if (!string.IsNullOrEmpty(UploadCookies))
-                fileName = SignServiceClient.DownloadFileWithBearer(
+                fileName = UploadClient.DownloadWithToken(
                     GlobalFilePath,
                     tempFile, UploadCookies);
             else
-                fileName = SignServiceClient.SaveResponseToFile(
+                fileName = UploadClient.DownloadToFile(
                     GlobalFilePath,
                     tempFile, cookieCollection, "");
             // When the server response gives no file name, the last segment of the source path is
@@ -337,7 +337,7 @@ internal class SignPdfForm : Form
                 };
                 var res = MessageBox.Show(
                     StringResources.DecodeString(20709),
-                    ServiceHelper.AppTitle, MessageBoxButtons.OK,
+                    ServiceHelper.SecondaryLabel, MessageBoxButtons.OK,
                     MessageBoxIcon.Question);
             }
             catch (Exception ex)
@@ -352,7 +352,7 @@ internal class SignPdfForm : Form
                 };
                 var res = MessageBox.Show(
                     StringResources.DecodeString(20877),
-                    ServiceHelper.AppTitle, MessageBoxButtons.OK,
+                    ServiceHelper.SecondaryLabel, MessageBoxButtons.OK,
                     MessageBoxIcon.Question);
             }
 
@@ -368,7 +368,7 @@ internal class SignPdfForm : Form
                 Status = 25
             };
             status.Text = StringResources.DecodeString(21045);
-            MessageBox.Show(StringResources.DecodeString(21045), ServiceHelper.AppTitle,
+            MessageBox.Show(StringResources.DecodeString(21045), ServiceHelper.SecondaryLabel,
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Question);
             DialogResult = DialogResult.Cancel;
@@ -383,7 +383,7 @@ internal class SignPdfForm : Form
                 Status = 26
             };
             status.Text = StringResources.DecodeString(21262);
-            MessageBox.Show(StringResources.DecodeString(21094), ServiceHelper.AppTitle, MessageBoxButtons.OK,
+            MessageBox.Show(StringResources.DecodeString(21094), ServiceHelper.SecondaryLabel, MessageBoxButtons.OK,
                 MessageBoxIcon.Question);
             ServiceHelper.LogException(
                 new Exception(StringResources.DecodeString(21430), e.Error), true);
@@ -397,7 +397,7 @@ internal class SignPdfForm : Form
                 if (!VGCACrypto.PdfSigner.IsPDF(fileDownloaded[0]))
                     throw new Exception("File upload không phải định dạng PDF");
 
-                Text = string.Format(StringResources.DecodeString(19725), ServiceHelper.AppTitle,
+                Text = string.Format(StringResources.DecodeString(19725), ServiceHelper.SecondaryLabel,
                     GlobalFileNameSign);
                 RefreshCertificate();
 
@@ -414,7 +414,7 @@ internal class SignPdfForm : Form
                 };
                 var res = MessageBox.Show(
                     StringResources.DecodeString(21868),
-                    ServiceHelper.AppTitle, MessageBoxButtons.OK,
+                    ServiceHelper.SecondaryLabel, MessageBoxButtons.OK,
                     MessageBoxIcon.Question);
                 ServiceHelper.LogException(
                     new Exception(StringResources.DecodeString(34465), ex), true);
@@ -792,14 +792,14 @@ internal class SignPdfForm : Form
 
             float width = 0f;
             float height = 0f;
-            width = TextMetrics.GetTextWidth(10f, signDescription);
-            height = TextMetrics.GetTextHeight(10f, signDate);
+            width = PdfTextFinder.GetTextWidth(10f, signDescription);
+            height = PdfTextFinder.GetLineHeight(10f, signDate);
 
             var pdfSigner = new VGCACrypto.PdfSigner(inputFileName, outputFileName, selectedCert.X509);
             var pageSize = pdfSigner.GetPageSize(1);
             pdfSigner.Reason = string.Format(StringResources.DecodeString(31026), selectedCert.CommonName);
             pdfSigner.Location = selectedCert.Location;
-            pdfSigner.Contact = ServiceHelper.ContactEmail;
+            pdfSigner.Contact = ServiceHelper.QuaternaryLabel;
             pdfSigner.RenderingMode = iText.Signatures.PdfSignatureAppearance.RenderingMode.DESCRIPTION;
             // If the one-line description is wider than two thirds of the page, a second format
             // string is used and the box is sized from a shorter text, with double height for a
@@ -809,7 +809,7 @@ internal class SignPdfForm : Form
             {
                 pdfSigner.SignatureDescription =
                     string.Format(StringResources.DecodeString(35187), signType, signer, signDate);
-                width = TextMetrics.GetTextWidth(10f,
+                width = PdfTextFinder.GetTextWidth(10f,
                     string.Format(StringResources.DecodeString(35214), signType, signer));
                 height *= 2f;
             }
@@ -964,7 +964,7 @@ internal class SignPdfForm : Form
 
             if (!string.IsNullOrEmpty(UploadCookies))
             {
-                res = SignServiceClient.UploadFormFileWithBearer(
+                res = UploadClient.PostMultipartFileWithToken(
                     StorageFolder,
                     fileDownloaded[fileDownloaded.Count - 1],
                     GlobalFilePath,
@@ -975,7 +975,7 @@ internal class SignPdfForm : Form
             }
             else
             {
-                res = SignServiceClient.UploadFormFile(
+                res = UploadClient.PostMultipartFile(
                     StorageFolder,
                     fileDownloaded[fileDownloaded.Count - 1],
                     GlobalFilePath,
@@ -1060,7 +1060,7 @@ internal class SignPdfForm : Form
                     Message = StringResources.DecodeString(22523),
                     Status = 28
                 };
-                var res = MessageBox.Show(StringResources.DecodeString(22705), ServiceHelper.AppTitle,
+                var res = MessageBox.Show(StringResources.DecodeString(22705), ServiceHelper.SecondaryLabel,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Question);
 
@@ -1076,7 +1076,7 @@ internal class SignPdfForm : Form
                     Message = StringResources.DecodeString(22948),
                     Status = 29
                 };
-                var res = MessageBox.Show(StringResources.DecodeString(23130), ServiceHelper.AppTitle,
+                var res = MessageBox.Show(StringResources.DecodeString(23130), ServiceHelper.SecondaryLabel,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Question);
                 ServiceHelper.LogException(new Exception(StringResources.DecodeString(23312), ex), true);
@@ -1094,7 +1094,7 @@ internal class SignPdfForm : Form
                 Status = 30
             };
             status.Text = StringResources.DecodeString(23367);
-            var res = MessageBox.Show(StringResources.DecodeString(23367), ServiceHelper.AppTitle,
+            var res = MessageBox.Show(StringResources.DecodeString(23367), ServiceHelper.SecondaryLabel,
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Question);
             ServiceHelper.LogException(new Exception(StringResources.DecodeString(23527)), true);
@@ -1110,7 +1110,7 @@ internal class SignPdfForm : Form
                 Status = 31
             };
             status.Text = StringResources.DecodeString(23788);
-            var res = MessageBox.Show(StringResources.DecodeString(23788), ServiceHelper.AppTitle,
+            var res = MessageBox.Show(StringResources.DecodeString(23788), ServiceHelper.SecondaryLabel,
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Question);
             ServiceHelper.LogException(

@@ -1,0 +1,228 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography.Pkcs;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using PdfSigning;
+using Xunit;
+
+namespace ObsaNor.Tests
+{
+    /// <summary>
+    /// The PDF jobs whose forms place stamps (SignAppendix, SignCopy, SignInComeND63, SignAttestation, SignIssued)
+    /// through FormMain's server, with the caller's file server (stubs/upload-server) on a free loopback port.
+    /// </summary>
+    [Collection("service")]
+    public sealed class PlacementJobsTests : IDisposable
+    {
+        private readonly Service service;
+        private readonly UploadServer.Program server;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "obsanor-placement-" + Guid.NewGuid().ToString("N"));
+
+        public PlacementJobsTests(Service service)
+        {
+            this.service = service;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            server = new UploadServer.Program(port, folder);
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void SignAppendixAnswersItsExceptionStatusWithoutADocNumber()
+        {
+            string answer = service.Send("/SignAppendix", JsonConvert.SerializeObject(new { FileName = MakePdf("phu-luc.pdf", "Phu luc"), FileUploadHandler = server.Address + "upload" }));
+
+            Assert.Equal(501, (int)JObject.Parse(answer)["Status"]);
+        }
+
+        [Fact]
+        public void SignAppendixAnswersTheInvalidPdfStatusForADownloadedNonPdf()
+        {
+            File.WriteAllText(Path.Combine(folder, "phu-luc.txt"), "not a pdf");
+
+            Task<string> reply = service.SendAsync("/SignAppendix", JsonConvert.SerializeObject(new { FileName = server.Address + "phu-luc.txt", FileUploadHandler = server.Address + "upload", DocNumber = "12/QD" }));
+            Dismiss(WaitForForm("MessageBoxForm"));
+
+            Assert.Equal(27, (int)JObject.Parse(reply.Result)["Status"]);
+        }
+
+        [Fact]
+        public void SignAppendixAnswersItsCancelStatusWhenTheFileDialogIsCancelled()
+        {
+            Task<string> reply = service.SendAsync("/SignAppendix", JsonConvert.SerializeObject(new { FileUploadHandler = server.Address + "upload", DocNumber = "12/QD" }));
+            Form dialog = WaitForForm("DialogForm");
+            Ui.Do(dialog, Ui.On(dialog, () => dialog.Controls.OfType<Button>().First(b => b.Text == "Cancel")).PerformClick);
+
+            Assert.Equal(503, (int)JObject.Parse(reply.Result)["Status"]);
+        }
+
+        [Fact]
+        public void SignAppendixDownloadsTheFileButStopsAtSizingTheStampForWantOfTheHiddenTimesFont()
+        {
+            MakePdf("phu-luc.pdf", "Phu luc kem theo");
+
+            Task<string> reply = service.SendAsync("/SignAppendix", JsonConvert.SerializeObject(new { FileName = server.Address + "phu-luc.pdf", FileUploadHandler = server.Address + "upload", DocNumber = "12/QD", JWTToken = "jwt-pl" }));
+            SignForm form = Ui.WaitForForm<SignForm>();
+            SignOn(form, "certificateComboBox", "signButton", true);
+            Ui.Press(form, Ui.Field<Button>(form, "cancelButton"));
+
+            Assert.Equal(14, (int)JObject.Parse(reply.Result)["Status"]);
+            Assert.Empty(Directory.GetFiles(server.Uploads));
+        }
+
+        [Fact]
+        public void SignCopyDownloadsTheFileButStopsAtSizingTheStampForWantOfTheHiddenTimesFont()
+        {
+            MakePdf("ban-sao.pdf", "Ban sao y ban chinh");
+
+            Task<string> reply = service.SendAsync("/SignCopy", JsonConvert.SerializeObject(new { FileName = server.Address + "ban-sao.pdf", FileUploadHandler = server.Address + "upload", Form = 1, JWTToken = "jwt-bs" }));
+            SignPdfForm form = Ui.WaitForForm<SignPdfForm>();
+            SignOn(form, "CboCertificate", "btnOk");
+            Ui.Press(form, Ui.Field<Button>(form, "btnCancel"));
+
+            Assert.Equal(14, (int)JObject.Parse(reply.Result)["Status"]);
+            Assert.Empty(Directory.GetFiles(server.Uploads));
+        }
+
+        [Fact]
+        public void SignInComeNd63AnswersSigningForm3sLayoutErrorForWantOfTheHiddenNumbers()
+        {
+            MakePdf("cong-van-den.pdf", "Cong van den");
+
+            string answer = service.Send("/SignInComeND63", JsonConvert.SerializeObject(new
+            {
+                FileName = server.Address + "cong-van-den.pdf", FileUploadHandler = server.Address + "upload", JWTToken = "jwt-den",
+                Organization = "So Noi vu", Number = "125", Date = "15/12/2026"
+            }));
+
+            Assert.Equal(1, (int)JObject.Parse(answer)["Status"]);
+            Assert.Contains("ContentAlignment", (string)JObject.Parse(answer)["Message"]);
+            Assert.Empty(Directory.GetFiles(server.Uploads));
+        }
+
+        [Fact]
+        public void SignInComeNd63AnswersItsErrorWhenTheFileDialogIsCancelled()
+        {
+            Task<string> reply = service.SendAsync("/SignInComeND63", JsonConvert.SerializeObject(new { FileUploadHandler = server.Address + "upload" }));
+            Form dialog = WaitForForm("DialogForm");
+            Ui.Do(dialog, Ui.On(dialog, () => dialog.Controls.OfType<Button>().First(b => b.Text == "Cancel")).PerformClick);
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(1, (int)answer["Status"]);
+            Assert.Equal("Không chọn file ký đầu vào", (string)answer["Message"]);
+        }
+
+        /// <summary>
+        /// Picks the token's certificate in the form's list (once its check has run) and presses the button; a form that
+        /// signs alone when the store offers one certificate has done so by then.
+        /// </summary>
+        private static void SignOn(Form form, string list, string button, bool signsAlone = false)
+        {
+            ComboBox certificates = Ui.Field<ComboBox>(form, list);
+            Ui.WaitUntil(() => Ui.On(form, () => certificates.Enabled && certificates.Items.Count > 0), "the certificate list");
+            if (signsAlone && Ui.On(form, () => certificates.Items.Count) == 1)
+                return;
+            Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
+            Ui.Press(form, Ui.Field<Button>(form, button));
+        }
+
+        private static void Dismiss(Form message)
+        {
+            Ui.Do(message, Ui.On(message, () => message.Controls.OfType<Button>().First()).PerformClick);
+        }
+
+        /// <summary>An open form by its type's name (Mono's message box is not public).</summary>
+        private static Form WaitForForm(string typeName)
+        {
+            Form form = null;
+            Ui.WaitUntil(() =>
+            {
+                try
+                {
+                    form = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.GetType().Name == typeName && f.IsHandleCreated && f.Visible);
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                return form != null;
+            }, typeName + " to open");
+            return form;
+        }
+
+        private JObject Uploaded(string name)
+        {
+            return JObject.Parse(File.ReadAllText(Path.Combine(server.Uploads, name + ".request.json")));
+        }
+
+        /// <summary>
+        /// The PDF's signatures each cover the file up to their own end and verify as detached CMS made with the
+        /// token's certificate; answers the file's text.
+        /// </summary>
+        private static string AssertSignedByToken(string path, int signatures = 1)
+        {
+            byte[] pdf = File.ReadAllBytes(path);
+            string text = Encoding.GetEncoding(28591).GetString(pdf);
+            MatchCollection ranges = Regex.Matches(text, @"/ByteRange\s*\[\s*(\d+)\s+(\d+)\s+(\d+)\s+(\d+)\s*\]");
+            Assert.Equal(signatures, ranges.Count);
+            foreach (Match range in ranges)
+            {
+                int[] r = Enumerable.Range(1, 4).Select(i => int.Parse(range.Groups[i].Value)).ToArray();
+                Assert.Equal(0, r[0]);
+                string hex = text.Substring(r[1], r[2] - r[1]).Trim('<', '>').TrimEnd('0');
+                if (hex.Length % 2 == 1)
+                    hex += "0";
+                byte[] signature = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)).ToArray();
+                var cms = new SignedCms(new ContentInfo(pdf.Take(r[1]).Concat(pdf.Skip(r[2]).Take(r[3])).ToArray()), true);
+                cms.Decode(signature);
+                cms.CheckSignature(true);
+                Assert.Equal(Service.Signer().Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
+            }
+            Assert.Equal(pdf.Length, ranges.Cast<Match>().Max(m => int.Parse(m.Groups[3].Value) + int.Parse(m.Groups[4].Value)));
+            return text;
+        }
+
+        /// <summary>A one-page A4 PDF in the folder with the lines in Helvetica.</summary>
+        private string MakePdf(string name, params string[] lines)
+        {
+            string content = "BT /F1 12 Tf 72 760 Td 16 TL " + string.Join(" ", lines.Select(l => "(" + l + ") '")) + " ET";
+            string[] objects =
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 5 0 R >> >> /Contents 4 0 R >>",
+                "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
+            };
+            var pdf = new StringBuilder("%PDF-1.4\n");
+            var offsets = new int[objects.Length];
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets[i] = pdf.Length;
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
+            foreach (int offset in offsets)
+                pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
+            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            string path = Path.Combine(folder, name);
+            File.WriteAllText(path, pdf.ToString(), Encoding.ASCII);
+            return path;
+        }
+    }
+}
