@@ -78,7 +78,7 @@ namespace VGCACrypto
         }
 
         /// <summary>The result of Verify(), read by the callers as a number of one of the code tables.</summary>
-        public struct Result
+        public partial struct Result
         {
             public Result(Outcome outcome)
             {

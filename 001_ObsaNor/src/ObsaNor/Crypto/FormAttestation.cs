@@ -341,7 +341,7 @@ namespace ObsaNor.Crypto
                 CookieCollection cookies = new CookieCollection();
                 if (!string.IsNullOrEmpty(sessionid))
                 {
-                    bool tmp = CookieParser.TryParseCookies(sessionid, out cookies);
+                    bool tmp = CookieParser.TryParseCookieHeader(sessionid, out cookies);
                 }
 
                 string tempFile = Path.GetTempFileName();
