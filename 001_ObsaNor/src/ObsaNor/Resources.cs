@@ -12,6 +12,7 @@ namespace ObsaNor.Licensing
         public static string error_RSASignHashValueInvalidBase64 = "Giá trị băm không phải chuỗi Base64 hợp lệ";
         public static string error_RSASignFailed = "Ký số không thành công";
         public static string error_CreateDialogSign = "Không tạo được hộp thoại ký số";
+        public static string ex_cannot_execute = "Không thực hiện được yêu cầu";
         public static string fileFilter = "Tệp PDF (*.pdf)|*.pdf";
         public static string warningCancelSelectFile = "Người dùng không chọn tệp cần ký";
         public static string error_file_format_not_support = "Định dạng dữ liệu không được hỗ trợ";

@@ -1021,7 +1021,7 @@ namespace PdfSigning
             // 
             // logoPictureBox
             // 
-            this.logoPictureBox.Image = ObsaNor.Properties.Resources.veltara;
+            this.logoPictureBox.Image = ObsaNor.Properties.Resources.vgca;
             this.logoPictureBox.Location = new Point(Numbers.GetInt(24060), Numbers.GetInt(24064));
             this.logoPictureBox.Name = StringLookup.Get(5509);
             this.logoPictureBox.Size = new Size(Numbers.GetInt(24068), Numbers.GetInt(24072));

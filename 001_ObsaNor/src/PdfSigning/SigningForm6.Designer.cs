@@ -163,7 +163,7 @@ namespace PdfSigning
 
                     if ((selectedCertificate.X509.NotAfter - DateTime.Now).TotalDays <= 30)
                     {
-                        var explain = String.Format(MyCommon.getResource("EXPIRED_HINT"), selectedCertificate.X509.NotAfter.ToString("dd/MM/yyyy HH:mm:ss"));
+                        var explain = String.Format(Global.RESOURCE.getString("EXPIRED_HINT"), selectedCertificate.X509.NotAfter.ToString("dd/MM/yyyy HH:mm:ss"));
                         this.expiryWarningLabel.Text = explain;
                         this.expiryWarningLabel.BackColor = Color.Yellow;
                     }
@@ -567,7 +567,7 @@ namespace PdfSigning
             }
             catch (Exception ex)
             {
-                throw new Exception(String.Format(MyCommon.getResource("SIGN_PDF_FAILED"), ex.Message), ex);
+                throw new Exception(String.Format(Global.RESOURCE.getString("SIGN_PDF_FAILED"), ex.Message), ex);
             }
         }
 

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using PdfSigning;
+using ObsaNor.Properties;
 using VELTARA.Config;
 using VGCA.PdfViewer;
 using ObsaNor.Services;
@@ -292,10 +293,10 @@ namespace ObsaNor.Crypto
                 string redirectionUri = null;
                 if (!string.IsNullOrEmpty(jwttoken))
                 {
-                    redirectionUri = SignServiceClient.DownloadFileWithBearer(sourceFileName, tempFileName, jwttoken);
+                    redirectionUri = UploadClient.DownloadWithToken(sourceFileName, tempFileName, jwttoken);
                 } else
                 {
-                    redirectionUri = SignServiceClient.SaveResponseToFile(sourceFileName, tempFileName, cookies,"");
+                    redirectionUri = UploadClient.DownloadToFile(sourceFileName, tempFileName, cookies,"");
                 }
                 // A returned redirection value replaces the title name. Otherwise the last path
                 // segment of the source is used.
@@ -439,16 +440,16 @@ namespace ObsaNor.Crypto
         /// </summary>
         private void DoAddSignature(int pageIndex, int llx, int lly, int rotation)
         {
-                SignaturePlacementDialog form = new SignaturePlacementDialog(pdfFileNames[pdfFileNames.Count - 1], pageIndex, llx, lly, rotation);
+                SignDocumentForm form = new SignDocumentForm(pdfFileNames[pdfFileNames.Count - 1], pageIndex, llx, lly, rotation);
                 DialogResult result = form.ShowDialog(this);
                 if (result == DialogResult.OK)
                 {
-                    pdfSigner1.OpenFile(form.Filename, true, true, true);
+                    pdfSigner1.OpenFile(form.OutputPath, true, true, true);
                     // OpenFile resets the view, so the user is returned to the page where the
                     // stamp was placed.
                     pdfSigner1.GotoPage(pageIndex);
-                    pdfFileNames.Add(form.Filename);
-                    pdfTemFileNames.Add(form.Filename);
+                    pdfFileNames.Add(form.OutputPath);
+                    pdfTemFileNames.Add(form.OutputPath);
                     fileSignResult = new FileSignResult()
                     {
                         FileName = sourceFileName,
@@ -465,7 +466,7 @@ namespace ObsaNor.Crypto
                     {
                         FileName = sourceFileName,
                         FileServer = "",
-                        Message = form.Message,
+                        Message = form.StatusMessage,
                         Status = FileSignResult.StatusCode.Error,
                         DocumentNumber = documentNumber,
                         DocumentDate = documentDate
@@ -477,14 +478,14 @@ namespace ObsaNor.Crypto
         {
             // The trimmed text box value is used, not the documentNumber field, so edits made in
             // the form are stamped. The result object still reports the constructor value.
-            NumberPlacementDialog form = new NumberPlacementDialog(pdfFileNames[pdfFileNames.Count - 1], txtDocumentNumber.Text.Trim(), pageIndex, llx, lly, rotation);
+            CertificateSigningForm form = new CertificateSigningForm(pdfFileNames[pdfFileNames.Count - 1], txtDocumentNumber.Text.Trim(), pageIndex, llx, lly, rotation);
             DialogResult result = form.ShowDialog(this);
             if (result == DialogResult.OK)
             {
-                pdfSigner1.OpenFile(form.Filename, true, true, true);
+                pdfSigner1.OpenFile(form.TempOutputPath, true, true, true);
                 pdfSigner1.GotoPage(pageIndex);
-                pdfFileNames.Add(form.Filename);
-                pdfTemFileNames.Add(form.Filename);
+                pdfFileNames.Add(form.TempOutputPath);
+                pdfTemFileNames.Add(form.TempOutputPath);
                 fileSignResult = new FileSignResult()
                 {
                     FileName = sourceFileName,
@@ -502,7 +503,7 @@ namespace ObsaNor.Crypto
                 {
                     FileName = sourceFileName,
                     FileServer = "",
-                    Message = form.Message,
+                    Message = form.ErrorMessage,
                     Status = FileSignResult.StatusCode.Error,
                     DocumentNumber = documentNumber,
                     DocumentDate = documentDate
@@ -514,14 +515,14 @@ namespace ObsaNor.Crypto
         {
             // The stamp uses the picker's value, while the result keeps the original documentDate
             // string.
-            DatePlacementDialog form = new DatePlacementDialog(pdfFileNames[pdfFileNames.Count - 1], dtIssuedDate.Value, pageIndex, llx, lly, rotation);
+            SigningForm6 form = new SigningForm6(pdfFileNames[pdfFileNames.Count - 1], dtIssuedDate.Value, pageIndex, llx, lly, rotation);
             DialogResult result = form.ShowDialog(this);
             if (result == DialogResult.OK)
             {
-                pdfSigner1.OpenFile(form.Filename, true, true, true);
+                pdfSigner1.OpenFile(form.TempPdfPath, true, true, true);
                 pdfSigner1.GotoPage(pageIndex);
-                pdfFileNames.Add(form.Filename);
-                pdfTemFileNames.Add(form.Filename);
+                pdfFileNames.Add(form.TempPdfPath);
+                pdfTemFileNames.Add(form.TempPdfPath);
                 fileSignResult = new FileSignResult()
                 {
                     FileName = sourceFileName,
@@ -538,7 +539,7 @@ namespace ObsaNor.Crypto
                 {
                     FileName = sourceFileName,
                     FileServer = "",
-                    Message = form.Message,
+                    Message = form.ErrorMessage,
                     Status = FileSignResult.StatusCode.Error,
                     DocumentNumber = documentNumber,
                     DocumentDate = documentDate
@@ -686,10 +687,10 @@ namespace ObsaNor.Crypto
                 {
                     // A bearer token takes precedence. The session cookie string is used only when
                     // no token is given.
-                    error = SignServiceClient.UploadFormFileWithBearer(fileUploadHandlerUri, pdfFileNames[pdfFileNames.Count - 1], sourceFileName, Localization.PlugInName, "", param, jwttoken);
+                    error = UploadClient.PostMultipartFileWithToken(fileUploadHandlerUri, pdfFileNames[pdfFileNames.Count - 1], sourceFileName, Localization.PlugInName, "", param, jwttoken);
                 } else
                 {
-                    error = SignServiceClient.UploadFormFile(fileUploadHandlerUri, pdfFileNames[pdfFileNames.Count - 1], sourceFileName, Localization.PlugInName, "", param, sessionID);
+                    error = UploadClient.PostMultipartFile(fileUploadHandlerUri, pdfFileNames[pdfFileNames.Count - 1], sourceFileName, Localization.PlugInName, "", param, sessionID);
                 }
                 UploadResult result = JsonConvert.DeserializeObject<UploadResult>(error);
                 if (result.Status)
@@ -777,7 +778,7 @@ namespace ObsaNor.Crypto
                 }
                 btnSign.Enabled = false;
 
-                SignOptionsDialog form = new SignOptionsDialog(pdfFileNames[pdfFileNames.Count - 1],
+                SigningForm4 form = new SigningForm4(pdfFileNames[pdfFileNames.Count - 1],
                     txtDocumentNumber.Text.Trim(),
                     dtIssuedDate.Value,
                     chkAddCertifyNumber.Checked,
@@ -788,9 +789,9 @@ namespace ObsaNor.Crypto
                 DialogResult result = form.ShowDialog(this);
                 if (result == DialogResult.OK)
                 {
-                    pdfSigner1.OpenFile(form.Filename, true, true, true);
-                    pdfFileNames.Add(form.Filename);
-                    pdfTemFileNames.Add(form.Filename);
+                    pdfSigner1.OpenFile(form.TempPath, true, true, true);
+                    pdfFileNames.Add(form.TempPath);
+                    pdfTemFileNames.Add(form.TempPath);
                     // Unlike the placement steps, this records the number and date as currently
                     // entered in the form, with the date formatted by DATE_TIME_FORMAT.
                     fileSignResult = new FileSignResult()
@@ -809,7 +810,7 @@ namespace ObsaNor.Crypto
                     {
                         FileName = sourceFileName,
                         FileServer = "",
-                        Message = form.Message,
+                        Message = form.StatusMessage,
                         Status = FileSignResult.StatusCode.Error,
                         DocumentNumber = documentNumber,
                         DocumentDate = documentDate
