@@ -34,6 +34,15 @@ namespace ObsaNor.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             server = new UploadServer.Program(port, folder);
+
+            // The user's saved signature profile that the signature dialogs list (FormConfig saves it there).
+            Directory.CreateDirectory(VELTARA.Config.CryptoConfig.WORKING_PATH);
+            var config = new VELTARA.Config.CryptoConfig();
+            if (!config.PdfSignerProfiles.Any(p => p.ProfileType == 0))
+            {
+                config.PdfSignerProfiles.Add(new ObsaNor.Crypto.SignatureProfile { Name = "Mặc định", ProfileType = 0, Page = 1, SignatureWidth = 200, SignatureHeight = 80, DefaultPosition = 3, ShowLabel = true, ShowDate = true });
+                config.SaveProfiles();
+            }
         }
 
         public void Dispose()
@@ -125,6 +134,70 @@ namespace ObsaNor.Tests
             JObject answer = JObject.Parse(reply.Result);
             Assert.Equal(1, (int)answer["Status"]);
             Assert.Equal("Không chọn file ký đầu vào", (string)answer["Message"]);
+        }
+
+        [Fact]
+        public void SignAttestationDownloadsTheFileButStopsAtSizingTheSignatureForWantOfTheHiddenTimesFont()
+        {
+            MakePdf("xac-nhan.pdf", "Van ban xac nhan");
+
+            Task<string> reply = service.SendAsync("/SignAttestation", JsonConvert.SerializeObject(new { FileName = server.Address + "xac-nhan.pdf", FileUploadHandler = server.Address + "upload", JWTToken = "jwt-xn" }));
+            ObsaNor.Crypto.FormAttestation form = Ui.WaitForForm<ObsaNor.Crypto.FormAttestation>();
+            Ui.WaitUntil(() => Ui.On(form, () => form.Text).EndsWith("xac-nhan.pdf"), "the file to open");
+            Button complete = Ui.Find<Button>(form, "BTN_COMPLETE");
+            form.BeginInvoke((Action)complete.PerformClick);
+            CertificateSignForm2 dialog = Ui.WaitForForm<CertificateSignForm2>();
+            SignOn(dialog, "certCbx", "signBtn", true);
+            var status = (ToolStripStatusLabel)dialog.GetType().GetField("toolStripStatusLabel1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+            Ui.WaitUntil(() => Ui.On(dialog, () => status.Text).StartsWith("ERROR: Could not sign", StringComparison.Ordinal), "the signing to fail");
+            Ui.Press(dialog, Ui.Field<Button>(dialog, "btnClose"));
+            Ui.WaitUntil(() => Ui.On(form, () => dialog.IsDisposed), "the dialog to close");
+            Ui.Press(form, Ui.Find<Button>(form, "BTN_EXIT"));
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(400, (int)answer["Status"]);
+            Assert.StartsWith("ERROR: Could not sign", (string)answer["Message"], StringComparison.Ordinal);
+            Assert.Empty(Directory.GetFiles(server.Uploads));
+        }
+
+        [Fact]
+        public void SignIssuedOpensTheDateDialogWhereTheViewerIsRightClickedButStopsAtSizingTheStampForWantOfTheHiddenTimesFont()
+        {
+            MakePdf("ban-hanh.pdf", "Quyet dinh ban hanh");
+
+            Task<string> reply = service.SendAsync("/SignIssued", JsonConvert.SerializeObject(new { FileName = server.Address + "ban-hanh.pdf", FileUploadHandler = server.Address + "upload", DocNumber = "15/QD", IssuedDate = "2026-12-15", JWTToken = "jwt-bh" }));
+            ObsaNor.Crypto.FormSignIssued form = Ui.WaitForForm<ObsaNor.Crypto.FormSignIssued>();
+            Ui.WaitUntil(() => Ui.On(form, () => form.Text).EndsWith("ban-hanh.pdf"), "the file to open");
+            Control viewer = Ui.Field<Control>(form, "pdfSigner1");
+            var click = viewer.GetType().GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            form.BeginInvoke((Action)(() => click.Invoke(viewer, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 60, 80, 0) })));
+            SigningForm6 dialog = Ui.WaitForForm<SigningForm6>();
+            Ui.Do(dialog, () => Ui.Field<RadioButton>(dialog, "dayRadioButton").Checked = true);
+            ComboBox profiles = Ui.Field<ComboBox>(dialog, "profileComboBox");
+            Ui.Do(dialog, () => profiles.SelectedIndex = 0);
+            SignOn(dialog, "certificateComboBox", "signButton");
+            var status = (ToolStripStatusLabel)dialog.GetType().GetField("statusLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+            Ui.WaitUntil(() => Ui.On(dialog, () => status.Text).StartsWith("Gặp lỗi khi ký", StringComparison.Ordinal), "the signing to fail");
+            Ui.Press(dialog, Ui.Field<Button>(dialog, "closeButton"));
+            Ui.WaitUntil(() => Ui.On(form, () => dialog.IsDisposed), "the dialog to close");
+            Ui.Press(form, Ui.Field<Button>(form, "btnCancel"));
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(1, (int)answer["Status"]);
+            Assert.StartsWith("Gặp lỗi khi ký", (string)answer["Message"], StringComparison.Ordinal);
+            Assert.Equal("15/QD", (string)answer["DocumentNumber"]);
+            Assert.Empty(Directory.GetFiles(server.Uploads));
+        }
+
+        [Fact]
+        public void SignIssuedAnswersTheNeedPdfStatusForADownloadedNonPdf()
+        {
+            File.WriteAllText(Path.Combine(folder, "ban-hanh.txt"), "not a pdf");
+
+            Task<string> reply = service.SendAsync("/SignIssued", JsonConvert.SerializeObject(new { FileName = server.Address + "ban-hanh.txt", FileUploadHandler = server.Address + "upload", DocNumber = "15/QD" }));
+            Dismiss(WaitForForm("MessageBoxForm"));
+
+            Assert.Equal(8, (int)JObject.Parse(reply.Result)["Status"]);
         }
 
         /// <summary>
