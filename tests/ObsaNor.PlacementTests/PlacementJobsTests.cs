@@ -74,8 +74,7 @@ namespace ObsaNor.Tests
         public void SignAppendixAnswersItsCancelStatusWhenTheFileDialogIsCancelled()
         {
             Task<string> reply = service.SendAsync("/SignAppendix", JsonConvert.SerializeObject(new { FileUploadHandler = server.Address + "upload", DocNumber = "12/QD" }));
-            Form dialog = WaitForForm("DialogForm");
-            Ui.Do(dialog, Ui.On(dialog, () => dialog.Controls.OfType<Button>().First(b => b.Text == "Cancel")).PerformClick);
+            CancelFileDialog();
 
             Assert.Equal(503, (int)JObject.Parse(reply.Result)["Status"]);
         }
@@ -109,6 +108,28 @@ namespace ObsaNor.Tests
         }
 
         [Fact]
+        public void SignCopyAnswersTheInvalidPdfStatusForADownloadedNonPdf()
+        {
+            File.WriteAllText(Path.Combine(folder, "ban-sao.txt"), "not a pdf");
+
+            Task<string> reply = service.SendAsync("/SignCopy", JsonConvert.SerializeObject(new { FileName = server.Address + "ban-sao.txt", FileUploadHandler = server.Address + "upload", Form = 0 }));
+            Dismiss(WaitForForm("MessageBoxForm"));
+
+            Assert.Equal(27, (int)JObject.Parse(reply.Result)["Status"]);
+        }
+
+        [Fact]
+        public void SignCopyAnswersItsCancelStatusWhenTheFileDialogIsCancelled()
+        {
+            Task<string> reply = service.SendAsync("/SignCopy", JsonConvert.SerializeObject(new { FileUploadHandler = server.Address + "upload", Form = 2 }));
+            CancelFileDialog();
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(503, (int)answer["Status"]);
+            Assert.Equal(ObsaNor.Licensing.Resources.warningCancelSelectFile, (string)answer["Message"]);
+        }
+
+        [Fact]
         public void SignInComeNd63AnswersSigningForm3sLayoutErrorForWantOfTheHiddenNumbers()
         {
             MakePdf("cong-van-den.pdf", "Cong van den");
@@ -128,8 +149,7 @@ namespace ObsaNor.Tests
         public void SignInComeNd63AnswersItsErrorWhenTheFileDialogIsCancelled()
         {
             Task<string> reply = service.SendAsync("/SignInComeND63", JsonConvert.SerializeObject(new { FileUploadHandler = server.Address + "upload" }));
-            Form dialog = WaitForForm("DialogForm");
-            Ui.Do(dialog, Ui.On(dialog, () => dialog.Controls.OfType<Button>().First(b => b.Text == "Cancel")).PerformClick);
+            CancelFileDialog();
 
             JObject answer = JObject.Parse(reply.Result);
             Assert.Equal(1, (int)answer["Status"]);
@@ -158,6 +178,28 @@ namespace ObsaNor.Tests
             Assert.Equal(400, (int)answer["Status"]);
             Assert.StartsWith("ERROR: Could not sign", (string)answer["Message"], StringComparison.Ordinal);
             Assert.Empty(Directory.GetFiles(server.Uploads));
+        }
+
+        [Fact]
+        public void SignAttestationAnswersItsErrorForADownloadedNonPdf()
+        {
+            File.WriteAllText(Path.Combine(folder, "xac-nhan.txt"), "not a pdf");
+
+            Task<string> reply = service.SendAsync("/SignAttestation", JsonConvert.SerializeObject(new { FileName = server.Address + "xac-nhan.txt", FileUploadHandler = server.Address + "upload" }));
+            Dismiss(WaitForForm("MessageBoxForm"));
+
+            JObject answer = JObject.Parse(reply.Result);
+            Assert.Equal(400, (int)answer["Status"]);
+            Assert.Equal("File tải về không hợp lệ", (string)answer["Message"]);
+        }
+
+        [Fact]
+        public void SignAttestationAnswersItsCancelStatusWhenTheFileDialogIsCancelled()
+        {
+            Task<string> reply = service.SendAsync("/SignAttestation", JsonConvert.SerializeObject(new { FileUploadHandler = server.Address + "upload" }));
+            CancelFileDialog();
+
+            Assert.Equal(503, (int)JObject.Parse(reply.Result)["Status"]);
         }
 
         [Fact]
@@ -200,6 +242,15 @@ namespace ObsaNor.Tests
             Assert.Equal(8, (int)JObject.Parse(reply.Result)["Status"]);
         }
 
+        [Fact]
+        public void SignIssuedAnswersItsCancelStatusWhenTheFileDialogIsCancelled()
+        {
+            Task<string> reply = service.SendAsync("/SignIssued", JsonConvert.SerializeObject(new { FileUploadHandler = server.Address + "upload", DocNumber = "15/QD" }));
+            CancelFileDialog();
+
+            Assert.Equal(503, (int)JObject.Parse(reply.Result)["Status"]);
+        }
+
         /// <summary>
         /// Picks the token's certificate in the form's list (once its check has run) and presses the button; a form that
         /// signs alone when the store offers one certificate has done so by then.
@@ -212,6 +263,12 @@ namespace ObsaNor.Tests
                 return;
             Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
             Ui.Press(form, Ui.Field<Button>(form, button));
+        }
+
+        private static void CancelFileDialog()
+        {
+            Form dialog = WaitForForm("DialogForm");
+            Ui.Do(dialog, Ui.On(dialog, () => dialog.Controls.OfType<Button>().First(b => b.Text == "Cancel")).PerformClick);
         }
 
         private static void Dismiss(Form message)
