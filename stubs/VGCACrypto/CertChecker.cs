@@ -78,7 +78,7 @@ namespace VGCACrypto
         }
 
         /// <summary>The result of Verify(), read by the callers as a number of one of the code tables.</summary>
-        public struct Result
+        public partial struct Result
         {
             public Result(Outcome outcome)
             {
@@ -95,7 +95,7 @@ namespace VGCACrypto
     }
 
     /// <summary>Verify()'s numbers as FormRSASign names them.</summary>
-    public static class CertStatus
+    public static partial class CertStatus
     {
         public const int CertStatusExpired = (int)CertChecker.Outcome.Expired;
         public const int CertStatusNotYetValid = (int)CertChecker.Outcome.NotYetValid;

@@ -12,11 +12,11 @@ namespace ObsaNor.Licensing
         public static string error_RSASignHashValueInvalidBase64 = "Giá trị băm không phải chuỗi Base64 hợp lệ";
         public static string error_RSASignFailed = "Ký số không thành công";
         public static string error_CreateDialogSign = "Không tạo được hộp thoại ký số";
+        public static string ex_cannot_execute = "Không thực hiện được yêu cầu";
         public static string fileFilter = "Tệp PDF (*.pdf)|*.pdf";
         public static string warningCancelSelectFile = "Người dùng không chọn tệp cần ký";
         public static string error_file_format_not_support = "Định dạng dữ liệu không được hỗ trợ";
         public static string cannot_convert_data_to_xml = "Không chuyển được dữ liệu sang XML";
-        public static string ex_cannot_execute = "Không thực hiện được yêu cầu ký số";
         public static string error_filesSignJSONInvalid = "Tham số ký danh sách tệp (JSON) không hợp lệ";
         public static string error_fileSignJSONListInvalid = "Danh sách tệp cần ký không hợp lệ";
         public static string error_fileSignJSONHandlerURLInvalid = "Địa chỉ tải tệp lên (FileUploadHandler) không hợp lệ";
