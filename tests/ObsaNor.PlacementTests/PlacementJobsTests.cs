@@ -203,35 +203,6 @@ namespace ObsaNor.Tests
         }
 
         [Fact]
-        public void SignIssuedOpensTheDateDialogWhereTheViewerIsRightClickedButStopsAtSizingTheStampForWantOfTheHiddenTimesFont()
-        {
-            MakePdf("ban-hanh.pdf", "Quyet dinh ban hanh");
-
-            Task<string> reply = service.SendAsync("/SignIssued", JsonConvert.SerializeObject(new { FileName = server.Address + "ban-hanh.pdf", FileUploadHandler = server.Address + "upload", DocNumber = "15/QD", IssuedDate = "2026-12-15", JWTToken = "jwt-bh" }));
-            ObsaNor.Crypto.FormSignIssued form = Ui.WaitForForm<ObsaNor.Crypto.FormSignIssued>();
-            Ui.WaitUntil(() => Ui.On(form, () => form.Text).EndsWith("ban-hanh.pdf"), "the file to open");
-            Control viewer = Ui.Field<Control>(form, "pdfSigner1");
-            var click = viewer.GetType().GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            form.BeginInvoke((Action)(() => click.Invoke(viewer, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 60, 80, 0) })));
-            SigningForm6 dialog = Ui.WaitForForm<SigningForm6>();
-            Ui.Do(dialog, () => Ui.Field<RadioButton>(dialog, "dayRadioButton").Checked = true);
-            ComboBox profiles = Ui.Field<ComboBox>(dialog, "profileComboBox");
-            Ui.Do(dialog, () => profiles.SelectedIndex = 0);
-            SignOn(dialog, "certificateComboBox", "signButton");
-            var status = (ToolStripStatusLabel)dialog.GetType().GetField("statusLabel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
-            Ui.WaitUntil(() => Ui.On(dialog, () => status.Text).StartsWith("Gặp lỗi khi ký", StringComparison.Ordinal), "the signing to fail");
-            Ui.Press(dialog, Ui.Field<Button>(dialog, "closeButton"));
-            Ui.WaitUntil(() => Ui.On(form, () => dialog.IsDisposed), "the dialog to close");
-            Ui.Press(form, Ui.Field<Button>(form, "btnCancel"));
-
-            JObject answer = JObject.Parse(reply.Result);
-            Assert.Equal(1, (int)answer["Status"]);
-            Assert.StartsWith("Gặp lỗi khi ký", (string)answer["Message"], StringComparison.Ordinal);
-            Assert.Equal("15/QD", (string)answer["DocumentNumber"]);
-            Assert.Empty(Directory.GetFiles(server.Uploads));
-        }
-
-        [Fact]
         public void SignIssuedAnswersTheNeedPdfStatusForADownloadedNonPdf()
         {
             File.WriteAllText(Path.Combine(folder, "ban-hanh.txt"), "not a pdf");

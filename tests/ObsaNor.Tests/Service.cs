@@ -41,19 +41,7 @@ namespace ObsaNor.Tests
             {
                 var f = new FormMain();
                 f.Shown += (s, e) => started.Set();
-                // Mono's X11 driver lets any UI thread take another window's expose event, and now and then it walks
-                // that window's invalid areas while the window's own thread changes them (the handlers' dialogs run on
-                // threads of their own). The loop then throws; it is entered again so the main window keeps serving.
-                while (!f.IsDisposed)
-                {
-                    try
-                    {
-                        Application.Run(f);
-                    }
-                    catch (Exception e) when (e.StackTrace.Contains("System.Windows.Forms.Hwnd.AddInvalidArea"))
-                    {
-                    }
-                }
+                FormMain.Run(f);
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;

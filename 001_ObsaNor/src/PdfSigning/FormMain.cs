@@ -36,6 +36,26 @@ namespace PdfSigning
             }
         }
 
+        /// <summary>
+        /// Runs the window's message loop until it is closed. Each handler's dialog runs a loop of its own on its own
+        /// thread, and Mono's X11 driver now and then lets one loop take another window's expose event while that
+        /// window's thread changes it: the loop throws from Hwnd.AddInvalidArea. The loop is entered again then, so the
+        /// service keeps serving.
+        /// </summary>
+        public static void Run(FormMain form)
+        {
+            while (!form.IsDisposed)
+            {
+                try
+                {
+                    Application.Run(form);
+                }
+                catch (Exception e) when (e.StackTrace != null && e.StackTrace.Contains("System.Windows.Forms.Hwnd.AddInvalidArea"))
+                {
+                }
+            }
+        }
+
         /// <summary>The address the server listens on, e.g. ws://127.0.0.1:8987.</summary>
         public string Address { get; private set; }
 

@@ -24,7 +24,7 @@ namespace PdfSigning
                     Application.SetCompatibleTextRenderingDefault(false);
 
                     // Start
-                    Application.Run(new FormMain());
+                    FormMain.Run(new FormMain());
                 }
                 else
                 {
