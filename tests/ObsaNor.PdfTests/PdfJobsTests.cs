@@ -58,7 +58,7 @@ namespace ObsaNor.Tests
         [Fact]
         public void SignIncomeSignsTheFilePickedInTheDialogAndUploadsItWithTheBearerAndMetaData()
         {
-            string pdf = MakePdf(Path.Combine(folder, "thu-nhap.pdf"), "To khai thu nhap");
+            string pdf = Pdf.Make(Path.Combine(folder, "thu-nhap.pdf"), "To khai thu nhap");
 
             Task<string> reply = service.SendAsync("/SignIncome", JsonConvert.SerializeObject(new
             {
@@ -75,7 +75,7 @@ namespace ObsaNor.Tests
             Assert.Equal("Bearer jwt-1", (string)request["Authorization"]);
             Assert.Equal("42", (string)request["Fields"]["DocId"]);
             Assert.Equal(server.Address + "uploads/1-thu-nhap.pdf", (string)answer["FileServer"]);
-            AssertSignedByToken(Path.Combine(server.Uploads, "1-thu-nhap.pdf"));
+            Pdf.AssertSignedByToken(Path.Combine(server.Uploads, "1-thu-nhap.pdf"));
             Assert.Single(Directory.GetFiles(server.Uploads, "*.pdf"));
             Assert.True(File.Exists(pdf), "the user's own file is kept");
         }
@@ -83,7 +83,7 @@ namespace ObsaNor.Tests
         [Fact]
         public void SignPdfDownloadsTheFileAtTheServersUrlSignsAndUploadsIt()
         {
-            MakePdf(Path.Combine(folder, "cong-van.pdf"), "Cong van");
+            Pdf.Make(Path.Combine(folder, "cong-van.pdf"), "Cong van");
 
             Task<string> reply = service.SendAsync("/SignPDF", JsonConvert.SerializeObject(new
             {
@@ -93,13 +93,13 @@ namespace ObsaNor.Tests
             SignOnSignatureForm2();
 
             Assert.Equal(0, (int)JObject.Parse(reply.Result)["Status"]);
-            AssertSignedByToken(Path.Combine(server.Uploads, "1-cong-van.pdf"));
+            Pdf.AssertSignedByToken(Path.Combine(server.Uploads, "1-cong-van.pdf"));
         }
 
         [Fact]
         public void SignPdfCvdSignsTheNamedFileAndUploadsItWithTheSessionCookie()
         {
-            string pdf = MakePdf(Path.Combine(folder, "quyet-dinh.pdf"), "Quyet dinh");
+            string pdf = Pdf.Make(Path.Combine(folder, "quyet-dinh.pdf"), "Quyet dinh");
 
             Task<string> reply = service.SendAsync("/SignPDFCVD", JsonConvert.SerializeObject(new
             {
@@ -111,7 +111,7 @@ namespace ObsaNor.Tests
 
             Assert.Equal(0, (int)JObject.Parse(reply.Result)["Status"]);
             Assert.Equal("SessionId=abc123", (string)Uploaded("1-quyet-dinh.pdf")["Cookie"]);
-            AssertSignedByToken(Path.Combine(server.Uploads, "1-quyet-dinh.pdf"));
+            Pdf.AssertSignedByToken(Path.Combine(server.Uploads, "1-quyet-dinh.pdf"));
         }
 
         [Fact]
@@ -130,7 +130,7 @@ namespace ObsaNor.Tests
         [Fact]
         public void SignPdfWpSignsInTheGivenRectangleAndUploads()
         {
-            string pdf = MakePdf(Path.Combine(folder, "phieu.pdf"), "Phieu trinh");
+            string pdf = Pdf.Make(Path.Combine(folder, "phieu.pdf"), "Phieu trinh");
 
             Task<string> reply = service.SendAsync("/SignPDFWP", JsonConvert.SerializeObject(new
             {
@@ -147,14 +147,14 @@ namespace ObsaNor.Tests
             Assert.Equal(0, (int)JObject.Parse(reply.Result)["Status"]);
             Assert.Equal("WP", (string)Uploaded("1-phieu.pdf")["Fields"]["Loai"]);
             string signed = Path.Combine(server.Uploads, "1-phieu.pdf");
-            AssertSignedByToken(signed);
+            Pdf.AssertSignedByToken(signed);
             Assert.Matches(@"/Rect\s*\[\s*50(\.0+)?\s+600(\.0+)?\s+270(\.0+)?\s+670(\.0+)?\s*\]", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(signed)));
         }
 
         [Fact]
         public void SignEmrWritesTheSignedFileToFileSigned()
         {
-            string pdf = MakePdf(Path.Combine(folder, "benh-an.pdf"), "Benh an dien tu");
+            string pdf = Pdf.Make(Path.Combine(folder, "benh-an.pdf"), "Benh an dien tu");
             string output = Path.Combine(folder, "benh-an-da-ky.pdf");
 
             Task<string> reply = service.SendAsync("/Services/SignEMR", JsonConvert.SerializeObject(new
@@ -179,13 +179,13 @@ namespace ObsaNor.Tests
             JObject answer = JObject.Parse(reply.Result);
             Assert.Equal(1, (int)answer["Status"]);
             Assert.Equal(output, (string)answer["FileServer"]);
-            AssertSignedByToken(output);
+            Pdf.AssertSignedByToken(output);
         }
 
         [Fact]
         public void SignHoSoDownloadsTheCaseFileButStopsAtPlacingTheStampForWantOfTheHiddenTimesFont()
         {
-            MakePdf(Path.Combine(folder, "ho-so.pdf"), "Ho so so 12", "Noi nhan:", "- Phong Hanh chinh");
+            Pdf.Make(Path.Combine(folder, "ho-so.pdf"), "Ho so so 12", "Noi nhan:", "- Phong Hanh chinh");
 
             Task<string> reply = service.SendAsync("/Services/SignHoSo", JsonConvert.SerializeObject(new
             {
@@ -208,7 +208,7 @@ namespace ObsaNor.Tests
         [Fact]
         public void SignHoSoUq68SignsTheCaseFileAndUploadsItWithTheSignatureOfTheHash()
         {
-            MakePdf(Path.Combine(folder, "uy-quyen.pdf"), "Ho so uy quyen 68");
+            Pdf.Make(Path.Combine(folder, "uy-quyen.pdf"), "Ho so uy quyen 68");
             byte[] content = Encoding.UTF8.GetBytes("noi dung ho so");
 
             Task<string> reply = service.SendAsync("/Services/SignHoSoUQ68", JsonConvert.SerializeObject(new
@@ -225,7 +225,7 @@ namespace ObsaNor.Tests
             JObject request = Uploaded("1-HS8.pdf");
             Assert.Equal("Bearer jwt-uq", (string)request["Authorization"]);
             Assert.Equal("F2", (string)request["Fields"]["FileId"]);
-            AssertSignedByToken(Path.Combine(server.Uploads, "1-HS8.pdf"));
+            Pdf.AssertSignedByToken(Path.Combine(server.Uploads, "1-HS8.pdf"));
             var cms = new SignedCms(new ContentInfo(content), true);
             cms.Decode(Convert.FromBase64String((string)request["Fields"]["Signature"]));
             cms.CheckSignature(true);
@@ -309,53 +309,6 @@ namespace ObsaNor.Tests
         /// The PDF's one signature covers the whole file (its byte range runs from the start to the end but for the
         /// signature itself) and verifies as a detached CMS made with the token's certificate.
         /// </summary>
-        private static void AssertSignedByToken(string path)
-        {
-            byte[] pdf = File.ReadAllBytes(path);
-            string text = Encoding.GetEncoding(28591).GetString(pdf);
-            Match range = Regex.Match(text, @"/ByteRange\s*\[\s*(\d+)\s+(\d+)\s+(\d+)\s+(\d+)\s*\]");
-            Assert.True(range.Success, "no signature in " + path);
-            int[] r = Enumerable.Range(1, 4).Select(i => int.Parse(range.Groups[i].Value)).ToArray();
-            Assert.Equal(0, r[0]);
-            Assert.Equal(pdf.Length, r[2] + r[3]);
-            string hex = text.Substring(r[1], r[2] - r[1]).Trim('<', '>');
-            byte[] signature = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)).ToArray();
-            int lengthBytes = signature[1] & 0x7f;
-            signature = signature.Take(2 + lengthBytes + signature.Skip(2).Take(lengthBytes).Aggregate(0, (n, b) => n * 256 + b)).ToArray();
-            var cms = new SignedCms(new ContentInfo(pdf.Take(r[1]).Concat(pdf.Skip(r[2]).Take(r[3])).ToArray()), true);
-            cms.Decode(signature);
-            cms.CheckSignature(true);
-            Assert.Equal(Service.Signer().Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
-        }
-
-        /// <summary>A one-page A4 PDF with the lines in Helvetica.</summary>
-        private static string MakePdf(string path, params string[] lines)
-        {
-            string content = "BT /F1 12 Tf 72 760 Td 16 TL " + string.Join(" ", lines.Select(l => "(" + l + ") '")) + " ET";
-            string[] objects =
-            {
-                "<< /Type /Catalog /Pages 2 0 R >>",
-                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
-                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 5 0 R >> >> /Contents 4 0 R >>",
-                "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream",
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
-            };
-            var pdf = new StringBuilder("%PDF-1.4\n");
-            var offsets = new int[objects.Length];
-            for (int i = 0; i < objects.Length; i++)
-            {
-                offsets[i] = pdf.Length;
-                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
-            }
-            int xref = pdf.Length;
-            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
-            foreach (int offset in offsets)
-                pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
-            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-            File.WriteAllText(path, pdf.ToString(), Encoding.ASCII);
-            return path;
-        }
-
         private static byte[] Png()
         {
             using (var bitmap = new System.Drawing.Bitmap(20, 10))

@@ -300,30 +300,7 @@ namespace ObsaNor.Tests
         /// <summary>A one-page A4 PDF in the folder with the lines in Helvetica.</summary>
         private string MakePdf(string name, params string[] lines)
         {
-            string content = "BT /F1 12 Tf 72 760 Td 16 TL " + string.Join(" ", lines.Select(l => "(" + l + ") '")) + " ET";
-            string[] objects =
-            {
-                "<< /Type /Catalog /Pages 2 0 R >>",
-                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
-                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 5 0 R >> >> /Contents 4 0 R >>",
-                "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream",
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
-            };
-            var pdf = new StringBuilder("%PDF-1.4\n");
-            var offsets = new int[objects.Length];
-            for (int i = 0; i < objects.Length; i++)
-            {
-                offsets[i] = pdf.Length;
-                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
-            }
-            int xref = pdf.Length;
-            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
-            foreach (int offset in offsets)
-                pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
-            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-            string path = Path.Combine(folder, name);
-            File.WriteAllText(path, pdf.ToString(), Encoding.ASCII);
-            return path;
+            return Pdf.Make(Path.Combine(folder, name), lines);
         }
     }
 }

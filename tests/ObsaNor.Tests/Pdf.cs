@@ -52,10 +52,10 @@ namespace ObsaNor.Tests
             int[] r = Enumerable.Range(1, 4).Select(i => int.Parse(range.Groups[i].Value)).ToArray();
             Assert.Equal(0, r[0]);
             Assert.Equal(pdf.Length, r[2] + r[3]);
-            string hex = text.Substring(r[1], r[2] - r[1]).Trim('<', '>').TrimEnd('0');
-            if (hex.Length % 2 == 1)
-                hex += "0";
+            string hex = text.Substring(r[1], r[2] - r[1]).Trim('<', '>');
             byte[] signature = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)).ToArray();
+            int lengthBytes = signature[1] & 0x7f;
+            signature = signature.Take(2 + lengthBytes + signature.Skip(2).Take(lengthBytes).Aggregate(0, (n, b) => n * 256 + b)).ToArray();
             var cms = new SignedCms(new ContentInfo(pdf.Take(r[1]).Concat(pdf.Skip(r[2]).Take(r[3])).ToArray()), true);
             cms.Decode(signature);
             cms.CheckSignature(true);
