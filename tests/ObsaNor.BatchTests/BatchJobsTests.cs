@@ -30,11 +30,7 @@ namespace ObsaNor.Tests
         public BatchJobsTests(Service service)
         {
             this.service = service;
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            server = new UploadServer.Program(port, folder);
+            server = Pdf.Server(folder);
 
             // The user's saved profile that places the signature at the signer's name (FormConfig saves it there).
             Directory.CreateDirectory(CryptoConfig.WORKING_PATH);

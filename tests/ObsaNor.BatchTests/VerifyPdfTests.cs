@@ -24,11 +24,7 @@ namespace ObsaNor.Tests
         public VerifyPdfTests(Service service)
         {
             this.service = service;
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            server = new UploadServer.Program(port, folder);
+            server = Pdf.Server(folder);
         }
 
         public void Dispose()

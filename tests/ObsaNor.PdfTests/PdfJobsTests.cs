@@ -33,11 +33,7 @@ namespace ObsaNor.Tests
         public PdfJobsTests(Service service)
         {
             this.service = service;
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            server = new UploadServer.Program(port, folder);
+            server = Pdf.Server(folder);
 
             // The user's saved signature profile that SignatureForm2 lists (FormConfig saves it there).
             Directory.CreateDirectory(CryptoConfig.WORKING_PATH);

@@ -29,11 +29,7 @@ namespace ObsaNor.Tests
         public PlacementJobsTests(Service service)
         {
             this.service = service;
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            server = new UploadServer.Program(port, folder);
+            server = Pdf.Server(folder);
 
             // The user's saved signature profile that the signature dialogs list (FormConfig saves it there).
             Directory.CreateDirectory(VELTARA.Config.CryptoConfig.WORKING_PATH);

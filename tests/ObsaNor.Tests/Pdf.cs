@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography.Pkcs;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -11,6 +13,16 @@ namespace ObsaNor.Tests
     /// <summary>The PDFs the tests give the jobs, and the check of what the jobs made of them.</summary>
     internal static class Pdf
     {
+        /// <summary>The caller's file server (stubs/upload-server) on a free loopback port, keeping its files in the folder.</summary>
+        public static UploadServer.Program Server(string folder)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return new UploadServer.Program(port, folder);
+        }
+
         /// <summary>A one-page A4 PDF with the lines in Helvetica.</summary>
         public static string Make(string path, params string[] lines)
         {
