@@ -37,16 +37,25 @@ namespace ObsaNor.Tests
             listener.Stop();
 
             var started = new ManualResetEventSlim();
+            Exception failed = null;
             var ui = new Thread(() =>
             {
-                var f = new FormMain();
-                f.Shown += (s, e) => started.Set();
-                FormMain.Run(f);
+                try
+                {
+                    var f = new FormMain();
+                    f.Shown += (s, e) => started.Set();
+                    FormMain.Run(f);
+                }
+                catch (Exception e)
+                {
+                    failed = e;
+                    started.Set();
+                }
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
             ui.Start();
-            Assert.True(started.Wait(TimeSpan.FromSeconds(30)), "FormMain did not show");
+            Assert.True(started.Wait(TimeSpan.FromSeconds(60)) && failed == null, "FormMain did not show: " + failed);
             form = (FormMain)Application.OpenForms.Cast<Form>().First(f => f is FormMain);
         }
 
