@@ -114,7 +114,7 @@ namespace ObsaNor.Tests
         public void SignFileAnswersItsCancelStatusWhenTheFileDialogIsCancelled()
         {
             Task<string> reply = service.SendAsync("/SignFile", JsonConvert.SerializeObject(new { FileUploadHandler = server.Address + "upload" }));
-            Form dialog = WaitForForm("DialogForm");
+            Form dialog = Ui.WaitForForm("DialogForm");
             Ui.Do(dialog, Buttons(dialog).First(b => b.Text == "Cancel").PerformClick);
 
             JObject answer = JObject.Parse(reply.Result);
@@ -158,7 +158,7 @@ namespace ObsaNor.Tests
                 FileName = pdf, FileSigned = output, SignerInfo = "Bac si A", Reason = "Xac nhan benh an",
                 PAGE = 1, LLX = 300, LLY = 100, WIDTH = 200, HEIGHT = 80, PngImage = Convert.ToBase64String(Png()), FontSize = 10
             }));
-            Form form = WaitForForm("SignerForm");
+            Form form = Ui.WaitForForm("SignerForm");
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadOnly);
             bool signsByItself = store.Certificates.Cast<X509Certificate2>().Count(c => (new VGCACrypto.CertInfo(c).KeyUsages & X509KeyUsageFlags.DigitalSignature) != 0) == 1
@@ -189,7 +189,7 @@ namespace ObsaNor.Tests
                 FileId = "F1", HoSoId = "HS7", HashHoSo = Convert.ToBase64String(Sha256("ho so")), TrangThai = 1,
                 NguoiKy = "Nguyen Van A", NoiNhan = "Noi nhan:\r\n- Phong Hanh chinh"
             }));
-            Form form = WaitForForm("SigningForm7");
+            Form form = Ui.WaitForForm("SigningForm7");
             ComboBox certificates = Ui.Field<ComboBox>(form, "comboThumbprint");
             Ui.WaitUntil(() => Ui.On(form, () => certificates.Items.Cast<VGCACrypto.CertInfo>().Any(c => c.Thumbprint == Service.Signer().Thumbprint)), "the certificate list");
             Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
@@ -212,7 +212,7 @@ namespace ObsaNor.Tests
                 Type = "base64", FileName = server.Address + "uy-quyen.pdf", FileUploadHandler = server.Address + "upload",
                 JWTToken = "jwt-uq", FileId = "F2", HoSoId = "HS8", YeuCauId = "YC1", SerialCTS = "", HashHoSo = Convert.ToBase64String(Sha256("noi dung ho so"))
             }));
-            Form form = WaitForForm("CertificateSignForm");
+            Form form = Ui.WaitForForm("CertificateSignForm");
             ComboBox certificates = Ui.Field<ComboBox>(form, "cbbCertificate");
             Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
             Ui.Press(form, Ui.Field<Button>(form, "btnFindFile"));
@@ -235,7 +235,7 @@ namespace ObsaNor.Tests
             {
                 FileName = "http://127.0.0.1:1/van-ban.pdf", FileUploadHandler = server.Address + "upload", Position = "Giam doc", JWTToken = "jwt-nd"
             }));
-            Form message = WaitForForm("MessageBoxForm");
+            Form message = Ui.WaitForForm("MessageBoxForm");
             Ui.Do(message, Buttons(message).First().PerformClick);
 
             JObject answer = JObject.Parse(reply.Result);
@@ -249,7 +249,7 @@ namespace ObsaNor.Tests
         /// </summary>
         private static void SignOnSignatureForm2()
         {
-            Form form = WaitForForm("SignatureForm2");
+            Form form = Ui.WaitForForm("SignatureForm2");
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadOnly);
             int offered = store.Certificates.Cast<X509Certificate2>().Count(c => (new VGCACrypto.CertInfo(c).KeyUsages & X509KeyUsageFlags.NonRepudiation) != 0);
@@ -265,7 +265,7 @@ namespace ObsaNor.Tests
         /// <summary>Types the path into the open-file dialog's name box and presses Open.</summary>
         private static void PickInFileDialog(string path)
         {
-            Form dialog = WaitForForm("DialogForm");
+            Form dialog = Ui.WaitForForm("DialogForm");
             Ui.Do(dialog, () =>
             {
                 dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
@@ -276,24 +276,6 @@ namespace ObsaNor.Tests
         private static Button[] Buttons(Form form)
         {
             return Ui.On(form, () => form.Controls.OfType<Button>().ToArray());
-        }
-
-        /// <summary>An open form by its type's name (the forms of PdfSigning and Mono's dialogs are not public).</summary>
-        private static Form WaitForForm(string typeName)
-        {
-            Form form = null;
-            Ui.WaitUntil(() =>
-            {
-                try
-                {
-                    form = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.GetType().Name == typeName && f.IsHandleCreated && f.Visible);
-                }
-                catch (InvalidOperationException)
-                {
-                }
-                return form != null;
-            }, typeName + " to open");
-            return form;
         }
 
         private JObject Uploaded(string name)

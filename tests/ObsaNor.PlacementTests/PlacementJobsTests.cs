@@ -61,7 +61,7 @@ namespace ObsaNor.Tests
             File.WriteAllText(Path.Combine(folder, "phu-luc.txt"), "not a pdf");
 
             Task<string> reply = service.SendAsync("/SignAppendix", JsonConvert.SerializeObject(new { FileName = server.Address + "phu-luc.txt", FileUploadHandler = server.Address + "upload", DocNumber = "12/QD" }));
-            Dismiss(WaitForForm("MessageBoxForm"));
+            Dismiss(Ui.WaitForForm("MessageBoxForm"));
 
             Assert.Equal(27, (int)JObject.Parse(reply.Result)["Status"]);
         }
@@ -109,7 +109,7 @@ namespace ObsaNor.Tests
             File.WriteAllText(Path.Combine(folder, "ban-sao.txt"), "not a pdf");
 
             Task<string> reply = service.SendAsync("/SignCopy", JsonConvert.SerializeObject(new { FileName = server.Address + "ban-sao.txt", FileUploadHandler = server.Address + "upload", Form = 0 }));
-            Dismiss(WaitForForm("MessageBoxForm"));
+            Dismiss(Ui.WaitForForm("MessageBoxForm"));
 
             Assert.Equal(27, (int)JObject.Parse(reply.Result)["Status"]);
         }
@@ -182,7 +182,7 @@ namespace ObsaNor.Tests
             File.WriteAllText(Path.Combine(folder, "xac-nhan.txt"), "not a pdf");
 
             Task<string> reply = service.SendAsync("/SignAttestation", JsonConvert.SerializeObject(new { FileName = server.Address + "xac-nhan.txt", FileUploadHandler = server.Address + "upload" }));
-            Dismiss(WaitForForm("MessageBoxForm"));
+            Dismiss(Ui.WaitForForm("MessageBoxForm"));
 
             JObject answer = JObject.Parse(reply.Result);
             Assert.Equal(400, (int)answer["Status"]);
@@ -204,7 +204,7 @@ namespace ObsaNor.Tests
             File.WriteAllText(Path.Combine(folder, "ban-hanh.txt"), "not a pdf");
 
             Task<string> reply = service.SendAsync("/SignIssued", JsonConvert.SerializeObject(new { FileName = server.Address + "ban-hanh.txt", FileUploadHandler = server.Address + "upload", DocNumber = "15/QD" }));
-            Dismiss(WaitForForm("MessageBoxForm"));
+            Dismiss(Ui.WaitForForm("MessageBoxForm"));
 
             Assert.Equal(8, (int)JObject.Parse(reply.Result)["Status"]);
         }
@@ -234,31 +234,13 @@ namespace ObsaNor.Tests
 
         private static void CancelFileDialog()
         {
-            Form dialog = WaitForForm("DialogForm");
+            Form dialog = Ui.WaitForForm("DialogForm");
             Ui.Do(dialog, Ui.On(dialog, () => dialog.Controls.OfType<Button>().First(b => b.Text == "Cancel")).PerformClick);
         }
 
         private static void Dismiss(Form message)
         {
             Ui.Do(message, Ui.On(message, () => message.Controls.OfType<Button>().First()).PerformClick);
-        }
-
-        /// <summary>An open form by its type's name (Mono's message box is not public).</summary>
-        private static Form WaitForForm(string typeName)
-        {
-            Form form = null;
-            Ui.WaitUntil(() =>
-            {
-                try
-                {
-                    form = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => f.GetType().Name == typeName && f.IsHandleCreated && f.Visible);
-                }
-                catch (InvalidOperationException)
-                {
-                }
-                return form != null;
-            }, typeName + " to open");
-            return form;
         }
 
         private JObject Uploaded(string name)

@@ -19,18 +19,29 @@ namespace ObsaNor.Tests
 
         public static T WaitForForm<T>() where T : Form
         {
-            T form = null;
+            return (T)WaitForForm(f => f is T, typeof(T).Name);
+        }
+
+        /// <summary>An open form by its type's name (for forms that are not public: PdfSigning's, Mono's dialogs).</summary>
+        public static Form WaitForForm(string typeName)
+        {
+            return WaitForForm(f => f.GetType().Name == typeName, typeName);
+        }
+
+        private static Form WaitForForm(Func<Form, bool> match, string name)
+        {
+            Form form = null;
             WaitUntil(() =>
             {
                 try
                 {
-                    form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.IsHandleCreated && f.Visible);
+                    form = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => match(f) && f.IsHandleCreated && f.Visible);
                 }
                 catch (InvalidOperationException)
                 {
                 }
                 return form != null;
-            }, typeof(T).Name + " to open");
+            }, name + " to open");
             return form;
         }
 
