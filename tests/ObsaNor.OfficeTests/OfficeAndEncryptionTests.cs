@@ -1,10 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Packaging;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Newtonsoft.Json;
@@ -25,20 +23,6 @@ namespace ObsaNor.Tests
             this.service = service;
         }
 
-        /// <summary>The form of that type once it shows (the handler opens it on its own thread).</summary>
-        private static T OpenForm<T>() where T : Form
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (watch.Elapsed < TimeSpan.FromSeconds(30))
-            {
-                T form = Application.OpenForms.Cast<Form>().ToList().OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form != null)
-                    return form;
-                Thread.Sleep(100);
-            }
-            throw new TimeoutException(typeof(T).Name + " did not open");
-        }
-
         /// <summary>As the user does: picks the token's certificate in the form's list and presses the button.</summary>
         private static void ChooseSignerAndPress(Form form, string button)
         {
@@ -55,7 +39,7 @@ namespace ObsaNor.Tests
         private string[][] VerifiedRows(string file)
         {
             Task<string> reply = Task.Run(() => service.Send("/VerifyOffice", JsonConvert.SerializeObject(new { SessionId = "s1", Url = file })));
-            FormVerifyPolicyOffice form = OpenForm<FormVerifyPolicyOffice>();
+            FormVerifyPolicyOffice form = Ui.WaitForForm<FormVerifyPolicyOffice>();
             string[][] rows = null;
             form.Invoke(new Action(() =>
             {
@@ -81,7 +65,7 @@ namespace ObsaNor.Tests
             }
 
             Task<string> signed = Task.Run(() => service.Send("/SignOffice", JsonConvert.SerializeObject(new { SessionId = "s1", FileName = file, Extensions = "docx" })));
-            ChooseSignerAndPress(OpenForm<FormSignOfficeCVD>(), "btnSign");
+            ChooseSignerAndPress(Ui.WaitForForm<FormSignOfficeCVD>(), "btnSign");
             JObject reply = JObject.Parse(signed.Result);
             Assert.Equal(0, (int)reply["Status"]);
             Assert.Equal(file, (string)reply["FileName"]);
@@ -115,7 +99,7 @@ namespace ObsaNor.Tests
             Assert.DoesNotContain("12/2026", (string)encrypted["Content"]);
 
             Task<string> decrypted = Task.Run(() => service.Send("/Decrypt", JsonConvert.SerializeObject(new { InputData = (string)encrypted["Content"], MetaData = "m2" })));
-            ChooseSignerAndPress(OpenForm<FormSelectCertificate>(), "btnOK");
+            ChooseSignerAndPress(Ui.WaitForForm<FormSelectCertificate>(), "btnOK");
             JObject reply = JObject.Parse(decrypted.Result);
             Assert.Equal(0, (int)reply["Status"]);
             Assert.Equal(text, (string)reply["Content"]);

@@ -12,6 +12,11 @@ namespace ObsaNor.Tests
     /// </summary>
     public static class Ui
     {
+        // Mono shows a window before it raises Shown, where the forms list and check the certificates; it marks that in
+        // this field. A click before it finds no certificate chosen and opens a message box instead.
+        private static readonly System.Reflection.FieldInfo ShownRaised =
+            typeof(Form).GetField("shown_raised", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
         public static Task<string> SendAsync(this Service service, string path, string message)
         {
             return Task.Run(() => service.Send(path, message));
@@ -35,7 +40,7 @@ namespace ObsaNor.Tests
             {
                 try
                 {
-                    form = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => match(f) && f.IsHandleCreated && f.Visible);
+                    form = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(f => match(f) && f.IsHandleCreated && f.Visible && (bool)ShownRaised.GetValue(f));
                 }
                 catch (InvalidOperationException)
                 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
@@ -73,14 +72,8 @@ namespace ObsaNor.Tests
         /// <summary>Waits for the form the handler opens (by its type's name), then does on its thread what the user does.</summary>
         private static void OnForm(string typeName, Func<Form, bool> act)
         {
-            for (int i = 0; i < 300; i++)
-            {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName);
-                if (form != null && form.IsHandleCreated && (bool)form.Invoke(new Func<bool>(() => act(form))))
-                    return;
-                Thread.Sleep(100);
-            }
-            throw new TimeoutException(typeName + " did not open or was not ready");
+            Form form = Ui.WaitForForm(typeName);
+            Ui.WaitUntil(() => Ui.On(form, () => act(form)), typeName + " to be ready");
         }
 
         private static void SelectSigner(ComboBox certificates)
