@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -51,8 +52,8 @@ namespace ObsaNor.Tests
                 MetaData = new[] { new { Key = "DocId", Value = "5" } }
             }));
             FormComment form = Ui.WaitForForm<FormComment>();
-            Comment(form, "pdfViewer", "to-trinh.pdf", "Đồng ý");
-            Comment(form, "pdfViewer", "to-trinh.pdf", "Trình lãnh đạo");
+            Comment(form, "pdfViewer", "m_ListHandled", "to-trinh.pdf", "Đồng ý");
+            Comment(form, "pdfViewer", "m_ListHandled", "to-trinh.pdf", "Trình lãnh đạo");
             Ui.Press(form, Ui.Field<Button>(form, "btnSign"));
 
             JObject answer = JObject.Parse(reply.Result);
@@ -78,7 +79,7 @@ namespace ObsaNor.Tests
                 JWTToken = "jwt-cmt"
             }));
             FormComment form = Ui.WaitForForm<FormComment>();
-            Comment(form, "pdfViewer", "y-kien.pdf", "Nhất trí");
+            Comment(form, "pdfViewer", "m_ListHandled", "y-kien.pdf", "Nhất trí");
             Ui.Press(form, Ui.Field<Button>(form, "btnSign"));
 
             Assert.Equal(0, (int)JObject.Parse(reply.Result)["Status"]);
@@ -98,7 +99,7 @@ namespace ObsaNor.Tests
                 JWTToken = "jwt-pd"
             }));
             FormSignComment form = Ui.WaitForForm<FormSignComment>();
-            Comment(form, "pdfVieweCmnt", "phe-duyet.pdf", "Phê duyệt");
+            Comment(form, "pdfVieweCmnt", "filenames", "phe-duyet.pdf", "Phê duyệt");
             Ui.Press(form, Ui.Field<Button>(form, "btnSigned"));
 
             JObject answer = JObject.Parse(reply.Result);
@@ -109,12 +110,15 @@ namespace ObsaNor.Tests
 
         /// <summary>
         /// Once the form shows the file, clicks on the page, then in CertificateSignForm3 picks the token's certificate,
-        /// writes the comment and presses Sign.
+        /// writes the comment and presses Sign; waits for the form to add the signed version to its list of versions
+        /// (the dialog's loop still runs a moment after it has closed, and a click then would find the list as it was).
         /// </summary>
-        private static void Comment(Form form, string viewerField, string file, string text)
+        private static void Comment(Form form, string viewerField, string versionsField, string file, string text)
         {
             var viewer = Ui.Field<VGCA.PdfViewer.PdfViewer4Cmnt>(form, viewerField);
+            var versions = (List<string>)form.GetType().GetField(versionsField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
             Ui.WaitUntil(() => Ui.On(form, () => form.Text.EndsWith(file)), "the file to be shown");
+            int count = Ui.On(form, () => versions.Count);
             MethodInfo click = typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
             form.BeginInvoke(new Action(() => click.Invoke(viewer, new object[]
             {
@@ -127,7 +131,7 @@ namespace ObsaNor.Tests
             Ui.Do(dialog, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
             Ui.Do(dialog, () => Ui.Field<TextBox>(dialog, "descTextBox").Text = text);
             Ui.Press(dialog, Ui.Field<Button>(dialog, "signButton"));
-            Ui.WaitUntil(() => Ui.On(form, () => !Application.OpenForms.OfType<CertificateSignForm3>().Any()), "the comment to be signed");
+            Ui.WaitUntil(() => Ui.On(form, () => versions.Count == count + 1), "the comment to be signed");
         }
     }
 }
