@@ -31,6 +31,13 @@ namespace ObsaNor.Tests
             this.service = service;
             server = Pdf.Server(folder);
 
+            // FormMain out of sight: these jobs' dialogs are modal (file dialogs, message boxes), and for each modal loop
+            // Mono disables and enables every other form; FormMain's thread then repaints while the dialog's thread
+            // destroys the caret Mono keeps for all threads, and about half the runs died so (SIGSEGV in XDrawLine from
+            // ShowCaret in PaintEventEnd). A hidden FormMain does not paint; its server serves the same.
+            foreach (FormMain main in Application.OpenForms.OfType<FormMain>().ToList())
+                Ui.Do(main, main.Hide);
+
             // The user's saved signature profile that the signature dialogs list (FormConfig saves it there).
             Directory.CreateDirectory(VELTARA.Config.CryptoConfig.WORKING_PATH);
             var config = new VELTARA.Config.CryptoConfig();
