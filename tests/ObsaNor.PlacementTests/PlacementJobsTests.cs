@@ -1,11 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Security.Cryptography.Pkcs;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Newtonsoft.Json;
@@ -248,38 +243,6 @@ namespace ObsaNor.Tests
         private static void Dismiss(Form message)
         {
             Ui.Do(message, Ui.On(message, () => message.Controls.OfType<Button>().First()).PerformClick);
-        }
-
-        private JObject Uploaded(string name)
-        {
-            return JObject.Parse(File.ReadAllText(Path.Combine(server.Uploads, name + ".request.json")));
-        }
-
-        /// <summary>
-        /// The PDF's signatures each cover the file up to their own end and verify as detached CMS made with the
-        /// token's certificate; answers the file's text.
-        /// </summary>
-        private static string AssertSignedByToken(string path, int signatures = 1)
-        {
-            byte[] pdf = File.ReadAllBytes(path);
-            string text = Encoding.GetEncoding(28591).GetString(pdf);
-            MatchCollection ranges = Regex.Matches(text, @"/ByteRange\s*\[\s*(\d+)\s+(\d+)\s+(\d+)\s+(\d+)\s*\]");
-            Assert.Equal(signatures, ranges.Count);
-            foreach (Match range in ranges)
-            {
-                int[] r = Enumerable.Range(1, 4).Select(i => int.Parse(range.Groups[i].Value)).ToArray();
-                Assert.Equal(0, r[0]);
-                string hex = text.Substring(r[1], r[2] - r[1]).Trim('<', '>').TrimEnd('0');
-                if (hex.Length % 2 == 1)
-                    hex += "0";
-                byte[] signature = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)).ToArray();
-                var cms = new SignedCms(new ContentInfo(pdf.Take(r[1]).Concat(pdf.Skip(r[2]).Take(r[3])).ToArray()), true);
-                cms.Decode(signature);
-                cms.CheckSignature(true);
-                Assert.Equal(Service.Signer().Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
-            }
-            Assert.Equal(pdf.Length, ranges.Cast<Match>().Max(m => int.Parse(m.Groups[3].Value) + int.Parse(m.Groups[4].Value)));
-            return text;
         }
 
         /// <summary>A one-page A4 PDF in the folder with the lines in Helvetica.</summary>
