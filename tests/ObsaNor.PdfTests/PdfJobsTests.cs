@@ -158,7 +158,6 @@ namespace ObsaNor.Tests
                 FileName = pdf, FileSigned = output, SignerInfo = "Bac si A", Reason = "Xac nhan benh an",
                 PAGE = 1, LLX = 300, LLY = 100, WIDTH = 200, HEIGHT = 80, PngImage = Convert.ToBase64String(Png()), FontSize = 10
             }));
-            Form form = Ui.WaitForForm("SignerForm");
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadOnly);
             bool signsByItself = store.Certificates.Cast<X509Certificate2>().Count(c => (new VGCACrypto.CertInfo(c).KeyUsages & X509KeyUsageFlags.DigitalSignature) != 0) == 1
@@ -166,6 +165,7 @@ namespace ObsaNor.Tests
             store.Close();
             if (!signsByItself)
             {
+                Form form = Ui.WaitForForm("SignerForm");
                 ComboBox certificates = Ui.Field<ComboBox>(form, "certificateComboBox");
                 Ui.WaitUntil(() => Ui.On(form, () => certificates.Enabled && certificates.Items.Count > 0), "the certificate check");
                 Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
@@ -244,18 +244,18 @@ namespace ObsaNor.Tests
         }
 
         /// <summary>
-        /// SignatureForm2 presses its own Sign button once the certificate checks out when the store offers just one;
-        /// otherwise the user picks the token's certificate and presses it.
+        /// SignatureForm2 presses its own Sign button once the certificate checks out when the store offers just one (and
+        /// may be closed again before a test sees it open); otherwise the user picks the token's certificate and presses it.
         /// </summary>
         private static void SignOnSignatureForm2()
         {
-            Form form = Ui.WaitForForm("SignatureForm2");
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadOnly);
             int offered = store.Certificates.Cast<X509Certificate2>().Count(c => (new VGCACrypto.CertInfo(c).KeyUsages & X509KeyUsageFlags.NonRepudiation) != 0);
             store.Close();
             if (offered == 1)
                 return;
+            Form form = Ui.WaitForForm("SignatureForm2");
             ComboBox certificates = Ui.Field<ComboBox>(form, "cboCertificates");
             Ui.WaitUntil(() => Ui.On(form, () => certificates.Enabled && certificates.Items.Count > 0), "the certificate check");
             Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
