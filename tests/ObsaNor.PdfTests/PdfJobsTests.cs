@@ -158,11 +158,7 @@ namespace ObsaNor.Tests
                 FileName = pdf, FileSigned = output, SignerInfo = "Bac si A", Reason = "Xac nhan benh an",
                 PAGE = 1, LLX = 300, LLY = 100, WIDTH = 200, HEIGHT = 80, PngImage = Convert.ToBase64String(Png()), FontSize = 10
             }));
-            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadOnly);
-            bool signsByItself = store.Certificates.Cast<X509Certificate2>().Count(c => (new VGCACrypto.CertInfo(c).KeyUsages & X509KeyUsageFlags.DigitalSignature) != 0) == 1
-                && !new CryptoConfig().PdfSignerProfiles.Any(p => p.ProfileType == 2);
-            store.Close();
+            bool signsByItself = Offered(X509KeyUsageFlags.DigitalSignature) == 1 && !new CryptoConfig().PdfSignerProfiles.Any(p => p.ProfileType == 2);
             if (!signsByItself)
             {
                 Form form = Ui.WaitForForm("SignerForm");
@@ -249,17 +245,23 @@ namespace ObsaNor.Tests
         /// </summary>
         private static void SignOnSignatureForm2()
         {
-            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadOnly);
-            int offered = store.Certificates.Cast<X509Certificate2>().Count(c => (new VGCACrypto.CertInfo(c).KeyUsages & X509KeyUsageFlags.NonRepudiation) != 0);
-            store.Close();
-            if (offered == 1)
+            if (Offered(X509KeyUsageFlags.NonRepudiation) == 1)
                 return;
             Form form = Ui.WaitForForm("SignatureForm2");
             ComboBox certificates = Ui.Field<ComboBox>(form, "cboCertificates");
             Ui.WaitUntil(() => Ui.On(form, () => certificates.Enabled && certificates.Items.Count > 0), "the certificate check");
             Ui.Do(form, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
             Ui.Press(form, Ui.Field<Button>(form, "btnSign"));
+        }
+
+        /// <summary>How many certificates in the user's store a form lists when it lists those with the key usage.</summary>
+        private static int Offered(X509KeyUsageFlags usage)
+        {
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadOnly);
+            int offered = store.Certificates.Cast<X509Certificate2>().Count(c => (new VGCACrypto.CertInfo(c).KeyUsages & usage) != 0);
+            store.Close();
+            return offered;
         }
 
         /// <summary>Types the path into the open-file dialog's name box and presses Open.</summary>
