@@ -206,7 +206,7 @@ namespace ObsaNor.Tests
             Task<string> reply = service.SendAsync("/Services/SignHoSoUQ68", JsonConvert.SerializeObject(new
             {
                 Type = "base64", FileName = server.Address + "uy-quyen.pdf", FileUploadHandler = server.Address + "upload",
-                JWTToken = "jwt-uq", FileId = "F2", HoSoId = "HS8", YeuCauId = "YC1", SerialCTS = "", HashHoSo = Convert.ToBase64String(Sha256("noi dung ho so"))
+                JWTToken = "jwt-uq", FileId = "F2", HoSoId = "HS8", YeuCauId = "YC1", SerialCTS = Service.Signer().GetSerialNumberString(), HashHoSo = Convert.ToBase64String(Sha256("noi dung ho so"))
             }));
             Form form = Ui.WaitForForm("CertificateSignForm");
             ComboBox certificates = Ui.Field<ComboBox>(form, "cbbCertificate");
