@@ -649,6 +649,10 @@ namespace ObsaNor.Crypto
             // The button caption doubles as the state flag. The complete caption means no signed
             // version exists yet, and a click opens certificate signing. The sign caption means
             // the newest version is signed, and a click starts the upload.
+            if (filesToReview.Count == 0)
+            {
+                return;
+            }
             if (BTN_COMPLETE.Text == BUTTON_COMPLETE_NAME)
             {
                 // Disabled while the certificate dialog is open, so a second click cannot start
