@@ -352,13 +352,7 @@ namespace ObsaNor.Crypto
                 // Signed output goes into both lists: it is deleted on close and is also the
                 // target of undo.
                 _tempFiles.Add(signForm.SignedFile);
-                _result = new FileSignResult
-                {
-                    FileName = _fileName,
-                    FileServer = "",
-                    Message = "",
-                    Status = 0
-                };
+                _result = null;
                 btnSaveToPdf.Enabled = true;
 
             }

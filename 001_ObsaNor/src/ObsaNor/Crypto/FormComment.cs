@@ -264,20 +264,14 @@ namespace ObsaNor.Crypto
                 this.m_ListHandled.Add(form.TempOutputPath);
                 this.m_ListTempFiles.Add(form.TempOutputPath);
 
-                // FileServer is empty at this status 0; only a successful upload fills it.
-                this.m_SignResult = new FileSignResult
-                {
-                    FileName = this.m_FileName,
-                    FileServer = "",
-                    Message = "",
-                    Status = 0
-                };
+                // No outcome yet: only a successful upload records status 0.
+                this.m_SignResult = null;
 
                 this.btnSign.Enabled = true;
             }
             else
             {
-                // A cancelled or failed dialog replaces any earlier status 0 with status 1, but
+                // A cancelled or failed dialog records status 1, but
                 // signed versions already in the history remain.
                 this.m_SignResult = new FileSignResult
                 {

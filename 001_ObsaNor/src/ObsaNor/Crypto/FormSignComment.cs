@@ -385,18 +385,12 @@ namespace ObsaNor.Crypto
                 // Also registered for deletion. An undo deletes it earlier, and
                 // DeleteTemporaryFiles skips files that no longer exist.
                 this.filenameRemoves.Add(viewVisibleComment.TempOutputPath);
-                this.fileSignResult = new FileSignResult()
-                {
-                    FileName = this.fileName,
-                    FileServer = "",
-                    Message = "",
-                    Status = 0
-                };
+                this.fileSignResult = null;
                 this.btnSigned.Enabled = true;
             }
             else
             {
-                // A declined or failed dialog replaces any earlier status 0 with -3, but keeps the
+                // A declined or failed dialog records -3, but keeps the
                 // versions already stacked.
                 this.fileSignResult = new FileSignResult()
                 {
