@@ -43,11 +43,14 @@ namespace ObsaNor.Crypto
                 checkBoxSecondLine.Checked = signatureProfile.ShowOrg;
                 checkBoxDate.Checked = signatureProfile.ShowDate;
                 checkBoxCompact.Checked = signatureProfile.ShowLabel;
-                // A null image leaves the previous picture in place, because the picture box is
-                // not cleared here.
+                // A null image clears the picture box, so no previous picture remains.
                 if (signatureProfile.Image != null)
                 {
                     imagePictureBox.Image = (Image)CryptoConfig.Base64ToBitmap(signatureProfile.Image);
+                }
+                else
+                {
+                    imagePictureBox.Image = null;
                 }
                 // Page 0 maps to the first-page choice and the all-page key to the all-pages
                 // choice. Any other number is a specific page shown in pageBox.
@@ -214,14 +217,14 @@ namespace ObsaNor.Crypto
         private void OnWidthValidating(object sender, EventArgs e)
         {
             // Uses the same Tag fallback as the page box. With no accepted value yet it falls back
-            // to "0", which this same check rejects the next time it runs.
+            // to "200".
             if (nameTextBox.Text.Equals("") || nameTextBox.Text.Equals("0"))
             {
                 DialogResult result = MessageBox.Show("Kích thước chữ ký rộng không được nhỏ hơn "
                     + ConfigMapping.validValue + ". Tự động thiết lập lại giá trị mặc định là 200", "Lỗi!", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 if (nameTextBox.Tag == null)
                 {
-                    nameTextBox.Text = "0";
+                    nameTextBox.Text = "200";
                 }
                 else
                 {
@@ -243,7 +246,7 @@ namespace ObsaNor.Crypto
                     + ConfigMapping.validValue + ". Tự động thiết lập lại giá trị mặc định là 100", "Lỗi!", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 if (heightBox.Tag == null)
                 {
-                    heightBox.Text = "0";
+                    heightBox.Text = "100";
                 }
                 else
                 {
@@ -258,15 +261,14 @@ namespace ObsaNor.Crypto
 
         private void OnFontSizeValidating(object sender, EventArgs e)
         {
-            // Only an empty box is rejected here, so "0" is accepted and stored in Tag as the
-            // fallback.
-            if (fontSizeBox.Text.Equals(""))
+            // Empty or "0" is rejected here. Any other text is stored in Tag as the fallback.
+            if (fontSizeBox.Text.Equals("") || fontSizeBox.Text.Equals("0"))
             {
                 System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show("Kích thước font chữ không được nhỏ hơn "
                     + ConfigMapping.validValue + ". Tự động thiết lập lại giá trị mặc định là 16", "Lỗi!", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 if (fontSizeBox.Tag == null)
                 {
-                    fontSizeBox.Text = "0";
+                    fontSizeBox.Text = "16";
                 }
                 else
                 {
