@@ -454,6 +454,10 @@ namespace ObsaNor.Crypto
         /// </summary>
         void redo_btn_click(object sender, EventArgs e)
         {
+            if (bw.IsBusy)
+            {
+                return;
+            }
             if (_lstFileSign.Count > 1)
             {
                 pdfViewer41.OpenFile(_lstFileSign[_lstFileSign.Count - 2], false);
