@@ -698,6 +698,10 @@ namespace ObsaNor.Crypto
             // Undo only runs while at least two versions exist, so the original at index 0 is
             // never deleted here. The newest file is removed from disk but stays in garbageFiles,
             // and CleanGarbage skips it through its existence check.
+            if (backgroundWorkerActions.IsBusy)
+            {
+                return;
+            }
             if (filesToReview.Count > 1)
             {
                 pdfv.OpenFile(filesToReview[filesToReview.Count - 2], true);

@@ -772,6 +772,10 @@ namespace ObsaNor.Crypto
         /// <param name="e"></param>
         private void UndoClickEvent(object sender, EventArgs e)
         {
+            if (this.m_BackGroundWorker.IsBusy)
+            {
+                return;
+            }
             if (this.m_ListHandled.Count > 1)
             {
                 // Entry 0 is never removed here, so undo stops at the base file.

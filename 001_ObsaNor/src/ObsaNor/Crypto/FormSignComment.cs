@@ -640,6 +640,8 @@ namespace ObsaNor.Crypto
         /// </summary>
         private void btnPrevious_Click(object sender, EventArgs e)
         {
+            if (this.worker.IsBusy)
+                return;
             if (this.filenames.Count > 1)
             {
                 this.pdfVieweCmnt.OpenFile(this.filenames[this.filenames.Count - 2], true);
