@@ -80,8 +80,8 @@ namespace ObsaNor.Crypto
         private ToolStripProgressBar toolStripProgressBar;
 
         /// <summary>
-        /// issuedDate is parsed with the current culture. When it is empty, documentDate and the
-        /// picker both take the current time.
+        /// issuedDate is parsed with the current culture. When it is empty or unreadable,
+        /// documentDate and the picker both take the current time.
         /// </summary>
         public FormSignIssued(string fileUploadHandler, string fileName, string docNum = "", string issuedDate = "", string sessionID = "", string jwttoken = "",List<KeyValue> metaData = null, bool isOnlineFile = true)
         {
@@ -119,7 +119,8 @@ namespace ObsaNor.Crypto
                 }
                 else
                 {
-                    dtIssuedDate.Value = outVal;
+                    this.documentDate = System.DateTime.Now.ToString(CryptoConfig.DATE_TIME_FORMAT);
+                    dtIssuedDate.Value = System.DateTime.Now;
                 }
             }
 
