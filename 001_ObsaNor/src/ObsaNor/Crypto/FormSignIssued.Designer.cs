@@ -151,7 +151,7 @@ namespace ObsaNor.Crypto
             this.chkPrintImage.AutoSize = true;
             this.chkPrintImage.Checked = true;
             this.chkPrintImage.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.chkPrintImage.Location = new System.Drawing.Point(234, 14);
+            this.chkPrintImage.Location = new System.Drawing.Point(6, 17);
             this.chkPrintImage.Name = "chkPrintimage";
             this.chkPrintImage.Size = new System.Drawing.Size(91, 17);
             this.chkPrintImage.TabIndex = 0;
