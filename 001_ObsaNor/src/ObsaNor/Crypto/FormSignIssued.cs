@@ -615,6 +615,10 @@ namespace ObsaNor.Crypto
                         return;
                     }
                 }
+                if (files.Count == 0)
+                {
+                    return;
+                }
                 btnOk.Enabled = Numbers.Get(22408) != 0;
                 SigningForm4 dialog = new SigningForm4(files[files.Count - 1], txtSoVanBan.Text.Trim(), dtNgayBanHanh.Value, chkPrintImage.Checked, chkPrintSignDate.Checked, chkPrintSignerInfo.Checked, chkPrintNumber.Checked, chkBackground.Checked);
                 if (dialog.ShowDialog(this) == DialogResult.OK)
