@@ -289,9 +289,9 @@ namespace ObsaNor.Crypto
                 return;
             }
             // Uses the timestamp time when one is held and otherwise the signing time. Both
-            // certificate checks below evaluate validity at this moment. On this path
-            // m_timestampDate has not yet been assigned during this run, so any value it holds
-            // comes from a previous run on the same form.
+            // certificate checks below evaluate validity at this moment. m_timestampDate is
+            // taken from this run's token, or cleared when there is none.
+            m_timestampDate = timestamp != null ? timestamp.TimeStampInfo.GenTime.ToLocalTime() : DateTime.MinValue;
             DateTime thisTime = m_timestampDate == DateTime.MinValue ? m_signDate : m_timestampDate;
 
             bwVefifyCMS.ReportProgress(C_CORE, new object[] { C_SIGNER, C_CORE, "" });
@@ -384,10 +384,9 @@ namespace ObsaNor.Crypto
                 if (timestamp != null)
                 {
                     byte[] digest1 = timestamp.TimeStampInfo.GetMessageImprintDigest();
-                    // The token's message imprint is compared to a SHA-1 hash of the raw signature
-                    // value. A token whose imprint uses another hash algorithm will not match and
-                    // raises the mismatch error.
-                    byte[] digest2 = System.Security.Cryptography.SHA1.Create().ComputeHash(signTime);
+                    // The token's message imprint is compared to a hash of the raw signature
+                    // value, computed with the imprint's own hash algorithm.
+                    byte[] digest2 = Org.BouncyCastle.Security.DigestUtilities.CalculateDigest(timestamp.TimeStampInfo.MessageImprintAlgOid, signTime);
                     if (!Org.BouncyCastle.Utilities.Arrays.AreEqual(digest1, digest2))
                     {
                         throw new Exception("Chữ ký không khớp với dấu thời gian");
