@@ -251,6 +251,7 @@ namespace ObsaNor.Crypto.cert
 
             this.picStatusCheck.Image = Properties.Resources.loading2;
             lbStatus.Text = TitleKeys.Verify;
+            monitoringTokenTimer.Enabled = false;
             btn_login.Enabled = false;
             cbtokens.Enabled = false;
         }
@@ -320,6 +321,10 @@ namespace ObsaNor.Crypto.cert
             if (this.cbtokens.SelectedItem == null)
             {
                 this.ClearWarningAndError();
+                this._certInfo = null;
+                this._canSign = false;
+                this.monitoringTokenTimer.Enabled = false;
+                this.btn_login.Enabled = false;
                 this.lblCannotFind.Visible = true;
                 this.lblCannotFind.BringToFront();
 
@@ -424,7 +429,7 @@ namespace ObsaNor.Crypto.cert
                         // The hash is treated as an already computed digest. No content is
                         // attached, so the PKCS#7 built here is detached and carries only the
                         // signing certificate.
-                        PKCS7SignedData signedData = new PKCS7SignedData(null, certs, "SHA-256", false);
+                        PKCS7SignedData signedData = new PKCS7SignedData(null, certs, this._RsaParameter.HashAlg, false);
                         DateTime selectedTime = DateTime.UtcNow;
                         // The signed attributes are built from the supplied hash and this time,
                         // and the key signs those bytes, not the hash itself. GetEncodedPKCS7
