@@ -281,6 +281,7 @@ namespace ObsaNor.Crypto.cert
             // Signing and re-selection stay locked until the check completes. RunWorkerCompleted
             // re-enables the list, and ProgressChanged decides on the sign button.
             this.btnPdfSign.Enabled = false;
+            this.timer1.Enabled = false;
             this.cboSignCert.Enabled = false;
         }
 
