@@ -34,8 +34,8 @@ namespace ObsaNor.Crypto.xml
             CryptoConfig.AddAlgorithm(typeof(XmlDsigC14NTransform), new string[1] { "http://www.w3.org/TR/2001/REC-xml-c14n-20010315" });
             CryptoConfig.AddAlgorithm(typeof(XmlDsigExcC14NTransform), new string[1] { "http://www.w3.org/2001/10/xml-exc-c14n#" });
             CryptoConfig.AddAlgorithm(typeof(Ecdsa256SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha256" });
-            CryptoConfig.AddAlgorithm(typeof(Ecdsa384SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha256" });
-            CryptoConfig.AddAlgorithm(typeof(Ecdsa256SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha384" });
+            CryptoConfig.AddAlgorithm(typeof(Ecdsa384SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha384" });
+            CryptoConfig.AddAlgorithm(typeof(Ecdsa256SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha256" });
             CryptoConfig.AddAlgorithm(typeof(Ecdsa384SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha384" });
         }
         private XmlDocument _unSignedDoc;
