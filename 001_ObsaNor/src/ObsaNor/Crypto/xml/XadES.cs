@@ -33,7 +33,7 @@ namespace ObsaNor.Crypto.xml
             CryptoConfig.AddAlgorithm(typeof(XmlDsigExcC14NTransform), "http://www.w3.org/2001/10/xml-exc-c14n#");
             
             CryptoConfig.AddAlgorithm(typeof (Ecdsa256SignatureDescription), "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha256");
-            CryptoConfig.AddAlgorithm(typeof (Ecdsa384SignatureDescription), "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha256");
+            CryptoConfig.AddAlgorithm(typeof (Ecdsa384SignatureDescription), "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha384");
 
             CryptoConfig.AddAlgorithm(typeof(Ecdsa256SignatureDescription), "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha512");
             CryptoConfig.AddAlgorithm(typeof(Ecdsa384SignatureDescription), "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha512");
@@ -240,6 +240,7 @@ namespace ObsaNor.Crypto.xml
 
                 try
                 {
+                    RemoveSignatures(doc);
                     XmlNode verifyNode = doc.DocumentElement.AppendChild(signature);
                     using (MemoryStream stream = new MemoryStream())
                     {
@@ -297,7 +298,7 @@ namespace ObsaNor.Crypto.xml
                                 XadesForm form = XadesForm.Invalid;
 
                                 SignedXml verifier = new SignedXml(doc);
-                                XmlElement keyNode = (XmlElement)signature.SelectSingleNode("//ds:X509Certificate", xmlnsManager);
+                                XmlElement keyNode = (XmlElement)signature.SelectSingleNode(".//ds:X509Certificate", xmlnsManager);
                                 if (keyNode == null)
                                 {
                                     throw new InvalidXadesException();
@@ -419,7 +420,7 @@ namespace ObsaNor.Crypto.xml
                         CrlURLs = cryptoConfig.AdditionalCrls
                     };
                     int err = certChecker.Verify();
-                    if (err != CertChecker.Unknown || err != CertChecker.Success)
+                    if (err != CertChecker.Success)
                     {
                         switch (err)
                         {
@@ -488,7 +489,7 @@ namespace ObsaNor.Crypto.xml
                     try
                     {
                         int err = certTSAChecker.Verify();
-                        if (err != CertChecker.Unknown || err != CertChecker.Success)
+                        if (err != CertChecker.Success)
                         {
                             switch (err)
                             {
