@@ -226,11 +226,11 @@ namespace ObsaNor.Services
                 }
                 CMS_VERIRY_RV ret = new CMS_VERIRY_RV
                 {
-                    ValidationStatus = new StatusDescription
+                    ValidationStatus = (validationDetails.SignerCertStatus.Status == 3) ? new StatusDescription
                     {
                         Status = 3,
                         Description = "Thông tin chữ kí của file hợp lệ"
-                    },
+                    } : validationDetails.SignerCertStatus,
                     CheckingTime = DateTime.Now.ToString(),
                     SigInfo = sigInfo,
                     ValidationDetails = validationDetails
