@@ -31,6 +31,10 @@ namespace ObsaNor
 
 
                 CertInfo certInfo = new CertInfo(jwtSigature.Certificate);
+                if (!certInfo.X509.Verify())
+                {
+                    throw new Exception("The signing certificate is not trusted, not valid or revoked.");
+                }
 
                 JsonCertInfo jsonCertInfo = new JsonCertInfo()
                 {
