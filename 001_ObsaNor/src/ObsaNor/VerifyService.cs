@@ -35,6 +35,10 @@ namespace ObsaNor
                 ObsaNor.Crypto.json.JwtSignature jwtSignature = new Crypto.json.JwtSignature();
                 jwtSignature.Decode(strData);
                 CertInfo certInfo = new CertInfo(jwtSignature.Certificate);
+                if (!certInfo.X509.Verify())
+                {
+                    throw new Exception("The signing certificate is not trusted, not valid or revoked.");
+                }
                 var retCertInfo = new JsonCertInfo
                 {
                     Subject = certInfo.X509.Subject,
@@ -326,12 +330,13 @@ namespace ObsaNor
                     }
                 }
 
+                bool signerCertOk = statusDetail.SignerCertStatus != null && statusDetail.SignerCertStatus.Status == (int)CMS_VERIRY_RV.Status.OK;
                 CMS_VERIRY_RV resultMsg = new CMS_VERIRY_RV
                 {
                     ValidationStatus = new StatusDescription
                     {
-                        Status = (int)CMS_VERIRY_RV.Status.OK,
-                        Description = "Verification is succeeded"
+                        Status = signerCertOk ? (int)CMS_VERIRY_RV.Status.OK : (int)CMS_VERIRY_RV.Status.FALSED,
+                        Description = signerCertOk ? "Verification is succeeded" : $"Verification is failed: {statusDetail.SignerCertStatus?.Description}"
                     },
                     CheckingTime = DateTime.Now.ToString(),
                     SigInfo = signatureInfo,
