@@ -32,7 +32,7 @@ namespace ObsaNor
                 {
                     throw new Exception("Kiểu dữ liệu đầu vào không được hỗ trợ!");
                 }
-                xmldoc.PreserveWhitespace = false;
+                xmldoc.PreserveWhitespace = true;
 
                 xmldoc.LoadXml(xmlData);
             }
