@@ -117,7 +117,7 @@ namespace ObsaNor.net
                 FileInfo info = new FileInfo(outputfile);
                 // The downloaded bytes are written into outputfile, which is created if it does
                 // not exist.
-                using (var fstrms = info.OpenWrite())
+                using (var fstrms = info.Open(FileMode.Create, FileAccess.Write))
                 {
                     await srm.CopyToAsync(fstrms);
                 }
