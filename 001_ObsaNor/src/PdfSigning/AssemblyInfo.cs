@@ -94,7 +94,7 @@ namespace PdfSigning
                 string text = commaPattern.Replace(headers[index], ReplaceCommas);
                 char[] separator = new char[1] { ',' };
                 string[] array = text.Split(separator, StringSplitOptions.None);
-                for (int i = 0; i < array.Length; i += 2)
+                for (int i = 0; i < array.Length; i++)
                 {
                     string cookieText = array[i];
                     cookies.Add(ToHttpCookie(cookieText));
