@@ -93,7 +93,7 @@ namespace PdfSigning
                 ServiceHelper.LogException(new Exception(parameter.FileName), true);
 
                 // Exceptions from the task surface as an AggregateException, so the real cause is
-                // in InnerException, which is what the rethrow below reports.
+                // in InnerException, which is what the message below reports.
                 var result = task.Result;
 
                 this.Cursor = System.Windows.Forms.Cursors.Default;
@@ -113,7 +113,10 @@ namespace PdfSigning
             catch (Exception ex)
             {
                 ServiceHelper.LogException(new Exception(string.Format(Resources.MainForm_UploadData__0__, ex.Message + "Stack:" + ex.InnerException?.Message)), true);
-                throw new Exception(string.Format(Resources.MainForm_UploadData__0__, ex.InnerException));
+                this.Cursor = System.Windows.Forms.Cursors.Default;
+                lbStatus.Text = Resources.MainForm_UploadData_An_error_occurred_while_downloading_file;
+                MessageBox.Show(string.Format(Resources.MainForm_UploadData__0__, (ex.InnerException ?? ex).Message),
+                    ServiceHelper.SecondaryLabel, MessageBoxButtons.OK, MessageBoxIcon.Question);
             }
 
         }
@@ -595,10 +598,14 @@ namespace PdfSigning
                     SignFile(file, newfile);
                 }
 
-                // UploadDataToken is async void and is not awaited, so the success result and
-                // DialogResult.OK below are set before the upload finishes; a later upload failure
-                // overwrites signResult and closes the form.
-                UploadDataToken();
+                // UploadSignedData waits for the upload to finish; a failed upload sets signResult
+                // and closes the form, so the success result below is not set.
+                signResult = null;
+                UploadSignedData();
+                if (signResult != null && signResult.Status != 0)
+                {
+                    return;
+                }
 
                 signResult = new FileSignResult()
                 {
