@@ -537,7 +537,7 @@ namespace PdfSigning
                 signer.Location = selectedCert.Location;
                 signer.Contact = SupportHelpers.SettingFour;
                 signer.RenderingMode = iText.Signatures.PdfSignatureAppearance.RenderingMode.DESCRIPTION;
-                signer.SignatureDescription = string.Format("Signed by: {0} on date: {1}", desc, signDate);
+                signer.SignatureDescription = string.Format("Signed by: {0} on date: {1}", selectedCert.ToString(), signDate);
                 signer.DescriptionFontSize = 9;
                 signer.DescriptionStyleItalic = false;
                 signer.RSAPSSMode = cryptoConfig.IsPss;
