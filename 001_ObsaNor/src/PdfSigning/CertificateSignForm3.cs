@@ -144,8 +144,8 @@ namespace PdfSigning
         private void CertCheckWorker_ProgressChanged(System.Object sender,
             System.ComponentModel.ProgressChangedEventArgs e)
         {
-            // Only reports at 100 change the certificate display. A null state means the check
-            // gave no message, and a string is the checker's OK text.
+            // Reports at 100 and error reports change the certificate display. A null state means
+            // the check gave no message, and a string is the checker's OK text.
             if (e.ProgressPercentage == 100)
             {
                 if (e.UserState == null)
@@ -174,20 +174,20 @@ namespace PdfSigning
 
                     return;
                 }
+            }
 
-                // exception
-                if (e.UserState is System.Exception)
-                {
-                    System.Exception ex = e.UserState as System.Exception;
+            // exception
+            if (e.UserState is System.Exception)
+            {
+                System.Exception ex = e.UserState as System.Exception;
 
-                    // co loi xay ra trong check certificate
-                    toolTip.SetToolTip(certStatePictureBox, ex.Message);
-                    toolTip.ToolTipIcon = ToolTipIcon.Error;
-                    signButton.Enabled = false;
-                    statusLabel.Text = "Lỗi chứng thư số: " + ex.Message;
-                    certStatePictureBox.Image = Resources.alert2;
-                    certificateValid = false;
-                }
+                // co loi xay ra trong check certificate
+                toolTip.SetToolTip(certStatePictureBox, ex.Message);
+                toolTip.ToolTipIcon = ToolTipIcon.Error;
+                signButton.Enabled = false;
+                statusLabel.Text = "Lỗi chứng thư số: " + ex.Message;
+                certStatePictureBox.Image = Resources.alert2;
+                certificateValid = false;
             }
         }
 
@@ -525,7 +525,7 @@ namespace PdfSigning
                 statusLabel.Text = Resources.signError_s4;
                 return;
             }
-            // certificateValid is set only by a check report at 100, so signing waits for a
+            // certificateValid is set true only by a check report at 100, so signing waits for a
             // completed check.
             if (!certificateValid)
             {
