@@ -51,11 +51,13 @@ namespace iText.Signatures
 
     public class TSAClientBouncyCastle : ITSAClient
     {
+        public const string DEFAULTHASHALGORITHM = "SHA-256";
+
         private readonly string url;
         private readonly int tokenSizeEstimate;
         private readonly string digestAlgorithm;
 
-        public TSAClientBouncyCastle(string url) : this(url, null, null, 4096, "SHA-256")
+        public TSAClientBouncyCastle(string url) : this(url, null, null, 4096, DEFAULTHASHALGORITHM)
         {
         }
 

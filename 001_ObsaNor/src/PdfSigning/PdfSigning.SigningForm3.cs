@@ -40,8 +40,8 @@ namespace PdfSigning
         private bool ReadOnlyFile = false;
         /// <summary>
         /// Chain of files for this session. Entry 0 is the source (local or downloaded), each
-        /// signing attempt appends its .tmp output, and the last entry is always the one signed
-        /// next or uploaded.
+        /// signing attempt signs entry 0 and appends its .tmp output, and the last entry is the
+        /// one uploaded.
         /// </summary>
         private List<string> files = new List<string>();
         private string token;
@@ -475,7 +475,10 @@ namespace PdfSigning
                 {
                     xmlMessage = UploadClient.PostMultipartFileWithToken(FileResult, files[files.Count - 1], FileName, "post", "ok", headers, token);
                 }
-                xmlMessage = UploadClient.PostMultipartFile(FileResult, files[files.Count - 1], FileName, "post", "ok", headers, cookieHeader);
+                else
+                {
+                    xmlMessage = UploadClient.PostMultipartFile(FileResult, files[files.Count - 1], FileName, "post", "ok", headers, cookieHeader);
+                }
                 // The server reply is parsed as JSON into UploadResult. A false Status becomes an
                 // exception carrying the server's message, so it follows the same failure path as
                 // a transport error.
@@ -799,7 +802,7 @@ namespace PdfSigning
             }
             btCtsAccept.Enabled = false;
 
-            string filePath = files[files.Count - 1];
+            string filePath = files[0];
             // The output sits beside its input with a .tmp extension. For example, C:\docs\a.pdf
             // is signed into C:\docs\a.tmp.
             string destFile = Path.Combine(Path.GetDirectoryName(filePath), string.Format("{0}.tmp", Path.GetFileNameWithoutExtension(filePath)));
@@ -890,7 +893,7 @@ namespace PdfSigning
                                         null,
                                         null,
                                         0x1F60,
-                                        "Tsa Client"
+                                        TSAClientBouncyCastle.DEFAULTHASHALGORITHM
                                 );
                 }
 
