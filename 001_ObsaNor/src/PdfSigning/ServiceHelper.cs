@@ -27,7 +27,7 @@ namespace PdfSigning
                 }
                 using (Task<Stream> info = httpClient.GetStreamAsync(sourceUrl))
                 {
-                    using (var fs = new FileStream(desFile, FileMode.OpenOrCreate))
+                    using (var fs = new FileStream(desFile, FileMode.Create))
                     {
                         info.Result.CopyTo(fs);
                     }
