@@ -372,7 +372,7 @@ namespace PdfSigning
 				signatureTextLabel.Text = text.ToString();
 			}
 
-			// The old image is disposed before it is replaced. The empty catch absorbs a missing
+			// The old image is disposed when it is replaced. The empty catch absorbs a missing
 			// image or bad Base64, leaving the preview unchanged.
 			if (profile.Mode != 0)
 			{
@@ -380,8 +380,9 @@ namespace PdfSigning
 				{
 					try
 					{
-						signatureImagePictureBox.Image.Dispose();
+						Image oldImage = signatureImagePictureBox.Image;
 						signatureImagePictureBox.Image = VELTARA.Config.CryptoConfig.Base64ToBitmap(profile.Image);
+						oldImage.Dispose();
 					}
 					catch
 					{
