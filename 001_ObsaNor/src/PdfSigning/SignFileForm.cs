@@ -1049,8 +1049,8 @@ namespace PdfSigning
             // A second press therefore signs the previous output again.
             string inputFilePath = tempFiles[tempFiles.Count - 1];
             string outputFilePath = Path.Combine(Path.GetDirectoryName(inputFilePath), string.Format(StringLookup.Get(41747), Path.GetFileNameWithoutExtension(inputFilePath)));
-            // The output is listed before signing, so cleanup also covers a partly written file if
-            // Sign throws.
+            // The output is listed before signing. If signing fails, it is deleted and taken off
+            // the list, so a retry signs the same input again.
             tempFiles.Add(outputFilePath);
             Bitmap bm = null;
             // GetTempFileName creates a zero-byte file on disk. It is always deleted in the
@@ -1179,6 +1179,18 @@ namespace PdfSigning
                 toolTip.SetToolTip(statusLabel, statusLabel.Text);
                 toolTip.ToolTipIcon = ToolTipIcon.Error;
                 SupportHelpers.LogException(ex, false);
+                tempFiles.RemoveAt(tempFiles.Count - 1);
+                try
+                {
+                    if (File.Exists(outputFilePath))
+                    {
+                        File.Delete(outputFilePath);
+                    }
+                }
+                catch (Exception deleteEx)
+                {
+                    SupportHelpers.LogException(deleteEx, false);
+                }
                 return;
             }
             finally
