@@ -839,6 +839,7 @@ namespace PdfSigning
                     };
 
                     this.lblStatus.Text = string.Format(Constants.SIGN_ERROR, ex.Message);
+                    result.Remove(tempOut);
                     SupportHelpers.LogException(ex, true);
                 }
                 finally
