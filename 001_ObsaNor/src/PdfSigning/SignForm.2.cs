@@ -891,7 +891,7 @@ namespace PdfSigning
                 signer.Sign(1, (int)left, (int)bottom, (int)boxWidth + 10, (int)boxHeight + 10, tsaClient, null);
                 statusLabel.Text = StringResources.DecodeString(31139);
                 // The upload starts only after Sign returns. If Sign throws, the signed temp file
-                // stays in workingFiles but is never uploaded.
+                // is taken off workingFiles, so a retry signs the same input again.
                 StartUpload();
             }
             catch (Exception ex)
@@ -905,6 +905,7 @@ namespace PdfSigning
                 };
                 statusLabel.Text = string.Format(StringResources.DecodeString(35229), ex.Message);
                 ServiceHelper.LogException(ex, true);
+                workingFiles.Remove(signedFile);
             }
             finally
             {

@@ -929,6 +929,7 @@ namespace PdfSigning
                 };
                 lbMessages.Text = string.Format(StringLookup.Get(35417), ex.Message);
                 SupportHelpers.LogException(ex, Numbers.GetInt(17984) != 0);
+                m_tempFiles.Remove(output);
             }
             finally
             {
