@@ -860,6 +860,7 @@ internal class SignPdfForm : Form
         {
             // The exception message is embedded in both signResult and the status bar. The form
             // stays open so the user can try again.
+            fileDownloaded.Remove(outputFileName);
             signResult = new FileSignResult
             {
                 FileName = GlobalFilePath,
