@@ -167,9 +167,9 @@ namespace PdfSigning
         private void backgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             {
-                // Only reports sent with progress 0 change the UI; this handler ignores other
+                // Reports sent with progress 0, 1 or 4 change the UI; this handler ignores other
                 // percentages.
-                if (e.ProgressPercentage == 0)
+                if (e.ProgressPercentage == 0 || e.ProgressPercentage == 1 || e.ProgressPercentage == 4)
                 {
                     lblStatus.Text = "";
                     lblStatus.BackColor = Color.White;
