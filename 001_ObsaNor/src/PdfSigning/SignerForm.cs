@@ -689,8 +689,9 @@ namespace PdfSigning
                 var profile = profileComboBox.SelectedItem as ObsaNor.Crypto.SignatureProfile;
                 RenderPreview(selectedCertificate, profile);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -858,12 +859,12 @@ namespace PdfSigning
                 signatureBitmap = (System.Drawing.Bitmap)System.Drawing.Image.FromFile(imagePath);
 
                 var signer = new VGCACrypto.PdfSigner(sourcePath, destinationPath, selectedCertificate.X509);
-                signer.Reason = string.Format("{0}", selectedCertificate);
+                signer.Reason = reason;
                 signer.Location = selectedCertificate.Location;
                 signer.Contact = SupportHelpers.SettingFour;
                 signer.RSAPSSMode = config.IsPSS;
 
-                string desc = VGCACrypto.PdfSigner.GetDefaultDescription(selectedCertificate.X509, selectedProfile.ShowLabel, selectedProfile.ShowEmail, selectedProfile.ShowOrg, selectedProfile.ShowDate);
+                string desc = BuildDescription(selectedCertificate, selectedProfile);
                 signer.SignatureDescription = desc;
 
                 switch (selectedProfile.Mode)
