@@ -88,6 +88,7 @@ namespace PdfSigning
 
 		public SigningForm2(global::ObsaNor.Services.JsonParameter parameter)
 		{
+			this.InitializeComponent();
 			this.parameter = parameter;
 		}
 
