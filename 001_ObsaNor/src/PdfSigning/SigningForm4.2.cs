@@ -251,7 +251,7 @@ namespace PdfSigning
             // gbCryptoConfig
             // 
             this.gbCryptoConfig.Controls.Add(this.cbStamponfiles);
-            this.gbCryptoConfig.Controls.Add(this.gbChangeSignProfile);
+            this.Controls.Add(this.gbChangeSignProfile);
             this.gbCryptoConfig.Location = new System.Drawing.Point(17, 341);
             this.gbCryptoConfig.Name = "gbCryptoConfig";
             this.gbCryptoConfig.Size = new System.Drawing.Size(651, 74);
