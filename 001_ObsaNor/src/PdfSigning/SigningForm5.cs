@@ -976,6 +976,8 @@ namespace PdfSigning
                     Status = false
                 };
                 lblStatus.Text = string.Format(StringLookup.Get(35417), ex.Message);
+                _TempFiles.Remove(outputFile);
+                btnSignPdf.Enabled = true;
                 SupportHelpers.LogException(ex, true);
             }
             finally
