@@ -127,7 +127,13 @@ namespace PdfSigning
                 // Errors from Task.Result come wrapped in AggregateException, so the real cause is
                 // in InnerException.
                 SupportHelpers.LogException(new Exception(String.Format(Global.RESOURCE.getString("downloadTaiLieuError"), ex.Message + " " + ex.InnerException?.Message)), true);
-                throw new Exception(String.Format(Global.RESOURCE.getString("downloadTaiLieuError"), ex.InnerException));
+                this.Cursor = Cursors.Default;
+                this.result = new FileSignResult
+                {
+                    Message = String.Format(Global.RESOURCE.getString("downloadTaiLieuError"), ex.Message + " " + ex.InnerException?.Message),
+                    Status = 2
+                };
+                this.Close();
             }
         }
 
@@ -1107,7 +1113,10 @@ namespace PdfSigning
                 using (MemoryStream memory = new MemoryStream())
                 {                    
                     bmp.Save(memory, ImageFormat.Png);
-                    bmp = new Bitmap(memory);
+                    using (Bitmap decoded = new Bitmap(memory))
+                    {
+                        bmp = new Bitmap(decoded);
+                    }
                 }
 
                 // y is lowered by the bitmap height, so the box spans from Y - height to Y, 10
