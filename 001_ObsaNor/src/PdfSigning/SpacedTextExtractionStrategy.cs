@@ -281,8 +281,8 @@ namespace PdfSigning
 		}
 
 		/// <summary>
-		/// True only when the gap lies within [-SpaceWidth, SpaceWidth/2]. With SpaceWidth 4, gaps
-		/// from -4 to 2 pass; a negative width always fails.
+		/// True only when the gap lies outside [-SpaceWidth, SpaceWidth/2]. With SpaceWidth 4, gaps
+		/// below -4 or above 2 pass; a negative width always fails.
 		/// </summary>
 		private bool IsAtWordBoundary(TextChunk chunk, TextChunk previousChunk)
 		{
@@ -293,9 +293,9 @@ namespace PdfSigning
 			float num = chunk.GapFrom(previousChunk);
 			if (num < 0f - chunk.SpaceWidth || num > chunk.SpaceWidth / 2f)
 			{
-				return false;
+				return true;
 			}
-			return true;
+			return false;
 		}
 
 		public override string GetResultantText()
@@ -315,6 +315,22 @@ namespace PdfSigning
 					stringBuilder.Append(item.Text);
 					text = item.Text;
 					lineCount++;
+					matchIndex = FindMatchIndex(text, compactSearch);
+					if (matchIndex != -1)
+					{
+						string matchedText = text.Substring(matchIndex);
+						float fontSize = item.ascentLine.GetEndPoint().Get(1) - item.descentLine.GetEndPoint().Get(1);
+						float offset = GetTextWidth(fontSize, matchedText);
+						textWidth = GetTextWidth(fontSize, searchText);
+						textHeight = GetFontHeight(fontSize, searchText);
+						result.Locations.Add(new PdfTextFinder.TextBounds(item.EndPoint.Get(0) - offset, item.EndPoint.Get(1), textWidth, textHeight));
+						matchedLine = lineCount;
+						lastMatchIndex = matchIndex;
+						if (!findAllMatches)
+						{
+							break;
+						}
+					}
 				}
 				else if (item.IsSameLine(lastChunk))
 				{
@@ -355,6 +371,7 @@ namespace PdfSigning
 							// font.
 							float offset = GetTextWidth(fontSize, matchedText);
 							textWidth = GetTextWidth(fontSize, searchText);
+							textHeight = GetFontHeight(fontSize, searchText);
 							result.Locations.Add(new PdfTextFinder.TextBounds(item.EndPoint.Get(0) - offset, item.EndPoint.Get(1), textWidth, textHeight));
 							matchedLine = lineCount;
 						}
@@ -364,6 +381,7 @@ namespace PdfSigning
 							string matchedText = text.Substring(matchIndex);
 							float offset = GetTextWidth(fontSize, matchedText);
 							textWidth = GetTextWidth(fontSize, searchText);
+							textHeight = GetFontHeight(fontSize, searchText);
 							result.Locations.Add(new PdfTextFinder.TextBounds(item.EndPoint.Get(0) - offset, item.EndPoint.Get(1), textWidth, textHeight));
 							matchedLine = lineCount;
 						}
@@ -386,17 +404,12 @@ namespace PdfSigning
 					matchIndex = FindMatchIndex(text, compactSearch);
 					if (matchIndex != -1)
 					{
-						string matchedText = text.Substring(0, matchIndex);
-						// Only recorded when nothing but whitespace precedes the match within the
-						// line's first chunk.
-						if (string.IsNullOrWhiteSpace(matchedText))
-						{
-							matchedText = text.Substring(matchIndex);
-							float fontSize = item.ascentLine.GetEndPoint().Get(1) - item.descentLine.GetEndPoint().Get(1);
-							float offset = GetTextWidth(fontSize, matchedText);
-							textWidth = GetTextWidth(fontSize, searchText);
-							result.Locations.Add(new PdfTextFinder.TextBounds(item.EndPoint.Get(0) - offset, item.EndPoint.Get(1), textWidth, textHeight));
-						}
+						string matchedText = text.Substring(matchIndex);
+						float fontSize = item.ascentLine.GetEndPoint().Get(1) - item.descentLine.GetEndPoint().Get(1);
+						float offset = GetTextWidth(fontSize, matchedText);
+						textWidth = GetTextWidth(fontSize, searchText);
+						textHeight = GetFontHeight(fontSize, searchText);
+						result.Locations.Add(new PdfTextFinder.TextBounds(item.EndPoint.Get(0) - offset, item.EndPoint.Get(1), textWidth, textHeight));
 						matchedLine = lineCount;
 						lastMatchIndex = matchIndex;
 						if (!findAllMatches)
