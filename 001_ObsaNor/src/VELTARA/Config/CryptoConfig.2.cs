@@ -79,11 +79,11 @@ namespace VELTARA.Config
             {
                 try
                 {
-                    // currentProfileId is never assigned in this class, so it stays 0 and this
-                    // returns the first profile, not the one named by DefaultProfileId. An empty
-                    // list, or a null list after a failed load, throws here and the catch turns
-                    // that into null.
-                    return this.profiles[this.currentProfileId];
+                    // Returns the profile named by DefaultProfileId; when no default is stored,
+                    // currentProfileId (0) picks the first profile. An empty list, or a null list
+                    // after a failed load, throws here and the catch turns that into null.
+                    int defaultId = this.DefaultProfileId;
+                    return this.profiles[defaultId >= 0 ? defaultId : this.currentProfileId];
                 }
                 catch
                 {
