@@ -649,8 +649,8 @@ namespace VELTARA.Config
             {
                 // Saving with RawFormat keeps the format the image was loaded from, so a JPEG
                 // stays JPEG in the Base64 text; a Bitmap created in memory rather than loaded
-                // from data may have a RawFormat that Save cannot encode to.
-                img.Save(stream, img.RawFormat);
+                // from data has no such format and is saved as PNG.
+                img.Save(stream, img.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.MemoryBmp) ? System.Drawing.Imaging.ImageFormat.Png : img.RawFormat);
                 return Convert.ToBase64String(stream.ToArray());
             }
         }

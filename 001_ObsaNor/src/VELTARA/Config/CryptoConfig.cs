@@ -664,8 +664,8 @@ namespace VELTARA.Config
             using (MemoryStream stream = new MemoryStream())
             {
                 // The image is saved in the format it was loaded with, not re-encoded to a fixed
-                // format.
-                img.Save(stream, img.RawFormat);
+                // format. A bitmap created in memory has no such format and is saved as PNG.
+                img.Save(stream, img.RawFormat.Equals(ImageFormat.MemoryBmp) ? ImageFormat.Png : img.RawFormat);
                 return Convert.ToBase64String(stream.ToArray());
             }
         }
