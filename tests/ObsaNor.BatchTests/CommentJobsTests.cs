@@ -68,6 +68,25 @@ namespace ObsaNor.Tests
         }
 
         [Fact]
+        public void CommentClosedAfterSigningWithoutUploadIsNotASuccess()
+        {
+            Pdf.Make(Path.Combine(folder, "nhap.pdf"), "Ban nhap");
+
+            Task<string> reply = service.SendAsync("/Comment", JsonConvert.SerializeObject(new
+            {
+                FileName = server.Address + "nhap.pdf",
+                FileUploadHandler = server.Address + "upload",
+                JWTToken = "jwt-cm"
+            }));
+            FormComment form = Ui.WaitForForm<FormComment>();
+            Comment(form, "pdfViewer", "m_ListHandled", "nhap.pdf", "Đồng ý");
+            Ui.Do(form, form.Close);
+
+            Assert.Equal(5, (int)JObject.Parse(reply.Result)["Status"]);
+            Assert.False(File.Exists(Path.Combine(server.Uploads, "1-nhap.pdf")));
+        }
+
+        [Fact]
         public void SignCmtSignsACommentAndUploadsIt()
         {
             Pdf.Make(Path.Combine(folder, "y-kien.pdf"), "Phieu xin y kien");

@@ -45,10 +45,10 @@ namespace ObsaNor.Tests
             return JObject.Parse(reply.Result);
         }
 
-        private static string DetachedCms(byte[] content)
+        private static string DetachedCms(byte[] content, X509Certificate2 certificate = null)
         {
             var cms = new SignedCms(new System.Security.Cryptography.Pkcs.ContentInfo(content), true);
-            var signer = new CmsSigner(Service.Signer()) { DigestAlgorithm = new Oid("2.16.840.1.101.3.4.2.1") };
+            var signer = new CmsSigner(certificate ?? Service.Signer()) { DigestAlgorithm = new Oid("2.16.840.1.101.3.4.2.1") };
             signer.SignedAttributes.Add(new Pkcs9SigningTime());
             cms.ComputeSignature(signer);
             return Convert.ToBase64String(cms.Encode());
@@ -189,6 +189,18 @@ namespace ObsaNor.Tests
             Assert.Equal(1, (int)valid["ValidationDetails"]["Integrity"]["Status"]);
             Assert.Equal(3, (int)valid["ValidationDetails"]["SignerCertStatus"]["Status"]);
             Assert.Equal(2, (int)changed["ValidationStatus"]["Status"]);
+        }
+
+        [Fact]
+        public void VerifyPkcs7DoesNotCallACmsValidWhenNoStoreTrustsItsSigner()
+        {
+            string signature = DetachedCms(Data, Service.Untrusted());
+
+            JObject reply = JObject.Parse(service.Send("/Services/VerifyPKCS7", Request(new { Base64Content = Convert.ToBase64String(Data), Signature = signature })));
+
+            Assert.Equal(1, (int)reply["ValidationDetails"]["Integrity"]["Status"]);
+            Assert.NotEqual(3, (int)reply["ValidationDetails"]["SignerCertStatus"]["Status"]);
+            Assert.Equal((int)reply["ValidationDetails"]["SignerCertStatus"]["Status"], (int)reply["ValidationStatus"]["Status"]);
         }
     }
 }

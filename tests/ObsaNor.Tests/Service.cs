@@ -76,6 +76,22 @@ namespace ObsaNor.Tests
             return store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false)[0];
         }
 
+        /// <summary>A self-signed certificate with its key, made by openssl, that no store trusts.</summary>
+        public static X509Certificate2 Untrusted()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "obsanor-untrusted-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (string args in new[]
+            {
+                "req -x509 -newkey rsa:2048 -nodes -days 30 -subj /CN=Other -keyout key.pem -out cert.pem",
+                "pkcs12 -export -legacy -passout pass: -inkey key.pem -in cert.pem -out cert.pfx"
+            })
+                Process.Start(new ProcessStartInfo("openssl", args) { UseShellExecute = false, WorkingDirectory = dir, RedirectStandardError = true }).WaitForExit();
+            var cert = new X509Certificate2(Path.Combine(dir, "cert.pfx"), "", X509KeyStorageFlags.Exportable);
+            Directory.Delete(dir, true);
+            return cert;
+        }
+
         public void Dispose()
         {
             form.Invoke(new Action(form.Close));

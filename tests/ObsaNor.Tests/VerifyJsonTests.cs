@@ -1,3 +1,4 @@
+using System.Security.Cryptography.X509Certificates;
 using Newtonsoft.Json.Linq;
 using ObsaNor.Crypto.json;
 using ObsaNor.Licensing;
@@ -15,9 +16,9 @@ namespace ObsaNor.Tests
             this.service = service;
         }
 
-        private static string SignedJws(string content)
+        private static string SignedJws(string content, X509Certificate2 signer = null)
         {
-            var jws = new JwtSignature(Service.Signer(), content);
+            var jws = new JwtSignature(signer ?? Service.Signer(), content);
             jws.Encode();
             return jws.Signature;
         }
@@ -47,6 +48,15 @@ namespace ObsaNor.Tests
             Assert.Equal(JTokenType.Null, changed["SigningCertInfo"].Type);
             Assert.Equal(401, (int)empty["Status"]);
             Assert.Equal(string.Format(Resources.error_message_standard, Resources.error_file_not_exsits), (string)empty["Message"]);
+        }
+
+        [Fact]
+        public void AJwsFromACertificateNoStoreTrustsAnswersUnauthorized()
+        {
+            JObject reply = JObject.Parse(service.Send("/VerifyJson", SignedJws("{\"hello\":\"world\"}", Service.Untrusted())));
+
+            Assert.Equal(401, (int)reply["Status"]);
+            Assert.Equal(JTokenType.Null, reply["SigningCertInfo"].Type);
         }
     }
 }
