@@ -128,7 +128,7 @@ namespace ObsaNor.Tests
         }
 
         /// <summary>
-        /// Once the form shows the file, clicks on the page, then in CertificateSignForm3 picks the token's certificate,
+        /// Once the form shows the file, clicks on the page, then in CertificateSignForm3 (it lists the token's certificate)
         /// writes the comment and presses Sign; waits for the form to add the signed version to its list of versions
         /// (the dialog's loop still runs a moment after it has closed, and a click then would find the list as it was).
         /// </summary>
@@ -146,11 +146,18 @@ namespace ObsaNor.Tests
 
             CertificateSignForm3 dialog = Ui.WaitForForm<CertificateSignForm3>();
             ComboBox certificates = Ui.Field<ComboBox>(dialog, "certComboBox");
-            Ui.WaitUntil(() => Ui.On(dialog, () => certificates.Enabled && certificates.Items.Count > 0), "the certificate check");
-            Ui.Do(dialog, () => certificates.SelectedItem = certificates.Items.Cast<VGCACrypto.CertInfo>().First(c => c.Thumbprint == Service.Signer().Thumbprint));
+            Button sign = Ui.Field<Button>(dialog, "signButton");
             Ui.Do(dialog, () => Ui.Field<TextBox>(dialog, "descTextBox").Text = text);
-            Ui.Press(dialog, Ui.Field<Button>(dialog, "signButton"));
-            Ui.WaitUntil(() => Ui.On(form, () => versions.Count == count + 1), "the comment to be signed");
+            // With one certificate listed the dialog signs by itself when its check ends after the text is set (the
+            // form's and the dialog's handlers let a waiting call run in between): press only while it has not.
+            Func<bool> signed = () => Ui.On(form, () => versions.Count == count + 1);
+            Ui.WaitUntil(() => signed() || Ui.On(form, () => dialog.Visible && certificates.Enabled && sign.Enabled), "the certificate check");
+            Ui.Do(form, () =>
+            {
+                if (dialog.Visible && sign.Enabled)
+                    sign.PerformClick();
+            });
+            Ui.WaitUntil(signed, "the comment to be signed");
         }
     }
 }
