@@ -23,9 +23,7 @@ namespace ObsaNor.Crypto.xml
 
         /// <summary>
         /// Registers the signature and canonicalization URIs once for the process, so that
-        /// SignedXml can resolve them when signing and verifying. A later registration of the same
-        /// URI takes the place of an earlier one, so the last line decides which type each ECDSA
-        /// URI maps to.
+        /// SignedXml can resolve them when signing and verifying.
         /// </summary>
         static XadES()
         {
@@ -33,8 +31,6 @@ namespace ObsaNor.Crypto.xml
             CryptoConfig.AddAlgorithm(typeof(RSAPKCS1SHA256SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256" });
             CryptoConfig.AddAlgorithm(typeof(XmlDsigC14NTransform), new string[1] { "http://www.w3.org/TR/2001/REC-xml-c14n-20010315" });
             CryptoConfig.AddAlgorithm(typeof(XmlDsigExcC14NTransform), new string[1] { "http://www.w3.org/2001/10/xml-exc-c14n#" });
-            CryptoConfig.AddAlgorithm(typeof(Ecdsa256SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha256" });
-            CryptoConfig.AddAlgorithm(typeof(Ecdsa384SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha384" });
             CryptoConfig.AddAlgorithm(typeof(Ecdsa256SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha256" });
             CryptoConfig.AddAlgorithm(typeof(Ecdsa384SignatureDescription), new string[1] { "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha384" });
         }
