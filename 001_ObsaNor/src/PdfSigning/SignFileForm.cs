@@ -939,7 +939,7 @@ namespace PdfSigning
                     // The old image is disposed before it is replaced, to release its GDI
                     // resources. Any failure leaves the current preview unchanged.
                     signatureImagePictureBox.Image.Dispose();
-                    signatureImagePictureBox.Image = (Image)CryptoConfig.Base64ToBitmap(profile.Image);
+                    signatureImagePictureBox.Image = CryptoConfig.Base64ToBitmap(profile.Image);
                 }
                 catch
                 {

@@ -469,7 +469,7 @@ namespace PdfSigning
                         // exception here is swallowed.
                         pictureBoxLogo.Image.Dispose();
                         pictureBoxLogo.Image =
-                            (Image)CryptoConfig.Base64ToBitmap(profile.Image);
+                            CryptoConfig.Base64ToBitmap(profile.Image);
                     }
                     catch { }
                 }

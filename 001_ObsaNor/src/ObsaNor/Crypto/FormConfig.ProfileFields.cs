@@ -46,7 +46,7 @@ namespace ObsaNor.Crypto
                 // A null image clears the picture box, so no previous picture remains.
                 if (signatureProfile.Image != null)
                 {
-                    imagePictureBox.Image = (Image)CryptoConfig.Base64ToBitmap(signatureProfile.Image);
+                    imagePictureBox.Image = CryptoConfig.Base64ToBitmap(signatureProfile.Image);
                 }
                 else
                 {

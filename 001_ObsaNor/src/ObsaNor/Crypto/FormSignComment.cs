@@ -375,7 +375,7 @@ namespace ObsaNor.Crypto
             // other.
             CertificateSignForm3 viewVisibleComment = new CertificateSignForm3(this.filenames[this.filenames.Count - 1], pagenumber, llx, lly, width, height, rotation);
             
-            if (viewVisibleComment.ShowDialog((IWin32Window)this) == DialogResult.OK)
+            if (viewVisibleComment.ShowDialog(this) == DialogResult.OK)
             {
                 // The output is opened before GotoPage so the view returns to the page that was
                 // just commented.
