@@ -86,7 +86,7 @@ namespace ObsaNor.Tests
                 "req -x509 -newkey rsa:2048 -nodes -days 30 -subj /CN=Other -keyout key.pem -out cert.pem",
                 "pkcs12 -export -legacy -passout pass: -inkey key.pem -in cert.pem -out cert.pfx"
             })
-                Process.Start(new ProcessStartInfo("openssl", args) { UseShellExecute = false, WorkingDirectory = dir, RedirectStandardError = true }).WaitForExit();
+                Process.Start(new ProcessStartInfo("openssl", args) { UseShellExecute = false, WorkingDirectory = dir }).WaitForExit();
             var cert = new X509Certificate2(Path.Combine(dir, "cert.pfx"), "", X509KeyStorageFlags.Exportable);
             Directory.Delete(dir, true);
             return cert;
