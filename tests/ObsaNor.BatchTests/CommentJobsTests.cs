@@ -149,12 +149,14 @@ namespace ObsaNor.Tests
             Button sign = Ui.Field<Button>(dialog, "signButton");
             Ui.Do(dialog, () => Ui.Field<TextBox>(dialog, "descTextBox").Text = text);
             // With one certificate listed the dialog signs by itself when its check ends after the text is set (the
-            // form's and the dialog's handlers let a waiting call run in between): press only while it has not.
+            // form's and the dialog's handlers let a waiting call run in between): press only while it has not. Its
+            // Sign button is enabled again a moment before it closes, and a press then would sign once more into a new
+            // temporary file, the path that the form then opens (empty yet, so the viewer refuses it).
             Func<bool> signed = () => Ui.On(form, () => versions.Count == count + 1);
             Ui.WaitUntil(() => signed() || Ui.On(form, () => dialog.Visible && certificates.Enabled && sign.Enabled), "the certificate check");
             Ui.Do(form, () =>
             {
-                if (dialog.Visible && sign.Enabled)
+                if (dialog.Visible && sign.Enabled && string.IsNullOrEmpty(dialog.TempOutputPath))
                     sign.PerformClick();
             });
             Ui.WaitUntil(signed, "the comment to be signed");
