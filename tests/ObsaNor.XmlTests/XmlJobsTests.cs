@@ -210,6 +210,7 @@ namespace ObsaNor.Tests
             cms.Decode(Convert.FromBase64String((string)reply["Signature"]));
             cms.CheckSignature(true);
             Assert.Equal(thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
+            Assert.Equal("2.16.840.1.101.3.4.2.1", cms.SignerInfos[0].DigestAlgorithm.Value); // SHA-256
         }
     }
 }

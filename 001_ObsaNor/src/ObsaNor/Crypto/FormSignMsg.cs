@@ -384,12 +384,12 @@ namespace ObsaNor.Crypto
                     var bcParser = new Org.BouncyCastle.X509.X509CertificateParser();
                     var chain = new Org.BouncyCastle.X509.X509Certificate[] { bcParser.ReadCertificate(this.mCertInfo.X509.RawData) };
 
-                    PdfPKCS7 sgn = new PdfPKCS7(null, chain, "SHA1", false);
+                    PdfPKCS7 sgn = new PdfPKCS7(null, chain, "SHA256", false);
 
                     DateTime originerTimeToSigned = DateTime.UtcNow;
                     byte[] sh = sgn.getAuthenticatedAttributeBytes(cert, originerTimeToSigned, null, null, CryptoStandard.CMS);
 
-                    X509Certificate2Signature signature = new X509Certificate2Signature(this.mCertInfo.X509, "SHA-1");
+                    X509Certificate2Signature signature = new X509Certificate2Signature(this.mCertInfo.X509, "SHA-256");
 
                     byte[] signed = signature.Sign(sh);
 
@@ -400,7 +400,7 @@ namespace ObsaNor.Crypto
                     {
                         if (!string.IsNullOrEmpty(mConfig.TsaAddress))
                         {
-                            ch = new TSAClientBouncyCastle(mConfig.TsaAddress, null, null, 4096, "SHA1");
+                            ch = new TSAClientBouncyCastle(mConfig.TsaAddress, null, null, 4096, "SHA-256");
                         }
                     }
 
