@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
@@ -188,7 +189,50 @@ namespace ObsaNor.Tests
 
             Assert.Equal(1, (int)valid["ValidationDetails"]["Integrity"]["Status"]);
             Assert.Equal(3, (int)valid["ValidationDetails"]["SignerCertStatus"]["Status"]);
+            Assert.Equal(JTokenType.Null, valid["ValidationDetails"]["TSACertStatus"].Type);
             Assert.Equal(2, (int)changed["ValidationStatus"]["Status"]);
+        }
+
+        [Fact]
+        public void VerifyPkcs7TellsOfTheTimestampAuthoritysOwnCertificate()
+        {
+            string signature = Timestamped(DetachedCms(Data));
+
+            JObject reply = JObject.Parse(service.Send("/Services/VerifyPKCS7", Request(new { Base64Content = Convert.ToBase64String(Data), Signature = signature })));
+
+            Assert.Equal(3, (int)reply["ValidationDetails"]["SignerCertStatus"]["Status"]);
+            Assert.Equal("ObsaNor Test TSA", (string)reply["SigInfo"]["TSACert"]["Subject"]);
+            Assert.NotEqual(3, (int)reply["ValidationDetails"]["TSACertStatus"]["Status"]);
+        }
+
+        /// <summary>The CMS with a timestamp token over its signature, from a self-signed timestamp authority made here.</summary>
+        private static string Timestamped(string signature)
+        {
+            var keys = new Org.BouncyCastle.Crypto.Generators.RsaKeyPairGenerator();
+            keys.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(new Org.BouncyCastle.Security.SecureRandom(), 2048));
+            var pair = keys.GenerateKeyPair();
+            var name = new Org.BouncyCastle.Asn1.X509.X509Name("CN=ObsaNor Test TSA");
+            var generator = new Org.BouncyCastle.X509.X509V3CertificateGenerator();
+            generator.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.One);
+            generator.SetIssuerDN(name);
+            generator.SetSubjectDN(name);
+            generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            generator.SetNotAfter(DateTime.UtcNow.AddYears(1));
+            generator.SetPublicKey(pair.Public);
+            generator.AddExtension(Org.BouncyCastle.Asn1.X509.X509Extensions.ExtendedKeyUsage, true, new Org.BouncyCastle.Asn1.X509.ExtendedKeyUsage(Org.BouncyCastle.Asn1.X509.KeyPurposeID.IdKPTimeStamping));
+            var tsa = generator.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WithRSA", pair.Private));
+            var tokens = new Org.BouncyCastle.Tsp.TimeStampTokenGenerator(pair.Private, tsa, Org.BouncyCastle.Tsp.TspAlgorithms.Sha256, "1.2.3.4");
+            tokens.SetCertificates(Org.BouncyCastle.X509.Store.X509StoreFactory.Create("Certificate/Collection", new Org.BouncyCastle.X509.Store.X509CollectionStoreParameters(new[] { tsa })));
+
+            var cms = new Org.BouncyCastle.Cms.CmsSignedData(Convert.FromBase64String(signature));
+            var signer = cms.GetSignerInfos().GetSigners().Cast<Org.BouncyCastle.Cms.SignerInformation>().Single();
+            var request = new Org.BouncyCastle.Tsp.TimeStampRequestGenerator();
+            request.SetCertReq(true);
+            var token = tokens.Generate(request.Generate(Org.BouncyCastle.Tsp.TspAlgorithms.Sha256, SHA256.Create().ComputeHash(signer.GetSignature())), Org.BouncyCastle.Math.BigInteger.One, DateTime.UtcNow);
+            var attribute = new Org.BouncyCastle.Asn1.Cms.Attribute(Org.BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.IdAASignatureTimeStampToken,
+                new Org.BouncyCastle.Asn1.DerSet(Org.BouncyCastle.Asn1.Asn1Object.FromByteArray(token.GetEncoded())));
+            signer = Org.BouncyCastle.Cms.SignerInformation.ReplaceUnsignedAttributes(signer, new Org.BouncyCastle.Asn1.Cms.AttributeTable(new Org.BouncyCastle.Asn1.Asn1EncodableVector(attribute)));
+            return Convert.ToBase64String(Org.BouncyCastle.Cms.CmsSignedData.ReplaceSigners(cms, new Org.BouncyCastle.Cms.SignerInformationStore(new[] { signer })).GetEncoded());
         }
 
         [Fact]

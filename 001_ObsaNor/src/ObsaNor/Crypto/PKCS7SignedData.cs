@@ -66,6 +66,9 @@ namespace ObsaNor.Crypto
 
         public DateTime TimeStampDate => TimeStampToken == null ? DateTime.MaxValue : TimeStampToken.TimeStampInfo.GenTime.ToLocalTime();
 
+        /// <summary>The timestamp authority's certificate, among the token's own; null without a timestamp.</summary>
+        public X509Certificate TimeStampCertificate => TimeStampToken?.GetCertificates("Collection").GetMatches(TimeStampToken.SignerID).Cast<X509Certificate>().FirstOrDefault();
+
         /// <summary>The DER of the signed attributes over the content digest: the bytes the key signs.</summary>
         public byte[] getAuthenticatedAttributeBytes(byte[] secondDigest, DateTime signingTime, byte[] ocsp, ICollection<byte[]> crls)
         {

@@ -341,7 +341,7 @@ namespace ObsaNor.Services
                         //TSA Cert
                         if (signedData.TimeStampToken != null) //Co chung thu so TSA
                         {
-                            ObsaNor.Crypto.BCCertInfo tsaCertInfo = new ObsaNor.Crypto.BCCertInfo(signedData.SigningCertificate.GetEncoded());
+                            ObsaNor.Crypto.BCCertInfo tsaCertInfo = new ObsaNor.Crypto.BCCertInfo(signedData.TimeStampCertificate.GetEncoded());
                             sigInfo.TSACert = new JsonCertInfo()
                             {
                                 Subject = tsaCertInfo.CommonName,
@@ -449,9 +449,11 @@ namespace ObsaNor.Services
                 }
 
                 DateTime tsaTime = signedData.TimeStampDate;
+                // Only a timestamped signature has a timestamp authority's certificate to check.
+                if (signedData.TimeStampToken != null)
                 try
                 {
-                    int sts = new VGCACrypto.CertChecker(new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(signedData.SigningCertificate.GetEncoded()), checkingTime, true, true)
+                    int sts = new VGCACrypto.CertChecker(new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(signedData.TimeStampCertificate.GetEncoded()), tsaTime, true, true)
                     {
                         OnlineCheckingAllowed = config.AllowedOnlineCheckingCert,
                         OCSPCheckingAllowed = config.AllowedOCSPForCheckingSigningCert,

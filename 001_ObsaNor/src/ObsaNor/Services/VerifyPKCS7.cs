@@ -46,7 +46,7 @@ namespace ObsaNor.Services
                         sigInfo.SigningTime = pKCS7SignedData.SignDate.ToString();
                         if (pKCS7SignedData.TimeStampToken != null)
                         {
-                            BCCertInfo tspDetail = new BCCertInfo(pKCS7SignedData.SigningCertificate.GetEncoded());
+                            BCCertInfo tspDetail = new BCCertInfo(pKCS7SignedData.TimeStampCertificate.GetEncoded());
                             sigInfo.TSACert = new JsonCertInfo
                             {
                                 Subject = tspDetail.CommonName,
@@ -160,10 +160,12 @@ namespace ObsaNor.Services
                     };
                 }
                 checkingTime = pKCS7SignedData.TimeStampDate;
+                // Only a timestamped signature has a timestamp authority's certificate to check.
+                if (pKCS7SignedData.TimeStampToken != null)
                 try
                 {
                     X509CertificateParser certificateParser = new X509CertificateParser();
-                    CertChecker certChecker = new CertChecker(certificateParser.ReadCertificate(pKCS7SignedData.SigningCertificate.GetEncoded()), checkingTime, serviceCfg.AllowedOnlineCheckingCert, serviceCfg.AllowedOCSPForCheckingSigningCert)
+                    CertChecker certChecker = new CertChecker(certificateParser.ReadCertificate(pKCS7SignedData.TimeStampCertificate.GetEncoded()), checkingTime, serviceCfg.AllowedOnlineCheckingCert, serviceCfg.AllowedOCSPForCheckingSigningCert)
                     {
                         OnlineCheckingAllowed = serviceCfg.AllowedOnlineCheckingCert,
                         OCSPCheckingAllowed = serviceCfg.AllowedOCSPForCheckingSigningCert,
