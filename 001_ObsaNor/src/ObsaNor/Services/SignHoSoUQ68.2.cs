@@ -310,6 +310,7 @@ namespace ObsaNor.Services
                 byte[] bytesContent = Convert.FromBase64String(arguments.Base64Content);
 
                 ObsaNor.Crypto.PKCS7SignedData signedData = new ObsaNor.Crypto.PKCS7SignedData(Convert.FromBase64String(arguments.Signature));
+                signedData.Update(bytesContent, 0, bytesContent.Length);
                 SignatureInfo sigInfo = new SignatureInfo();
                 SignatureStatusDetails sigInfoDetail = new SignatureStatusDetails();
 
