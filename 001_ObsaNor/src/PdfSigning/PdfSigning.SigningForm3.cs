@@ -771,7 +771,7 @@ namespace PdfSigning
         /// </summary>
         private void btCtsAccept_Click(object sender, EventArgs e)
         {
-            SignatureProfile sigProfile = null;
+            SignatureProfile sigProfile = crypto.PdfSignerDefault;
             if (loader.IsBusy)
             {
                 lbStatus.Text = "Vui đợi kiểm tra chứng thư số trong giây lát!";
