@@ -279,7 +279,6 @@ namespace PdfSigning
             // handleStart
             if (!this.certCheckWorker.IsBusy)
             {
-                Application.DoEvents();
                 // Handlers are attached before RunWorkerAsync so no early progress report from the
                 // worker can be missed.
                 certCheckWorker.DoWork += new DoWorkEventHandler(this.CertCheckWorker_DoWork);
@@ -289,6 +288,7 @@ namespace PdfSigning
                 certStatusPictureBox.Image = ObsaNor.Properties.Resources.loading2;
                 signButton.Enabled = Numbers.GetInt(23260) != 0;
                 certificateComboBox.Enabled = Numbers.GetInt(23264) != 0;
+                Application.DoEvents();
             }
         }
 
@@ -552,7 +552,6 @@ namespace PdfSigning
             // accept handle
             if (!this.pdfSignWorker.IsBusy)
             {
-                Application.DoEvents();
                 pdfSignWorker.DoWork += new DoWorkEventHandler(this.PdfSignWorker_DoWork);
                 pdfSignWorker.ProgressChanged += new ProgressChangedEventHandler(this.PdfSignWorker_ProgressChanged);
                 pdfSignWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.PdfSignWorker_RunWorkerCompleted);
@@ -562,6 +561,7 @@ namespace PdfSigning
                 profileComboBox.Enabled = Numbers.GetInt(23460) != 0;
                 statusLabel.Text = StringLookup.Get(27283);
                 this.Cursor = Cursors.WaitCursor;
+                Application.DoEvents();
             }
         }
 
