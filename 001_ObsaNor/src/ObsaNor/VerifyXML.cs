@@ -38,7 +38,8 @@ namespace ObsaNor
             }
             catch (Exception ex)
             {
-                throw new Exception("Kiểm tra cấu trúc xml không thành công!", ex);
+                Send(JsonConvert.SerializeObject(new[] { new SignatureStatus() { ValidationStatus = new StatusDescription() { Status = 2, Description = "Kiểm tra cấu trúc xml không thành công! " + ex.Message } } }));
+                return;
             }
 
             XadES xadES = new XadES(xmldoc);
