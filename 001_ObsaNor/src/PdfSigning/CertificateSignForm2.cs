@@ -268,7 +268,6 @@ namespace PdfSigning
         {
             if (!this.checkCertProfileWorker.IsBusy)
             {
-                Application.DoEvents();
                 this.checkCertProfileWorker.DoWork += new DoWorkEventHandler(this.checkCertProfileWorker_DoWork);
                 this.checkCertProfileWorker.ProgressChanged += new ProgressChangedEventHandler(this.checkCertProfileWorker_ProgressChanged);
                 this.checkCertProfileWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.checkCertProfileWorker_RunWorkerCompleted);
@@ -276,6 +275,7 @@ namespace PdfSigning
                 pictureBoxStatus.Image = ObsaNor.Properties.Resources.loading2;
                 signBtn.Enabled = false;
                 certCbx.Enabled = false;
+                Application.DoEvents();
             }
         }
 
@@ -371,7 +371,6 @@ namespace PdfSigning
 
             if (!this.signPdfWorker.IsBusy)
             {
-                Application.DoEvents();
                 this.signPdfWorker.DoWork += new DoWorkEventHandler(this.signPdfWorker_DoWork);
                 this.signPdfWorker.ProgressChanged += new ProgressChangedEventHandler(this.signPdfWorker_ProgressChanged);
                 this.signPdfWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.signPdfWorker_RunWorkerCompleted);
@@ -380,6 +379,7 @@ namespace PdfSigning
                 certCbx.Enabled = false;
                 toolStripStatusLabel1.Text = "Processing...";
                 Cursor = Cursors.WaitCursor;
+                Application.DoEvents();
             }
         }
 

@@ -740,7 +740,6 @@ namespace PdfSigning
             // While a check runs, a new selection starts no further check.
             if (!certWorker.IsBusy)
             {
-                Application.DoEvents();
                 certWorker.DoWork += CertWorker_DoWork;
                 certWorker.ProgressChanged += CertWorker_ProgressChanged;
                 certWorker.RunWorkerCompleted += CertWorker_RunWorkerCompleted;
@@ -748,6 +747,7 @@ namespace PdfSigning
                 certStatusPictureBox.Image = Resources.loading2;
                 signButton.Enabled = false;
                 certComboBox.Enabled = false;
+                Application.DoEvents();
             }
         }
 
